@@ -1,0 +1,4 @@
+namespace Norvatro.Collections
+{
+    public delegate void EnqueueHandler(object sender);
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Norvatro.Utils
+{
+    [Serializable]
+    public class Test
+    {
+        public Test()
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Norvatro.Norverex.DataProvider
+{
+    /**
+    * Type du data provider
+    */
+    public enum DataBaseType
+    {
+        MySQL,
+        SQLServer
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Norvatro.Norverex.DataProvider
+{
+    /**
+* Type des datas a syncoroniser cote Norverex
+*/
+    public enum SyncType
+    {
+        IMR_Rapatriement = 16
+    }
+
+}
