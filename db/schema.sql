@@ -1,0 +1,1 @@
+-- Norvatro MariaDB schema: the tables the MySQL code of 003 and 007 reads and writes.

@@ -1,0 +1,31 @@
+// The host's part: what the VB6 box-office program does with the COM classes, one verb per job.
+using System;
+
+namespace Norvatro.Example
+{
+    static partial class Program
+    {
+        static int Main(string[] args)
+        {
+            if (args.Length == 0) return Usage();
+            try
+            {
+                switch (args[0])
+                {
+                    default: return Usage();
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine(ex);
+                return 1;
+            }
+        }
+
+        static int Usage()
+        {
+            Console.Error.WriteLine("usage: example VERB ARGS...  (see README.md)");
+            return 2;
+        }
+    }
+}
