@@ -19,7 +19,6 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 
-using Norvatro.Common.Debug;
 using Norvatro.Common.Interop;
 using Norvatro.Resources;
 using Norvatro.Threading;

@@ -14,7 +14,6 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Threading;
 
-using Norvatro.Common.Debug;
 using Norvatro.Common.Interop;
 using Norvatro.Resources;
 using System.Diagnostics;

@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Net.Mail;
 using System.Drawing.Drawing2D;
-using Norvatro.Common.Extensions;
 
 namespace Norvatro.VB6.Plan
 {

@@ -164,7 +164,7 @@ namespace Norvatro.Common.Win32
 		public uint idFirstChild; 
 	}
 
-	public enum ShowWinCmd : int {
+	public enum ShowWindowCommands : int {
 				  /* window show flags */
 	   // Hides the window and activates another window. 
 		SW_HIDE = 0,
