@@ -12,6 +12,12 @@ namespace Norvatro.Example
             {
                 switch (args[0])
                 {
+                    case "iban-check": return IbanCheck(args);
+                    case "iban-from-rib": return IbanFromRib(args);
+                    case "rib-check": return RibCheck(args);
+                    case "rib-from-iban": return RibFromIban(args);
+                    case "diacritics": return Diacritics(args);
+                    case "sepa": return Sepa(args);
                     default: return Usage();
                 }
             }

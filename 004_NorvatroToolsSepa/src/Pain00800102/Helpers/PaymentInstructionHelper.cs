@@ -26,7 +26,7 @@ namespace Norvatro.Tools.Sepa.Pain00800102.Helpers
             paymentInstruction.PmtTpInf.InstrPrtySpecified = true;
             paymentInstruction.PmtTpInf.LclInstrm = new LocalInstrument2Choice();
             paymentInstruction.PmtTpInf.LclInstrm.ItemElementName = ItemChoiceType5.Cd;
-            paymentInstruction.PmtTpInf.LclInstrm.Item = "CORE";
+            paymentInstruction.PmtTpInf.LclInstrm.Item = isB2B ? "B2B" : "CORE";
             paymentInstruction.PmtMtd = PaymentMethod2Code.DD;
             paymentInstruction.NbOfTxs = numberOfTransactions.ToString(CultureInfo.CurrentCulture);
             paymentInstruction.CtrlSum = controlSum;

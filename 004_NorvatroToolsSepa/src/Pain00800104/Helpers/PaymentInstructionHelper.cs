@@ -335,7 +335,7 @@ namespace Norvatro.Tools.Sepa.Pain00800104.Helpers
                     d.DrctDbtTx.MndtRltdInf.AmdmntInfDtls.OrgnlDbtrAcct.Id = new AccountIdentification4Choice();
                     d.DrctDbtTx.MndtRltdInf.AmdmntInfDtls.OrgnlDbtrAcct.Id.Item = oldIbanDebitor;
                 }
-                if (!string.IsNullOrEmpty(oldIbanDebitor) && string.IsNullOrEmpty(oldIbanDebitor))
+                if (!string.IsNullOrEmpty(oldIbanDebitor) && !string.IsNullOrEmpty(oldBankDebitor))
                 {
                     d.DrctDbtTx.MndtRltdInf.AmdmntInfDtls.OrgnlDbtrAgt = new BranchAndFinancialInstitutionIdentification5();
                     d.DrctDbtTx.MndtRltdInf.AmdmntInfDtls.OrgnlDbtrAgt.FinInstnId = new FinancialInstitutionIdentification8();
@@ -455,7 +455,7 @@ namespace Norvatro.Tools.Sepa.Pain00800104.Helpers
                     d.DrctDbtTx.MndtRltdInf.AmdmntInfDtls.OrgnlDbtrAcct.Id = new AccountIdentification4Choice();
                     d.DrctDbtTx.MndtRltdInf.AmdmntInfDtls.OrgnlDbtrAcct.Id.Item = oldIbanDebitor;
                 }
-                if (!string.IsNullOrEmpty(oldIbanDebitor) && string.IsNullOrEmpty(oldIbanDebitor))
+                if (!string.IsNullOrEmpty(oldIbanDebitor) && !string.IsNullOrEmpty(oldBankDebitor))
                 {
                     d.DrctDbtTx.MndtRltdInf.AmdmntInfDtls.OrgnlDbtrAgt = new BranchAndFinancialInstitutionIdentification5();
                     d.DrctDbtTx.MndtRltdInf.AmdmntInfDtls.OrgnlDbtrAgt.FinInstnId = new FinancialInstitutionIdentification8();
@@ -540,9 +540,13 @@ namespace Norvatro.Tools.Sepa.Pain00800104.Helpers
             p.CdtrSchmeId = new PartyIdentification43();
             p.CdtrSchmeId.Nm = name;
             p.CdtrSchmeId.Id = new Party11Choice();
-            OrganisationIdentification8 o2 = new OrganisationIdentification8();
-            o2.AnyBIC = ics;
-            p.CdtrSchmeId.Id.Item = o2;
+            PersonIdentification5 i = new PersonIdentification5();
+            i.Othr = new GenericPersonIdentification1[] { new GenericPersonIdentification1() };
+            i.Othr[0].Id = ics;
+            i.Othr[0].SchmeNm = new PersonIdentificationSchemeName1Choice();
+            i.Othr[0].SchmeNm.ItemElementName = ItemChoiceType1.Prtry;
+            i.Othr[0].SchmeNm.Item = "SEPA";
+            p.CdtrSchmeId.Id.Item = i;
 
             return p;
         }

@@ -1,0 +1,12 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Norvatro.Tools.Sepa.Pain00800102
+{
+    [Serializable]
+    [XmlType(Namespace = "urn:iso:std:iso:20022:tech:xsd:pain.008.001.02")]
+    public class DirectDebitTransaction6
+    {
+        public MandateRelatedInformation6 MndtRltdInf { get; set; }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Norvatro.Tools.Sepa.Pain00800102
+{
+    [Serializable]
+    [XmlType(Namespace = "urn:iso:std:iso:20022:tech:xsd:pain.008.001.02")]
+    public enum DocumentType5Code
+    {
+        MSIN,
+        CNFA,
+        DNFA,
+        CINV,
+        CREN,
+        DEBN,
+        HIRI,
+        SBIN,
+        CMCN,
+        SOAC,
+        DISP,
+        BOLD,
+        VCHR,
+        AROI,
+        TSUT,
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Norvatro.Tools.Sepa.Pain00800102
+{
+    [Serializable]
+    [XmlType(Namespace = "urn:iso:std:iso:20022:tech:xsd:pain.008.001.02")]
+    public class FinancialInstitutionIdentification7
+    {
+        public string BIC { get; set; }
+
+        public string Nm { get; set; }
+
+        public GenericFinancialIdentification1 Othr { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Norvatro.Tools.Sepa.Pain00800102
+{
+    [Serializable]
+    [XmlType(Namespace = "urn:iso:std:iso:20022:tech:xsd:pain.008.001.02")]
+    public class PartyIdentification32
+    {
+        public string Nm { get; set; }
+
+        public Party6Choice Id { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Norvatro.Tools.Sepa.Pain00800104
+{
+    [Serializable]
+    [XmlType(Namespace = "urn:iso:std:iso:20022:tech:xsd:pain.008.001.04")]
+    public class CashAccount24
+    {
+        public AccountIdentification4Choice Id { get; set; }
+
+        public CashAccountType2Choice Tp { get; set; }
+
+        public string Ccy { get; set; }
+    }
+}

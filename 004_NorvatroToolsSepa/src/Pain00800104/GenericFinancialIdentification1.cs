@@ -1,0 +1,14 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Norvatro.Tools.Sepa.Pain00800104
+{
+    [Serializable]
+    [XmlType(Namespace = "urn:iso:std:iso:20022:tech:xsd:pain.008.001.04")]
+    public class GenericFinancialIdentification1
+    {
+        public string Id { get; set; }
+
+        public FinancialIdentificationSchemeName1Choice SchmeNm { get; set; }
+    }
+}

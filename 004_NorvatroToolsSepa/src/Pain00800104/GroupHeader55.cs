@@ -1,0 +1,23 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Norvatro.Tools.Sepa.Pain00800104
+{
+    [Serializable]
+    [XmlType(Namespace = "urn:iso:std:iso:20022:tech:xsd:pain.008.001.04")]
+    public class GroupHeader55
+    {
+        public string MsgId { get; set; }
+
+        public DateTime CreDtTm { get; set; }
+
+        public string NbOfTxs { get; set; }
+
+        public decimal CtrlSum { get; set; }
+
+        [XmlIgnore]
+        public bool CtrlSumSpecified { get; set; }
+
+        public PartyIdentification43 InitgPty { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Norvatro.Tools.Sepa.Pain00800104
+{
+    [Serializable]
+    [XmlType(Namespace = "urn:iso:std:iso:20022:tech:xsd:pain.008.001.04", IncludeInSchema = false)]
+    public enum ItemChoiceType4
+    {
+        Cd,
+        Prtry,
+    }
+}

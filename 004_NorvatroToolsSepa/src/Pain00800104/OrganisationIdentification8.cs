@@ -1,0 +1,15 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Norvatro.Tools.Sepa.Pain00800104
+{
+    [Serializable]
+    [XmlType(Namespace = "urn:iso:std:iso:20022:tech:xsd:pain.008.001.04")]
+    public class OrganisationIdentification8
+    {
+        public string AnyBIC { get; set; }
+
+        [XmlElement("Othr")]
+        public GenericOrganisationIdentification1[] Othr { get; set; }
+    }
+}

@@ -1,0 +1,91 @@
+// SEPA verbs (parts 004/005): the COM classes, created and called through their COM interfaces.
+using System;
+using System.Globalization;
+using System.IO;
+using Norvatro.Tools.Sepa.Com;
+
+namespace Norvatro.Example
+{
+    static partial class Program
+    {
+        static int IbanCheck(string[] args)
+        {
+            IIBANWrapper iban = new IBANWrapper();
+            Console.WriteLine(iban.Check(args[1]));
+            return 0;
+        }
+
+        static int IbanFromRib(string[] args)
+        {
+            IIBANWrapper iban = new IBANWrapper();
+            Console.WriteLine(iban.FromRIB(args[1], args[2]));
+            return 0;
+        }
+
+        static int RibCheck(string[] args)
+        {
+            IRIBWrapper rib = new RIBWrapper();
+            Console.WriteLine(rib.Check(args[1]));
+            return 0;
+        }
+
+        static int RibFromIban(string[] args)
+        {
+            IRIBWrapper rib = new RIBWrapper();
+            Console.WriteLine(rib.FromIBAN(args[1]));
+            return 0;
+        }
+
+        static int Diacritics(string[] args)
+        {
+            ISepaToolBoxWrapper toolBox = new SepaToolBoxWrapper();
+            Console.WriteLine(toolBox.RemoveDiacritics(args[1]));
+            return 0;
+        }
+
+        /// <summary>
+        /// sepa REVISION OUTDIR CREDITOR BIC IBAN ICS TX... with TX = NAME,BIC,IBAN,MANDATE,SIGNED(yyyy-MM-dd),AMOUNT,SEQ
+        /// (SEQ: 0 FRST, 1 RCUR, 2 FNAL, 3 OOFF, 4 RPRE). Prints the path of the file written.
+        /// </summary>
+        static int Sepa(string[] args)
+        {
+            int revision = int.Parse(args[1], CultureInfo.InvariantCulture);
+            IDocumentHelper document = new SepaDocumentWrapper();
+            if (!document.CreateDocumentHelper(revision))
+            {
+                Console.WriteLine("revision {0} refused", revision);
+                return 1;
+            }
+            if (args.Length < 8) return Usage();
+
+            string folder = args[2], creditor = args[3], bic = args[4], iban = args[5], ics = args[6];
+            int count = args.Length - 7;
+            decimal sum = 0;
+            for (int i = 7; i < args.Length; i++)
+                sum += decimal.Parse(args[i].Split(',')[5], CultureInfo.InvariantCulture);
+
+            string messageId = "NORVATRO" + DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
+            document.AddGroupHeaderWithICS((double)sum, count, creditor, ics, messageId);
+            document.AddInstruction("PMT" + messageId, count, (double)sum, DateTime.Today, creditor, bic, iban, ics, false);
+            for (int i = 7; i < args.Length; i++)
+            {
+                string[] t = args[i].Split(',');
+                DateTime signed = DateTime.ParseExact(t[4], "yyyy-MM-dd", CultureInfo.InvariantCulture);
+                if (!document.AddTransactionToInstruction("PMT" + messageId, (i - 6).ToString(CultureInfo.InvariantCulture), messageId,
+                        double.Parse(t[5], CultureInfo.InvariantCulture), t[0], t[1], t[2], "Abonnement " + t[3],
+                        int.Parse(t[6], CultureInfo.InvariantCulture), t[3], signed))
+                {
+                    Console.WriteLine("transaction {0} refused", i - 6);
+                    return 1;
+                }
+            }
+            if (!document.WriteToDisk(folder))
+            {
+                Console.WriteLine("cannot write into {0}", folder);
+                return 1;
+            }
+            Console.WriteLine(Path.Combine(folder, messageId + ".xml"));
+            return 0;
+        }
+    }
+}
