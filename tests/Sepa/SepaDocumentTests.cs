@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using System.Xml.Schema;
 using Norvatro.Tools.Sepa.Com;
 using Xunit;
 
@@ -15,6 +16,9 @@ namespace Norvatro.Tests.Sepa
     public class SepaDocumentTests : IDisposable
     {
         private const string Creditor = "Theatre du Port", CreditorBic = "BNPAFRPPXXX", CreditorIban = "FR7630004000031234567890143", Ics = "FR12ZZZ123456";
+        // The official ISO 20022 schemas, as Debian's tryton-modules-account-payment-sepa ships them.
+        private static readonly string XsdFolder = Environment.GetEnvironmentVariable("NORVATRO_SEPA_XSD_DIR")
+            ?? "/usr/lib/python3/dist-packages/trytond/modules/account_payment_sepa/tests";
         private readonly string folder = Path.Combine(Path.GetTempPath(), "sepa-tests-" + Guid.NewGuid().ToString("N"));
 
         public SepaDocumentTests() { Directory.CreateDirectory(this.folder); }
@@ -35,6 +39,13 @@ namespace Norvatro.Tests.Sepa
             Assert.True(document.WriteToDisk(this.folder));
             XDocument xml = XDocument.Load(Path.Combine(this.folder, name));
             CheckOrder(xml.Root);
+            string ns = xml.Root.Name.NamespaceName, xsd = Path.Combine(XsdFolder, ns.Substring(ns.LastIndexOf(':') + 1) + ".xsd");
+            if (File.Exists(xsd))
+            {
+                XmlSchemaSet schemas = new XmlSchemaSet();
+                schemas.Add(ns, xsd);
+                xml.Validate(schemas, (sender, e) => Assert.Fail(e.Message));
+            }
             return xml;
         }
 
@@ -190,7 +201,7 @@ namespace Norvatro.Tests.Sepa
             Assert.Equal(file, Path1(All(XDocument.Load(Directory.GetFiles(this.folder).Single()), "GrpHdr").Single(), "MsgId"));
         }
 
-        // Element order of the pain.008.001.02/.04 types written here ("!" = required); a choice lists its alternatives.
+        // Element order of the pain.008.001.02/.04 types written here, checked also where the schemas are not installed ("!" = required); a choice lists its alternatives.
         private static readonly Dictionary<string, string> Sequences = new Dictionary<string, string>
         {
             { "Document", "CstmrDrctDbtInitn!" }, { "CstmrDrctDbtInitn", "GrpHdr! PmtInf!" },
