@@ -8,7 +8,7 @@ namespace Norvatro.Norverex.DataProvider
     using System.Text;
     using MySql.Data.MySqlClient;
 
-    public class MySQLDataProvider : IDataProvider
+    public partial class MySQLDataProvider : IDataProvider
     {
         #region Requêtes
 
@@ -132,6 +132,7 @@ namespace Norvatro.Norverex.DataProvider
             "    DUPLICATA , " +
             "    ISOFFLINE , " +
             "    CLE_CAT_TARIF , " +
+            "    CLE_REPRESENTATION , " +
             "    NOM , " +
             "    PRENOM , " +
             "    TELEPHONE , " +
@@ -152,6 +153,7 @@ namespace Norvatro.Norverex.DataProvider
             " 0, " +
             " 0, " +
             " LIGNE_RESERVATION.CLE_CAT_TARIF , " +
+            " REPRESENTATION.CLE_REPRESENTATION , " +
             " coalesce(CONTACT.NOM,'ANONYME') AS NOM, " +
             " coalesce(CONTACT.PRENOM,'ANONYME') as PRENOM, " +
             " CONTACT.PORTABLE as TELEPHONE, " +
@@ -164,7 +166,7 @@ namespace Norvatro.Norverex.DataProvider
             " now() " +
             " FROM BILLET_EDITE " +
             " INNER JOIN LIGNE_RESERVATION ON LIGNE_RESERVATION.CLE_LIGNERESERVATION =BILLET_EDITE.CLE_LIGNE_RESERVATION " +
-            "  INNER JOIN RESERVATION ON RESERVATION.CLE_RESERVATION=BILLET_EDITE.CLE_LIGNE_RESERVATION " +
+            "  INNER JOIN RESERVATION ON RESERVATION.CLE_RESERVATION=LIGNE_RESERVATION.CLE_RESERVATION " +
             "  INNER JOIN PLACE_REPRESENTATION ON LIGNE_RESERVATION.CLE_PLACEREPRESENTATION=PLACE_REPRESENTATION.CLE_PLACEREPRESENTATION " +
             "  INNER JOIN PLAN_PLACE ON PLAN_PLACE.CLE_PLACE=PLACE_REPRESENTATION.CLE_PLACE" +
             "  INNER JOIN REPRESENTATION ON REPRESENTATION.CLE_REPRESENTATION=PLACE_REPRESENTATION.CLE_REPRESENTATION " +
@@ -266,10 +268,9 @@ namespace Norvatro.Norverex.DataProvider
                     dtblRetour = new DataTable();
                     mySqlConnexion = new MySqlConnection(ctnStr);
                     mySqlConnexion.Open();
-                    // Only the command text is copied onto the new connection. Parameters or
-                    // settings on the caller's command are not carried over, so every value must
-                    // already be formatted into the text.
-                    MySqlCommand cmdCommande = new MySqlCommand(pMySqlCommand.CommandText, mySqlConnexion);
+                    // The caller's command runs on the new connection, with its parameters.
+                    MySqlCommand cmdCommande = pMySqlCommand;
+                    cmdCommande.Connection = mySqlConnexion;
                     MySqlDataAdapter mysqldaSQL = new MySqlDataAdapter(cmdCommande);
                     mysqldaSQL.Fill(dtblRetour);
                     return dtblRetour;
@@ -298,7 +299,8 @@ namespace Norvatro.Norverex.DataProvider
                 {
                     mySqlConnexion = new MySqlConnection(ctnStr);
                     mySqlConnexion.Open();
-                    MySqlCommand cmdCommande = new MySqlCommand(pMySqlCommande.CommandText, mySqlConnexion);
+                    MySqlCommand cmdCommande = pMySqlCommande;
+                    cmdCommande.Connection = mySqlConnexion;
                     objValeurRetour = cmdCommande.ExecuteScalar();
                 }
             }
@@ -326,7 +328,8 @@ namespace Norvatro.Norverex.DataProvider
                 {
                     mySqlConnexion = new MySqlConnection(ctnStr);
                     mySqlConnexion.Open();
-                    MySqlCommand cmdCommande = new MySqlCommand(pMySqlCommand.CommandText, mySqlConnexion);
+                    MySqlCommand cmdCommande = pMySqlCommand;
+                    cmdCommande.Connection = mySqlConnexion;
                     int nbRecordsAffected = cmdCommande.ExecuteNonQuery();
                     return nbRecordsAffected;
                 }

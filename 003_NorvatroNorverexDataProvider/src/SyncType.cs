@@ -7,6 +7,7 @@ namespace Norvatro.Norverex.DataProvider
 */
     public enum SyncType
     {
+        NorverexReceive = 1,
         IMR_Rapatriement = 16
     }
 
