@@ -43,6 +43,22 @@ namespace Norvatro.Tests.DataProvider
         }
 
         [Fact]
+        public void SeanceEtTarifsPourLePartenaire()
+        {
+            Seance s = db.CreerSeance("CURDATE() + INTERVAL 6 DAY", 54, 2);
+            int filiere = db.Insert("INSERT INTO FILIERE_NORVEREX (LIBELLE) VALUES ('Web')");
+            db.Exec("UPDATE CATEGORIE_TARIFAIRE SET CLE_FILIERE_NORVEREX = " + filiere + " WHERE CLE_CAT_TARIF = " + s.Categorie);
+            string rep = s.Representation.ToString();
+
+            DataRow quantite = provider.GetFiliereContingentAndNombrePlacesOfSeanceForFilieresExternes(rep, "54", 0).Rows[0];
+            Assert.Equal(2L, Convert.ToInt64(quantite["Quantite"]));
+            Assert.False(provider.IsSeanceNumeroteMixte(rep, "54"));
+            DataRow tarif = provider.GetTarifsForNorverexTransmit(rep, "54", true).Rows[0];
+            Assert.Equal("Serie 1 - Plein|2000|150", tarif["libelle"] + "|" + Convert.ToDouble(tarif["Prix"]) + "|" + Convert.ToDouble(tarif["prodMargin"]));
+            Assert.Empty(provider.GetTarifsForNorverexTransmit(rep, "54", false).Rows.Cast());
+        }
+
+        [Fact]
         public void PlacesTransmisesPuisLiberees()
         {
             Seance s = db.CreerSeance("CURDATE() + INTERVAL 7 DAY", 51, 2);
