@@ -676,6 +676,41 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.AccessControl {
     [System.Xml.Serialization.SoapTypeAttribute(Namespace="https://ssl.norverex.com/wssoap/")]
     public class SOAPDACnorverexTicket {
         
+        private int idField;
+        private int transactionIdField;
+        private int dateIdField;
+        private int userIdField;
+        private int packIdField;
+        private int packBilletIdField;
+        private int salesChannelIdField;
+        private int distributionMethodField;
+        private int paymentPlatformField;
+        private int paymentMethodField;
+        private string dateOfPurchaseField;
+        private string dateOfDeleteField;
+        private string firstNameField;
+        private string lastNameField;
+        private bool isCancelledField;
+        private bool isDeletedField;
+        private SOAPDACnorverexSeat[] seatListField;
+        public int id { get { return this.idField; } set { this.idField = value; } }
+        public int transactionId { get { return this.transactionIdField; } set { this.transactionIdField = value; } }
+        public int dateId { get { return this.dateIdField; } set { this.dateIdField = value; } }
+        public int userId { get { return this.userIdField; } set { this.userIdField = value; } }
+        public int packId { get { return this.packIdField; } set { this.packIdField = value; } }
+        public int packBilletId { get { return this.packBilletIdField; } set { this.packBilletIdField = value; } }
+        public int salesChannelId { get { return this.salesChannelIdField; } set { this.salesChannelIdField = value; } }
+        public int distributionMethod { get { return this.distributionMethodField; } set { this.distributionMethodField = value; } }
+        public int paymentPlatform { get { return this.paymentPlatformField; } set { this.paymentPlatformField = value; } }
+        public int paymentMethod { get { return this.paymentMethodField; } set { this.paymentMethodField = value; } }
+        public string dateOfPurchase { get { return this.dateOfPurchaseField; } set { this.dateOfPurchaseField = value; } }
+        public string dateOfDelete { get { return this.dateOfDeleteField; } set { this.dateOfDeleteField = value; } }
+        public string firstName { get { return this.firstNameField; } set { this.firstNameField = value; } }
+        public string lastName { get { return this.lastNameField; } set { this.lastNameField = value; } }
+        public bool isCancelled { get { return this.isCancelledField; } set { this.isCancelledField = value; } }
+        public bool isDeleted { get { return this.isDeletedField; } set { this.isDeletedField = value; } }
+        public SOAPDACnorverexSeat[] seatList { get { return this.seatListField; } set { this.seatListField = value; } }
+        
         private string barcodeField;
         
         private bool availableForDuplicatesField;
@@ -1254,5 +1289,47 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.AccessControl {
                 this.groupingIdField = value;
             }
         }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.SoapTypeAttribute(Namespace="https://ssl.norverex.com/wssoap/")]
+    public class SOAPDACpartnerTicket {
+        
+        private string barcodeField;
+        private int dateIdField;
+        private string firstNameField;
+        private string lastNameField;
+        private string priceNameField;
+        private int priceCentsField;
+        private string dateOfPurchaseField;
+        private bool isCancelledField;
+        private bool isDeletedField;
+        private SOAPDACnorverexSeat seatField;
+        public string barcode { get { return this.barcodeField; } set { this.barcodeField = value; } }
+        public int dateId { get { return this.dateIdField; } set { this.dateIdField = value; } }
+        public string firstName { get { return this.firstNameField; } set { this.firstNameField = value; } }
+        public string lastName { get { return this.lastNameField; } set { this.lastNameField = value; } }
+        public string priceName { get { return this.priceNameField; } set { this.priceNameField = value; } }
+        public int priceCents { get { return this.priceCentsField; } set { this.priceCentsField = value; } }
+        public string dateOfPurchase { get { return this.dateOfPurchaseField; } set { this.dateOfPurchaseField = value; } }
+        public bool isCancelled { get { return this.isCancelledField; } set { this.isCancelledField = value; } }
+        public bool isDeleted { get { return this.isDeletedField; } set { this.isDeletedField = value; } }
+        public SOAPDACnorverexSeat seat { get { return this.seatField; } set { this.seatField = value; } }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.SoapTypeAttribute(Namespace="https://ssl.norverex.com/wssoap/")]
+    public class SOAPDACsaleChannel {
+        
+        private int idField;
+        private string nameField;
+        public int id { get { return this.idField; } set { this.idField = value; } }
+        public string name { get { return this.nameField; } set { this.nameField = value; } }
     }
 }
