@@ -1,0 +1,362 @@
+// Stand-in of the partner's services (stubs/NorverexServices): the event service. It assigns its own
+// ids (norverexId, and accessControlId for dates), keeps venues, events, price groups, prices,
+// dates, packs and allotments in memory, and answers from them. An allotment holds seats of a date
+// (numbered seats one by one, unnumbered ones as a quantity per block); deleting it frees them and
+// reports those sold meanwhile (sales come from the data file).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace NorverexServices
+{
+    public partial class Partner
+    {
+        /// <summary>Seats an allotment holds on a date: one numbered seat, or Count unnumbered ones.</summary>
+        class Held
+        {
+            public Node Date;
+            public string Block, Row, Number;
+            public int Count;
+            public List<int> Prices;
+        }
+
+        readonly string login, password;
+        readonly HashSet<string> eventSessions = new HashSet<string>();
+        int nextId = 1, nextAccessControlId = 1001;
+        readonly List<Node> venues = new List<Node>(), events = new List<Node>(), priceGroups = new List<Node>(),
+            prices = new List<Node>(), dates = new List<Node>(), packs = new List<Node>();
+        readonly Dictionary<Node, Node> blockGroups = new Dictionary<Node, Node>();
+        readonly List<Held> held = new List<Held>();
+        Node lastStatus = Status(0, "OK");
+
+        public Partner(string login, string password, string salesFile)
+        {
+            this.login = login;
+            this.password = password;
+            this.salesFile = salesFile;
+        }
+
+        static Node Status(int code, string message)
+        {
+            return new Node("SOAPDEStatus").Set("code", code).Set("message", message);
+        }
+
+        public object CallEvent(string m, Node a)
+        {
+            if (m == "connect") return Connect(a, eventSessions);
+            if (!eventSessions.Contains(a.S("sessionId") ?? "")) throw new SoapFault("Session inconnue ou fermée");
+            if (m == "getLastCommandStatus") return lastStatus;
+            try
+            {
+                object r = Event(m, a);
+                lastStatus = Status(0, "OK");
+                return r;
+            }
+            catch (SoapFault f)
+            {
+                lastStatus = Status(1, f.Message);
+                throw;
+            }
+        }
+
+        string Connect(Node a, HashSet<string> sessions)
+        {
+            if (a.S("login") != login || a.S("password") != password) return string.Empty;
+            string token = Guid.NewGuid().ToString("N");
+            sessions.Add(token);
+            return token;
+        }
+
+        object Event(string m, Node a)
+        {
+            switch (m)
+            {
+                case "disconnect": eventSessions.Remove(a.S("sessionId")); return null;
+                case "getDateTime": return DateTime.Now.ToString(DateFormat);
+                case "addVenue": return AddVenue(a.N("venue"));
+                case "getVenue": return Find(venues, a.N("venueId"));
+                case "getAllVenues": return List("SOAPDEVenue", venues);
+                case "getBlocksPerVenueId": return Venue(a.N("venueId"))["blocks"];
+                case "getBlockGroupsPerVenueId": return List("SOAPDEBlockGroup", new[] { blockGroups[Venue(a.N("venueId"))] });
+                case "getBlockGroupPerId": return blockGroups.Values.FirstOrDefault(g => Same(g.N("id"), a.N("blockGroupId")));
+                case "getBlockPerId": return venues.SelectMany(v => v.Nodes("blocks")).FirstOrDefault(b => SameBlock(b.N("id"), a.N("blockId")));
+                case "addEvent":
+                case "saveEvent": return Upsert(events, a.N("event"), "SOAPDEEventIdentifier");
+                case "getEventIdentifiersFromPartnerIds": return Ids("SOAPDEEventIdentifier", events, a.Strings("eventIds"));
+                case "addPriceGroup":
+                    Node g = a.N("priceGroup");
+                    g.Set("eventId", Ref(events, g.N("eventId"), "évènement"));
+                    return Upsert(priceGroups, g, "SOAPDEPriceGroupIdentifier");
+                case "addPrice":
+                case "savePrice": return AddPrice(a.N("price"));
+                case "addPrices": return List("SOAPDEPriceIdentifier", a.Nodes("prices").Select(AddPrice));
+                case "getPriceByPartnerId": return Id(Find(prices, new Node("").Set("partnerId", a.S("partPriceId"))));
+                case "restorePriceIdentifier": return Id(Find(prices, a.N("priceId")));
+                case "addDate":
+                case "saveDate": return AddDate(a.N("date"));
+                case "getDate": return Find(dates, a.N("dateId"));
+                case "getDateIdentifiersFromPartnerIds": return Ids("SOAPDEDateIdentifier", dates, a.Strings("dateIds"));
+                case "restoreDateIdentifier": return Id(Find(dates, a.N("dateId")));
+                case "getPriceQuotasByDateIds": return Quotas(a.Nodes("dateIds").Select(d => Find(dates, Ref(dates, d, "représentation"))));
+                case "getPriceQuotasByEventId":
+                    Node ev = Ref(events, a.N("eventId"), "évènement");
+                    DateTime from = ParseDate(a.S("dateBegin"), DateTime.MinValue), to = ParseDate(a.S("dateEnd"), DateTime.MaxValue);
+                    return Quotas(dates.Where(d => Same(d.N("eventId"), ev) && ParseDate(d.S("startDate"), DateTime.MinValue) >= from && ParseDate(d.S("startDate"), DateTime.MinValue) <= to));
+                case "addAllotment": return List("SOAPDEAllotmentResult", AddAllotment(a.N("allotment")));
+                case "addAllotments": return List("SOAPDEAllotmentResult", a.Nodes("allotments").SelectMany(AddAllotment));
+                case "delAllotment": return List("SOAPDEAllotmentResult", DelAllotment(a.N("allotment"), ParseDate(a.S("dateOfLastRepatriation"), DateTime.MinValue)));
+                case "getAllotment": return List("SOAPDESeat", Matching(a.N("allotment")).Where(h => h.Row != null).Select(h => Seat(h, Sold(h).Any() ? 3 : 1)));
+                case "addPack": return AddPack(a.N("pack"));
+                case "getPackDates": return List("SOAPDEPackDate", PackDates());
+                default: throw new SoapFault("Opération non prise en charge : " + m);
+            }
+        }
+
+        #region identifiers
+        static bool Same(Node id, Node other)
+        {
+            if (id == null || other == null) return false;
+            if (other.I("norverexId") > 0) return id.I("norverexId") == other.I("norverexId");
+            if (!string.IsNullOrEmpty(other.S("partnerId"))) return id.S("partnerId") == other.S("partnerId");
+            return other.I("accessControlId") > 0 && id.I("accessControlId") == other.I("accessControlId");
+        }
+
+        static bool SameBlock(Node id, Node other)
+        {
+            return Same(id, other) && (other.I("norverexId") > 0 || string.IsNullOrEmpty(other.S("partSalleId")) || other.S("partSalleId") == id.S("partSalleId"));
+        }
+
+        static Node Find(List<Node> list, Node id)
+        {
+            return list.FirstOrDefault(n => Same(n.N("id"), id));
+        }
+
+        /// <summary>The full identifier of a referenced item; a reference to nothing held is refused.</summary>
+        static Node Ref(List<Node> list, Node id, string what)
+        {
+            if (id == null) return null;
+            Node n = Find(list, id);
+            if (n == null) throw new SoapFault(string.Format("{0} inconnu(e) : {1}/{2}", what, id.I("norverexId"), id.S("partnerId")));
+            return n.N("id").Copy();
+        }
+
+        static Node Id(Node item)
+        {
+            return item == null ? null : item.N("id").Copy();
+        }
+
+        static NodeList List(string type, IEnumerable<Node> items)
+        {
+            return new NodeList("tns:" + type, items);
+        }
+
+        static NodeList Ids(string type, List<Node> list, List<string> partnerIds)
+        {
+            return List(type, partnerIds.Select(p => Id(Find(list, new Node("").Set("partnerId", p)))).Where(i => i != null));
+        }
+
+        /// <summary>Adds an item, or replaces the one of the same id or partner id, keeping its ids.</summary>
+        Node Upsert(List<Node> list, Node item, string idType)
+        {
+            Node id = item.N("id") ?? new Node(idType);
+            Node old = Find(list, id);
+            if (old != null)
+            {
+                item["id"] = old["id"];
+                list[list.IndexOf(old)] = item;
+            }
+            else
+            {
+                item["id"] = id.Set("norverexId", nextId++);
+                list.Add(item);
+            }
+            return Id(item);
+        }
+        #endregion
+
+        #region venues and blocks
+        Node AddVenue(Node venue)
+        {
+            Node old = Find(venues, venue.N("id"));
+            List<Node> blocks = venue.Nodes("blocks");
+            venue["blocks"] = List("SOAPDEBlock", old == null ? new Node[0] : old.Nodes("blocks"));
+            Node id = Upsert(venues, venue, "SOAPDEVenueIdentifier");
+            if (old != null) blockGroups.Remove(old);
+            Node group = old != null ? blockGroups[old] : new Node("SOAPDEBlockGroup")
+                .Set("id", new Node("SOAPDEBlockGroupIdentifier").Set("norverexId", nextId++).Set("partnerId", id.S("partnerId")))
+                .Set("venueId", id.Copy()).Set("name", venue.S("name"));
+            blockGroups[venue] = group;
+            foreach (Node b in blocks) Block(venue, b.N("id") ?? new Node("").Set("partnerId", b.S("name")), b);
+            return id;
+        }
+
+        Node Venue(Node id)
+        {
+            return Find(venues, Ref(venues, id, "espace"));
+        }
+
+        /// <summary>The block of a venue named by id; unknown, it is created (from block when given).</summary>
+        Node Block(Node venue, Node id, Node block = null)
+        {
+            NodeList blocks = (NodeList)venue["blocks"];
+            Node b = blocks.OfType<Node>().FirstOrDefault(x => Same(x.N("id"), id));
+            if (block == null)
+            {
+                if (b != null) return b;
+                if (id.I("norverexId") > 0) throw new SoapFault("Bloc inconnu : " + id.I("norverexId"));
+                block = new Node("SOAPDEBlock").Set("name", id.S("partnerId"));
+            }
+            int norverexId = b != null ? b.N("id").I("norverexId") : nextId++;
+            blocks.Remove(b);
+            block["id"] = new Node("SOAPDEBlockIdentifier").Set("norverexId", norverexId).Set("partnerId", id.S("partnerId")).Set("partSalleId", venue.N("id").S("partnerId"));
+            block["blockGroupId"] = blockGroups[venue].N("id").Copy();
+            blocks.Add(block);
+            return block;
+        }
+
+        /// <summary>The block of seats sent without one: the venue's own.</summary>
+        static Node VenueBlock(Node date)
+        {
+            return new Node("SOAPDEBlockIdentifier").Set("partnerId", date.N("venueId").S("partnerId"));
+        }
+        #endregion
+
+        #region prices and dates
+        Node AddPrice(Node price)
+        {
+            price.Set("eventId", Ref(events, price.N("eventId"), "évènement"));
+            price.Set("priceGroupId", Ref(priceGroups, price.N("priceGroupId"), "catégorie tarifaire"));
+            return Upsert(prices, price, "SOAPDEPriceIdentifier");
+        }
+
+        Node AddDate(Node date)
+        {
+            date.Set("eventId", Ref(events, date.N("eventId"), "évènement"));
+            date.Set("venueId", Ref(venues, date.N("venueId"), "espace"));
+            Node old = Find(dates, date.N("id"));
+            Node id = Upsert(dates, date, "SOAPDEDateIdentifier");
+            if (old == null) date.N("id").Set("accessControlId", nextAccessControlId++);
+            else held.ForEach(h => { if (h.Date == old) h.Date = date; });
+            foreach (Node q in date.Nodes("priceQuotas"))
+            {
+                q.Set("priceId", Ref(prices, q.N("priceId"), "tarif"));
+                q["dateId"] = date.N("id").Copy();
+            }
+            return Id(date);
+        }
+
+        NodeList Quotas(IEnumerable<Node> ofDates)
+        {
+            List<Node> r = new List<Node>();
+            foreach (Node d in ofDates)
+                foreach (Node q in d.Nodes("priceQuotas"))
+                    r.Add(q.Copy().Set("nbSeatsSold", SalesOf(d).Count(s => s.PricePartnerId == q.N("priceId").S("partnerId"))));
+            return List("SOAPDEPriceQuota", r);
+        }
+        #endregion
+
+        #region allotments
+        List<int> PriceKeys(Node allotment)
+        {
+            return allotment.Nodes("priceIds").Select(p => Ref(prices, p, "tarif").I("norverexId")).ToList();
+        }
+
+        IEnumerable<Node> AddAllotment(Node allotment)
+        {
+            Node date = Find(dates, Ref(dates, allotment.N("dateId"), "représentation"));
+            Node venue = Find(venues, date.N("venueId"));
+            List<int> keys = PriceKeys(allotment);
+            Node result = new Node("SOAPDEAllotmentResult").Set("dateId", Id(date));
+            List<Node> conflicts = new List<Node>();
+            int taken = 0;
+            foreach (Node s in allotment.Nodes("seats"))
+            {
+                string block = Block(venue, s.N("blockId") ?? VenueBlock(date)).N("id").S("partnerId");
+                Held h = new Held { Date = date, Block = block, Row = s.S("rowId"), Number = s.S("seatNum"), Count = 1, Prices = keys };
+                if (held.Any(x => x.Date == date && x.Block == block && x.Row == h.Row && x.Number == h.Number)) conflicts.Add(Seat(h, 1));
+                else { held.Add(h); taken++; }
+            }
+            if (allotment.I("nbSeats") > 0)
+            {
+                List<Node> blocks = allotment.Nodes("blockIds");
+                foreach (Node b in blocks.Count > 0 ? blocks : new List<Node> { VenueBlock(date) })
+                {
+                    held.Add(new Held { Date = date, Block = Block(venue, b).N("id").S("partnerId"), Count = allotment.I("nbSeats"), Prices = keys });
+                    taken += allotment.I("nbSeats");
+                }
+            }
+            yield return result.Set("nbSeats", taken).Set("nbSeatsInConflicts", conflicts.Count).Set("seatsInConflicts", List("SOAPDESeat", conflicts));
+        }
+
+        /// <summary>Held seats of an allotment: its date, and its blocks and prices when it names some.</summary>
+        List<Held> Matching(Node allotment)
+        {
+            Node date = Find(dates, Ref(dates, allotment.N("dateId"), "représentation"));
+            Node venue = Find(venues, date.N("venueId"));
+            List<string> blocks = allotment.Nodes("blockIds").Select(b => Block(venue, b).N("id").S("partnerId")).ToList();
+            List<int> keys = PriceKeys(allotment);
+            return held.Where(h => h.Date == date && (blocks.Count == 0 || blocks.Contains(h.Block)) && (keys.Count == 0 || h.Prices.Intersect(keys).Any())).ToList();
+        }
+
+        /// <summary>Frees the seats of an allotment; the sold ones are counted, and those sold after
+        /// the last repatriation are reported in conflict.</summary>
+        IEnumerable<Node> DelAllotment(Node allotment, DateTime lastRepatriation)
+        {
+            List<Held> freed = Matching(allotment);
+            if (freed.Count == 0) yield break;
+            int sold = 0, free = 0, late = 0;
+            List<Node> conflicts = new List<Node>();
+            foreach (Held h in freed)
+            {
+                List<Sale> s = Sold(h);
+                sold += s.Count;
+                free += h.Count - s.Count;
+                foreach (Sale x in s.Where(x => ParseDate(x.DateOfPurchase, DateTime.MinValue) > lastRepatriation))
+                {
+                    late++;
+                    if (h.Row != null) conflicts.Add(Seat(h, 3));
+                }
+                held.Remove(h);
+            }
+            yield return new Node("SOAPDEAllotmentResult").Set("dateId", Id(freed[0].Date)).Set("nbSeats", free).Set("nbSeatsSold", sold)
+                .Set("nbSeatsInCartOrReserved", 0).Set("nbSeatsInConflicts", late).Set("seatsInConflicts", List("SOAPDESeat", conflicts));
+        }
+
+        /// <summary>Sales (not cancelled) of held seats: the seat itself, or up to Count unnumbered ones of its block.</summary>
+        List<Sale> Sold(Held h)
+        {
+            List<Sale> s = SalesOf(h.Date).Where(x => x.Block == h.Block && (h.Row == null ? string.IsNullOrEmpty(x.Row) : x.Row == h.Row && x.Number == h.Number)).ToList();
+            return s.Take(h.Count).ToList();
+        }
+
+        Node Seat(Held h, int status)
+        {
+            Node venue = Find(venues, h.Date.N("venueId"));
+            Node seatId = new Node("SOAPDESeatIdentifier").Set("blockId", Block(venue, new Node("").Set("partnerId", h.Block)).N("id").Copy())
+                .Set("rowId", h.Row).Set("seatNum", h.Number);
+            Node price = prices.FirstOrDefault(p => h.Prices.Contains(p.N("id").I("norverexId")));
+            return new Node("SOAPDESeat").Set("id", seatId).Set("status", status).Set("priceId", Id(price));
+        }
+        #endregion
+
+        #region packs
+        Node AddPack(Node pack)
+        {
+            foreach (Node line in pack.Nodes("lines"))
+                foreach (Node v in line.Nodes("values"))
+                {
+                    v.Set("eventId", Ref(events, v.N("eventId"), "évènement"));
+                    v.Set("dateId", Ref(dates, v.N("dateId"), "représentation"));
+                }
+            return Upsert(packs, pack, "SOAPDEPackIdentifier");
+        }
+
+        IEnumerable<Node> PackDates()
+        {
+            foreach (Node p in packs)
+                foreach (Node d in p.Nodes("lines").SelectMany(l => l.Nodes("values")).Select(v => v.N("dateId")).Where(d => d != null))
+                    yield return new Node("SOAPDEPackDate").Set("packId", Id(p)).Set("dateId", Id(Find(dates, d)));
+        }
+        #endregion
+    }
+}
