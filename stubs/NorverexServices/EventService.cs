@@ -1,8 +1,8 @@
 // Stand-in of the partner's services (stubs/NorverexServices): the event service. It assigns its own
 // ids (norverexId, and accessControlId for dates), keeps venues, events, price groups, prices,
-// dates, packs and allotments in memory, and answers from them. An allotment holds seats of a date
-// (numbered seats one by one, unnumbered ones as a quantity per block); deleting it frees them and
-// reports those sold meanwhile (sales come from the data file).
+// dates, packs and allotments in memory, and answers from them. An allotment holds numbered seats of
+// a date; unnumbered seats are the quotas of its prices sent with the date. Deleting an allotment
+// frees them and reports those sold meanwhile (sales come from the data file).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,12 +11,11 @@ namespace NorverexServices
 {
     public partial class Partner
     {
-        /// <summary>Seats an allotment holds on a date: one numbered seat, or Count unnumbered ones.</summary>
+        /// <summary>A numbered seat an allotment holds on a date.</summary>
         class Held
         {
             public Node Date;
             public string Block, Row, Number;
-            public int Count;
             public List<int> Prices;
         }
 
@@ -105,7 +104,7 @@ namespace NorverexServices
                 case "addAllotment": return List("SOAPDEAllotmentResult", AddAllotment(a.N("allotment")));
                 case "addAllotments": return List("SOAPDEAllotmentResult", a.Nodes("allotments").SelectMany(AddAllotment));
                 case "delAllotment": return List("SOAPDEAllotmentResult", DelAllotment(a.N("allotment"), ParseDate(a.S("dateOfLastRepatriation"), DateTime.MinValue)));
-                case "getAllotment": return List("SOAPDESeat", Matching(a.N("allotment")).Where(h => h.Row != null).Select(h => Seat(h, Sold(h).Any() ? 3 : 1)));
+                case "getAllotment": return List("SOAPDESeat", Matching(a.N("allotment")).Select(h => Seat(h, SalesOf(h.Date).Any(x => x.Block == h.Block && x.Row == h.Row && x.Number == h.Number) ? 3 : 1)));
                 case "addPack": return AddPack(a.N("pack"));
                 case "getPackDates": return List("SOAPDEPackDate", PackDates());
                 default: throw new SoapFault("Opération non prise en charge : " + m);
@@ -261,31 +260,23 @@ namespace NorverexServices
             return allotment.Nodes("priceIds").Select(p => Ref(prices, p, "tarif").I("norverexId")).ToList();
         }
 
+        /// <summary>Holds the numbered seats of an allotment; a seat already held for the date is in conflict.</summary>
         IEnumerable<Node> AddAllotment(Node allotment)
         {
             Node date = Find(dates, Ref(dates, allotment.N("dateId"), "représentation"));
             Node venue = Find(venues, date.N("venueId"));
             List<int> keys = PriceKeys(allotment);
-            Node result = new Node("SOAPDEAllotmentResult").Set("dateId", Id(date));
             List<Node> conflicts = new List<Node>();
             int taken = 0;
             foreach (Node s in allotment.Nodes("seats"))
             {
                 string block = Block(venue, s.N("blockId") ?? VenueBlock(date)).N("id").S("partnerId");
-                Held h = new Held { Date = date, Block = block, Row = s.S("rowId"), Number = s.S("seatNum"), Count = 1, Prices = keys };
+                Held h = new Held { Date = date, Block = block, Row = s.S("rowId"), Number = s.S("seatNum"), Prices = keys };
                 if (held.Any(x => x.Date == date && x.Block == block && x.Row == h.Row && x.Number == h.Number)) conflicts.Add(Seat(h, 1));
                 else { held.Add(h); taken++; }
             }
-            if (allotment.I("nbSeats") > 0)
-            {
-                List<Node> blocks = allotment.Nodes("blockIds");
-                foreach (Node b in blocks.Count > 0 ? blocks : new List<Node> { VenueBlock(date) })
-                {
-                    held.Add(new Held { Date = date, Block = Block(venue, b).N("id").S("partnerId"), Count = allotment.I("nbSeats"), Prices = keys });
-                    taken += allotment.I("nbSeats");
-                }
-            }
-            yield return result.Set("nbSeats", taken).Set("nbSeatsInConflicts", conflicts.Count).Set("seatsInConflicts", List("SOAPDESeat", conflicts));
+            yield return new Node("SOAPDEAllotmentResult").Set("dateId", Id(date)).Set("nbSeats", taken)
+                .Set("nbSeatsInConflicts", conflicts.Count).Set("seatsInConflicts", List("SOAPDESeat", conflicts));
         }
 
         /// <summary>Held seats of an allotment: its date, and its blocks and prices when it names some.</summary>
@@ -298,35 +289,37 @@ namespace NorverexServices
             return held.Where(h => h.Date == date && (blocks.Count == 0 || blocks.Contains(h.Block)) && (keys.Count == 0 || h.Prices.Intersect(keys).Any())).ToList();
         }
 
-        /// <summary>Frees the seats of an allotment; the sold ones are counted, and those sold after
-        /// the last repatriation are reported in conflict.</summary>
+        /// <summary>Frees an allotment: its held seats and, when it names no block, the unnumbered
+        /// quotas of its prices. Sold seats are counted, those sold after the last repatriation are in
+        /// conflict. Nothing held gives no result.</summary>
         IEnumerable<Node> DelAllotment(Node allotment, DateTime lastRepatriation)
         {
-            List<Held> freed = Matching(allotment);
-            if (freed.Count == 0) yield break;
+            Node date = Find(dates, Ref(dates, allotment.N("dateId"), "représentation"));
+            List<int> keys = PriceKeys(allotment);
+            List<Held> seats = Matching(allotment);
+            List<Node> quotas = allotment.Nodes("blockIds").Count > 0 ? new List<Node>() : date.Nodes("priceQuotas")
+                .Where(q => q.I("quota") > 0 && (keys.Count == 0 || keys.Contains(q.N("priceId").I("norverexId")))).ToList();
+            if (seats.Count + quotas.Count == 0) yield break;
             int sold = 0, free = 0, late = 0;
             List<Node> conflicts = new List<Node>();
-            foreach (Held h in freed)
+            foreach (Held h in seats)
             {
-                List<Sale> s = Sold(h);
-                sold += s.Count;
-                free += h.Count - s.Count;
-                foreach (Sale x in s.Where(x => ParseDate(x.DateOfPurchase, DateTime.MinValue) > lastRepatriation))
-                {
-                    late++;
-                    if (h.Row != null) conflicts.Add(Seat(h, 3));
-                }
+                Sale s = SalesOf(date).FirstOrDefault(x => x.Block == h.Block && x.Row == h.Row && x.Number == h.Number);
+                if (s == null) free++;
+                else sold++;
+                if (s != null && ParseDate(s.DateOfPurchase, DateTime.MinValue) > lastRepatriation) { late++; conflicts.Add(Seat(h, 3)); }
                 held.Remove(h);
             }
-            yield return new Node("SOAPDEAllotmentResult").Set("dateId", Id(freed[0].Date)).Set("nbSeats", free).Set("nbSeatsSold", sold)
+            foreach (Node q in quotas)
+            {
+                List<Sale> s = SalesOf(date).Where(x => string.IsNullOrEmpty(x.Row) && x.PricePartnerId == q.N("priceId").S("partnerId")).Take(q.I("quota")).ToList();
+                sold += s.Count;
+                free += q.I("quota") - s.Count;
+                late += s.Count(x => ParseDate(x.DateOfPurchase, DateTime.MinValue) > lastRepatriation);
+                q.Set("quota", 0);
+            }
+            yield return new Node("SOAPDEAllotmentResult").Set("dateId", Id(date)).Set("nbSeats", free).Set("nbSeatsSold", sold)
                 .Set("nbSeatsInCartOrReserved", 0).Set("nbSeatsInConflicts", late).Set("seatsInConflicts", List("SOAPDESeat", conflicts));
-        }
-
-        /// <summary>Sales (not cancelled) of held seats: the seat itself, or up to Count unnumbered ones of its block.</summary>
-        List<Sale> Sold(Held h)
-        {
-            List<Sale> s = SalesOf(h.Date).Where(x => x.Block == h.Block && (h.Row == null ? string.IsNullOrEmpty(x.Row) : x.Row == h.Row && x.Number == h.Number)).ToList();
-            return s.Take(h.Count).ToList();
         }
 
         Node Seat(Held h, int status)

@@ -129,6 +129,7 @@ namespace NorverexServices
                 w.WriteStartElement("soap", "Fault", Env);
                 w.WriteElementString("faultcode", "soap:Server");
                 w.WriteElementString("faultstring", message);
+                w.WriteElementString("detail", string.Empty);
                 w.WriteEndElement();
             });
         }

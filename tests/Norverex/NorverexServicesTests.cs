@@ -32,6 +32,7 @@ namespace Norvatro.Tests.Norverex
                 "cancel;501;2026-12-04 12:00:00",
                 "sale;600;S-DEL;2026-12-01 10:00:00;7;3;1;2;BC4;E1;B;1;T-DEL;3000",
                 "sale;601;S-DEL;2026-12-05 10:00:00;7;3;1;2;BC5;E1;B;2;T-DEL;3000",
+                "sale;602;S-DEL;2026-12-06 10:00:00;7;3;1;2;BC6;E1;;;T-DEL;3000",
             });
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -149,13 +150,31 @@ namespace Norvatro.Tests.Norverex
             SOAPDEPriceIdentifier price;
             SOAPDEDateIdentifier date = SendPerformance("DEL", out price);
             ev.addAllotment(session, Allotment(date, price, "B", "1", "2", "3"));
+            SOAPDEBlockIdentifier[] block = { new SOAPDEBlockIdentifier { partnerId = "E1", partSalleId = "V-DEL" } };
 
-            SOAPDEAllotmentResult freed = ev.delAllotment(session, new SOAPDEAllotment { dateId = date, priceIds = new[] { price } }, "2026-12-02 00:00:00").Single();
-
-            Assert.Equal(new[] { 1, 2, 1 }, new[] { freed.nbSeats, freed.nbSeatsSold, freed.nbSeatsInConflicts });
-            Assert.Equal("B-2", freed.seatsInConflicts.Select(s => s.id.rowId + "-" + s.id.seatNum).Single());
+            SOAPDEAllotmentResult seats = ev.delAllotment(session, new SOAPDEAllotment { dateId = date, priceIds = new[] { price }, blockIds = block }, "2026-12-02 00:00:00").Single();
+            Assert.Equal(new[] { 1, 2, 1 }, new[] { seats.nbSeats, seats.nbSeatsSold, seats.nbSeatsInConflicts });
+            Assert.Equal("B-2", seats.seatsInConflicts.Select(s => s.id.rowId + "-" + s.id.seatNum).Single());
             Assert.Empty(ev.getAllotment(session, new SOAPDEAllotment { dateId = date }));
+
+            SOAPDEAllotmentResult quota = ev.delAllotment(session, new SOAPDEAllotment { dateId = date, priceIds = new[] { price } }, "2026-12-05 12:00:00").Single();
+            Assert.Equal(new[] { 9, 1, 1 }, new[] { quota.nbSeats, quota.nbSeatsSold, quota.nbSeatsInConflicts });
+            Assert.Equal(0, ev.getPriceQuotasByDateIds(session, new[] { date }).Single().quota);
+            Assert.Empty(ev.delAllotment(session, new SOAPDEAllotment { dateId = date, priceIds = new[] { price } }, null));
             Assert.Equal(3, ev.addAllotment(session, Allotment(date, price, "B", "1", "2", "3")).Single().nbSeats);
+        }
+
+        [Fact]
+        public void A_pack_gives_the_dates_of_its_lines()
+        {
+            SOAPDEPriceIdentifier price;
+            SOAPDEDateIdentifier date = SendPerformance("PK", out price);
+            SOAPDEPackLineValue value = new SOAPDEPackLineValue { eventId = new SOAPDEEventIdentifier { partnerId = "M-PK" }, dateId = new SOAPDEDateIdentifier { partnerId = "S-PK" } };
+            SOAPDEPackIdentifier pack = ev.addPack(session, new SOAPDEPack { id = new SOAPDEPackIdentifier { partnerId = "42" }, name = "Abonnement",
+                lines = new[] { new SOAPDEPackLine { partnerId = "L1", position = 1, values = new[] { value }, priceIds = new[] { price } } } });
+
+            SOAPDEPackDate packDate = ev.getPackDates(session).Single(p => p.packId.partnerId == "42");
+            Assert.Equal(new[] { pack.norverexId, date.accessControlId }, new[] { packDate.packId.norverexId, packDate.dateId.accessControlId });
         }
 
         [Fact]

@@ -355,12 +355,10 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent {
         private SOAPDEPriceIdentifier[] priceIdsField;
         private SOAPDEBlockIdentifier[] blockIdsField;
         private SOAPDESeatIdentifier[] seatsField;
-        private int nbSeatsField;
         public SOAPDEDateIdentifier dateId { get { return this.dateIdField; } set { this.dateIdField = value; } }
         public SOAPDEPriceIdentifier[] priceIds { get { return this.priceIdsField; } set { this.priceIdsField = value; } }
         public SOAPDEBlockIdentifier[] blockIds { get { return this.blockIdsField; } set { this.blockIdsField = value; } }
         public SOAPDESeatIdentifier[] seats { get { return this.seatsField; } set { this.seatsField = value; } }
-        public int nbSeats { get { return this.nbSeatsField; } set { this.nbSeatsField = value; } }
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
