@@ -180,10 +180,10 @@ namespace NorverexServices
             List<Node> blocks = venue.Nodes("blocks");
             venue["blocks"] = List("SOAPDEBlock", old == null ? new Node[0] : old.Nodes("blocks"));
             Node id = Upsert(venues, venue, "SOAPDEVenueIdentifier");
-            if (old != null) blockGroups.Remove(old);
             Node group = old != null ? blockGroups[old] : new Node("SOAPDEBlockGroup")
                 .Set("id", new Node("SOAPDEBlockGroupIdentifier").Set("norverexId", nextId++).Set("partnerId", id.S("partnerId")))
                 .Set("venueId", id.Copy()).Set("name", venue.S("name"));
+            blockGroups.Remove(old ?? venue);
             blockGroups[venue] = group;
             foreach (Node b in blocks) Block(venue, b.N("id") ?? new Node("").Set("partnerId", b.S("name")), b);
             return id;

@@ -126,6 +126,8 @@ namespace Norvatro.Tests.Norverex
             SOAPDEBlock block = ev.getBlocksPerVenueId(session, venue.id).Single();
             Assert.Equal(new[] { "E1", "V-RT" }, new[] { block.id.partnerId, block.id.partSalleId });
             Assert.Equal(block.blockGroupId.norverexId, ev.getBlockGroupsPerVenueId(session, venue.id).Single().id.norverexId);
+            Assert.Equal(venue.id.norverexId, ev.addVenue(session, new SOAPDEVenue { id = new SOAPDEVenueIdentifier { partnerId = "V-RT" }, name = "Salle RT bis" }).norverexId);
+            Assert.Equal(block.id.norverexId, ev.getBlocksPerVenueId(session, venue.id).Single().id.norverexId);
 
             Assert.Equal("M-RT", ev.getEventIdentifiersFromPartnerIds(session, new[] { "M-RT", "unknown" }).Single().partnerId);
             Assert.Equal(price.norverexId, ev.getPriceByPartnerId(session, "T-RT").norverexId);
