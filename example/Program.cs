@@ -12,6 +12,8 @@ namespace Norvatro.Example
             {
                 switch (args[0])
                 {
+                    case "xml2csv": return Xml2Csv(args);
+                    case "tiles": return Tiles(args);
                     default: return Usage();
                 }
             }
