@@ -1226,7 +1226,7 @@ namespace Norvatro.Common
                 string sDate;
                 sDate=GetVal(sBlocLog,DATE_LOG_INDICATOR);
                 if (!string.IsNullOrEmpty(sDate))
-                    oReturnLog.Date = DateTime.Parse(sDate);
+                    oReturnLog.Date = DateTime.ParseExact(sDate, "dd/MM/yyyy HH:mm:ss.fff", null);
                 oReturnLog.FamilleLog = GetVal(sBlocLog, FAMILLE_LOG_INDICATOR);
                 oReturnLog.Log = GetVal(sBlocLog, MESSAGE_LOG_INDICATOR);
                 oReturnLog.SessionHTTP = GetVal(sBlocLog, SESSIONHTTP_LOG_INDICATOR);

@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using Norvatro.Common;
+using Norvatro.Log;
+using Xunit;
+
+namespace Norvatro.Tests.Core
+{
+    // Job 1: LogsManager / LoggerIO / LoggerConfig, with the Logs* keys and RepertoireLog of tests/App.config.
+    public class LogsTests
+    {
+        class OtherLogger : LogsManager
+        {
+            public override string Sender { get { return "Other"; } }
+        }
+
+        static string NewMessage() { return "msg " + Guid.NewGuid(); }
+
+        static bool Contains(List<LogsManager.TagLog> logs, string message)
+        {
+            return logs.Exists(t => t.Log == message);
+        }
+
+        [Fact]
+        public void LoggerIO_WritesARecordPerFamilyAndReadsItBack()
+        {
+            string message = NewMessage();
+            LoggerIO.Current.LogInfo(message);
+
+            var tag = LoggerIO.Current.GetLogs(LogsManager.FAMILY_INFO).Find(t => t.Log == message);
+            Assert.NotNull(tag);
+            Assert.Equal("IO", tag.Logger);
+            Assert.Equal("Information", tag.FamilleLog);
+            Assert.InRange(tag.Date, DateTime.Now.AddMinutes(-1), DateTime.Now.AddSeconds(1));
+            Assert.True(File.Exists(Path.Combine(Path.Combine(UtilConfig.RepertoireLogs, "IO"), "Information.log")));
+            Assert.True(Contains(LogsManager.TagLog.GetLogs(UtilConfig.RepertoireLogs), message));
+        }
+
+        [Fact]
+        public void LoggerConfig_WritesUnderTheCommonConfigFolder()
+        {
+            string family = "Information" + Guid.NewGuid().ToString("N");
+            string message = NewMessage();
+            LoggerConfig.Current.Log(message, family);
+            string file = Path.Combine(LoggerConfig.Current.Folder, family + ".log");
+            try
+            {
+                Assert.StartsWith(LocalSettings.CommonConfigFileFolder, file);
+                Assert.Equal("Config", LoggerConfig.Current.GetLogs(family).Find(t => t.Log == message).Logger);
+            }
+            finally { File.Delete(file); }
+        }
+
+        [Fact]
+        public void Log_WritesOnlyActiveFamiliesOfGrantedSenders()
+        {
+            string inactive = NewMessage(), decomposed = NewMessage(), notGranted = NewMessage();
+            LoggerIO.Current.Log(inactive, "Warning");
+            LoggerIO.Current.Log(decomposed, "Information.Detail");
+            LogsManager.GetLogger<OtherLogger>().LogInfo(notGranted);
+
+            Assert.False(Contains(LoggerIO.Current.GetLogs("Warning"), inactive));
+            Assert.True(Contains(LoggerIO.Current.GetLogs("Information.Detail"), decomposed));
+            Assert.False(Contains(LogsManager.TagLog.GetLogs(UtilConfig.RepertoireLogs), notGranted));
+        }
+
+        [Fact]
+        public void LogIn_IsRaisedEvenWhenTheSenderIsNotGranted()
+        {
+            string message = NewMessage();
+            var seen = new List<LogsManager.TagLog>();
+            DLogsManagerEvent handler = t => { lock (seen) seen.Add(t); };
+            LogsManager.LogIn += handler;
+            try { LogsManager.GetLogger<OtherLogger>().LogDebug(message); }
+            finally { LogsManager.LogIn -= handler; }
+
+            var tag = seen.Find(t => t.Log == message);
+            Assert.Equal("Other", tag.Logger);
+            Assert.Equal("Debug", tag.FamilleLog);
+        }
+
+        [Fact]
+        public void Centralisation_CopiesTheMappedSenderAndFamilyToItsFile()
+        {
+            string io = NewMessage(), general = NewMessage();
+            LoggerIO.Current.Log(io);
+            LogsManager.Current.Log(general);
+
+            var central = LogsManager.TagLog.GetLogs(new List<string> { Path.Combine(UtilConfig.RepertoireLogs, "central.log") });
+            Assert.True(Contains(central, io));
+            Assert.False(Contains(central, general));
+            Assert.True(Contains(LogsManager.Current.GetLogs(LogsManager.FAMILY_GENERAL), general));
+        }
+
+        [Fact]
+        public void LogException_WritesDetailMessageAndStackUnderException()
+        {
+            string detail = NewMessage();
+            Exception ex;
+            try { throw new InvalidOperationException("boom"); }
+            catch (Exception e) { ex = e; }
+            LogsManager.Current.Log(detail, ex);
+
+            var tag = LogsManager.Current.GetLogs(LogsManager.FAMILY_EXCEPTION).Find(t => t.Log.Contains(detail));
+            Assert.Contains("boom", tag.Log);
+            Assert.Contains("LogException_WritesDetailMessageAndStackUnderException", tag.Log);
+        }
+
+        [Fact]
+        public void TagLog_KeepsEveryFieldThroughItsText()
+        {
+            var tag = new LogsManager.TagLog { Date = new DateTime(2026, 12, 18, 10, 5, 7, 123), Logger = "IO", FamilleLog = "Debug", Log = "a;b", Thread = "t1", StackTrace = "s" };
+            var back = LogsManager.TagLog.Get(tag.ToString().Substring(LogsManager.TagLog.START_LOG_INDICATOR.Length));
+            Assert.Equal(tag, back);
+            Assert.Equal("t1", back.Thread);
+            Assert.Equal("s", back.StackTrace);
+            Assert.Equal("18/12/2026 10:05:07.123;IO;Debug;s;t1;a.,b", tag.GetCsvRepresentationLine());
+        }
+
+        [Theory]
+        [InlineData("Information", "Red")]
+        [InlineData("Debug", "ff00ff00")]
+        [InlineData("Global", "Transparent")]
+        public void GetColorForFamily_ReadsLogsColors(string family, string color)
+        {
+            Assert.Equal(color, LogsManager.GetColorForFamily(family).Name);
+        }
+
+        [Fact]
+        public void Centralisation_ParsesPathSendersAndFamilies()
+        {
+            var element = LogsManager.Centralisation.Find(e => e.Path == "central.log");
+            Assert.True(element.IsMapped("io", "GLOBAL"));
+            Assert.True(element.IsMapped("IO", "Global.Sub"));
+            Assert.False(element.IsMapped("General", "Global"));
+            Assert.Equal(Path.Combine(UtilConfig.RepertoireLogs, "central.log"), element.GetFullPath());
+        }
+    }
+}
