@@ -365,7 +365,7 @@ namespace Norvatro.Common
             string sVal = SerializeMail(oMail);
             try
             {
-                File.WriteAllText(sPath + @"\" + oMail.Id + ".mail", sVal);
+                File.WriteAllText(Path.Combine(sPath, oMail.Id + ".mail"), sVal);
             }
             catch (Exception ex)
             {
@@ -384,7 +384,7 @@ namespace Norvatro.Common
                         _mailsSending.Remove(oMail.Id);
                     }
                 }
-                File.Delete(sPathStack + @"\" + oMail.Id + ".mail");
+                File.Delete(Path.Combine(sPathStack, oMail.Id + ".mail"));
             }
             catch (Exception ex)
             {
