@@ -242,7 +242,7 @@ namespace Norvatro.Common
 						}
 						else
 						{
-							sReturn += "[" + nIndice + " N'EST PAS UN NUMERO D'ELEMENT]";
+							sReturn += "[" + tpsBloc[0] + " N'EST PAS UN NUMERO D'ELEMENT]";
 						}
 					}
 					// S'il y a une designation de format, on doit chercher le format.
@@ -272,7 +272,7 @@ namespace Norvatro.Common
 						}
 						else
 						{
-							sReturn += "[" + nIndice + " N'EST PAS UN NUMERO D'ELEMENT]";
+							sReturn += "[" + tpsBloc[0] + " N'EST PAS UN NUMERO D'ELEMENT]";
 						}
 					}
 					// Bloc vide
@@ -400,7 +400,7 @@ namespace Norvatro.Common
 				case ToolTexteFormaterFormats.DateVersNomJour:
 					odtVal = CasterBasic.GetDate(oVal);
 					if (odtVal.HasValue)
-						return odtVal.Value.Day.ToString();
+						return odtVal.Value.ToString("dddd");
 					// Sinon surcharge qui affiche le format error car on aurait du pouvoir caster sans problème.
 					break;
 

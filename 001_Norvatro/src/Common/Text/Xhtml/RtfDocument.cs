@@ -21,8 +21,7 @@ namespace Norvatro.Common.Text.Xhtml
 
         public override string ToString()
         {
-            header += fonttbl.ToString() + colortbl.ToString();
-            return header + "{" + document + "}}";
+            return header + fonttbl.ToString() + colortbl.ToString() + "{" + document + "}}";
         }
 
         public void AppendText(string text)
