@@ -44,7 +44,7 @@ namespace Norvatro.Common.Utils
 						int yPos = -horz * height;
 						Graphics g = Graphics.FromImage(part);
 						g.Clear(Color.White);
-						g.DrawImageUnscaled(img, xPos, yPos, width, height);
+						g.DrawImageUnscaled(img, xPos, yPos);
 
 						string tmpFile = Path.GetTempFileName();
 						part.Save(tmpFile, info, myEncoderParameters);
