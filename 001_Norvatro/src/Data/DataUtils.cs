@@ -18,7 +18,7 @@ namespace Norvatro.Data
             PropertyDescriptorCollection propertyDescriptorCollection = TypeDescriptor.GetProperties(type, new Attribute[]
 			{
 				new BrowsableAttribute(true)
-			}, false);
+			});
 
             return propertyDescriptorCollection;
         }
