@@ -39,7 +39,7 @@ namespace Norvatro.Tests.Core
         }
 
         [Fact]
-        public void LoggerConfig_WritesUnderTheCommonConfigFolder()
+        public void LoggerConfig_WritesTheDevicesLogsThatTheDeviceDomainReads()
         {
             string family = "Information" + Guid.NewGuid().ToString("N");
             string message = NewMessage();
@@ -47,8 +47,8 @@ namespace Norvatro.Tests.Core
             string file = Path.Combine(LoggerConfig.Current.Folder, family + ".log");
             try
             {
-                Assert.StartsWith(LocalSettings.CommonConfigFileFolder, file);
                 Assert.Equal("Config", LoggerConfig.Current.GetLogs(family).Find(t => t.Log == message).Logger);
+                Assert.True(Contains(LogsManager.GetLogsFromDomaine(EDomaineConfigLogs.Device), message));
             }
             finally { File.Delete(file); }
         }

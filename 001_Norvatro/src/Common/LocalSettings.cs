@@ -9,13 +9,14 @@ namespace Norvatro.Common
 	public static class LocalSettings
 	{
 		/// <summary>
-		/// The folder of the configuration common to all users: Norvatro under the common application data.
+		/// The folder of the configuration common to all users: Norvatro Solution under the common application data
+		/// (LoggerConfig writes its Logs\Devices there, LogsManager.GetLogsPathFromDomaine(Device) reads them back).
 		/// </summary>
 		public static string CommonConfigFileFolder
 		{
 			get
 			{
-				return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Norvatro");
+				return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Norvatro Solution");
 			}
 		}
 	}
