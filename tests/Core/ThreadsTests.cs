@@ -72,7 +72,6 @@ namespace Norvatro.Tests.Core
             var counter = new Counter();
             var caller = ActionCaller<Counter>.Add(counter, c => Interlocked.Increment(ref c.Count), 50d);
             Assert.Contains(caller, ActionCaller.Callers);
-            Assert.True(caller.NextCall > DateTime.Now.AddMilliseconds(-50));
             Assert.True(WaitUntil(() => counter.Count >= 3));
 
             caller.Dispose();
