@@ -18,6 +18,8 @@ namespace Norvatro.Example
                     case "rib-from-iban": return RibFromIban(args);
                     case "diacritics": return Diacritics(args);
                     case "sepa": return Sepa(args);
+                    case "xml2csv": return Xml2Csv(args);
+                    case "tiles": return Tiles(args);
                     default: return Usage();
                 }
             }
