@@ -1,2 +1,24 @@
-// Mono's runtime can crash when test classes load types on several threads at once: run them one at a time.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+using Xunit.Abstractions;
+
+// Mono's runtime can crash when test classes load types on several threads at once: one class at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("Norvatro.Tests.CollectionsByName", "Norvatro.Tests")]
+
+namespace Norvatro.Tests
+{
+    /// <summary>
+    /// Under Mono the first SOAP proxy call puts System.Web's configuration in place, after which
+    /// appSettings read empty: the collections run by name, so 001's (Core), which read appSettings, come first.
+    /// </summary>
+    public class CollectionsByName : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+        {
+            return testCollections.OrderBy(c => c.DisplayName, StringComparer.Ordinal);
+        }
+    }
+}
