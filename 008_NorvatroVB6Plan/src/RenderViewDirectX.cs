@@ -2,6 +2,8 @@ using System;
 
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
+using Matrix = Microsoft.DirectX.Matrix;
+using Blend = Microsoft.DirectX.Direct3D.Blend;
 
 using System.Diagnostics;
 using System.Threading;
@@ -337,7 +339,7 @@ namespace Norvatro.VB6.Plan
 			}
 			surfaceBackground = null;
 
-			ImageData image = RenderModel.GetImageDataPourNiveauZoomEtType(TypesImage.TYPE_IMAGE_FOND, this.NiveauZoom);
+			ImageData image = RenderModel.GetImageDataPourNiveauZoomEtType(TypesImage.Fond, this.NiveauZoom);
 			if (image == null)
 			{
 				bgLoading = false;
@@ -599,7 +601,7 @@ namespace Norvatro.VB6.Plan
 		{
 			get
 			{
-				return GetTexturePourNiveauZoomEtType(TypesImage.TYPE_IMAGE_FAUTEUIL);
+				return GetTexturePourNiveauZoomEtType(TypesImage.Fauteuil);
 			}
 		}
 
@@ -607,7 +609,7 @@ namespace Norvatro.VB6.Plan
 		{
 			get 
 			{
-				return GetTexturePourNiveauZoomEtType(TypesImage.TYPE_IMAGE_STRAPONTIN);
+				return GetTexturePourNiveauZoomEtType(TypesImage.Strapontin);
 			}
 		}
 
@@ -615,7 +617,7 @@ namespace Norvatro.VB6.Plan
 		{
 			get 
 			{
-				return GetTexturePourNiveauZoomEtType(TypesImage.TYPE_IMAGE_EDITE);
+				return GetTexturePourNiveauZoomEtType(TypesImage.Edite);
 			}
 		}
 		
@@ -623,7 +625,7 @@ namespace Norvatro.VB6.Plan
 		{
 			get 
 			{
-				return GetTexturePourNiveauZoomEtType(TypesImage.TYPE_IMAGE_SUR_COURS);
+				return GetTexturePourNiveauZoomEtType(TypesImage.EnCours);
 			}
 		}
 		
@@ -631,7 +633,7 @@ namespace Norvatro.VB6.Plan
 		{
 			get 
 			{
-				return GetTexturePourNiveauZoomEtType(TypesImage.TYPE_IMAGE_PAYE);
+				return GetTexturePourNiveauZoomEtType(TypesImage.Euro);
 			}
 		}
 		
@@ -639,7 +641,7 @@ namespace Norvatro.VB6.Plan
 		{
 			get 
 			{
-				return GetTexturePourNiveauZoomEtType(TypesImage.TYPE_IMAGE_EXPORTE);
+				return GetTexturePourNiveauZoomEtType(TypesImage.Exporte);
 			}
 		}
 		
@@ -647,7 +649,7 @@ namespace Norvatro.VB6.Plan
 		{
 			get 
 			{
-				return GetTexturePourNiveauZoomEtType(TypesImage.TYPE_IMAGE_FNAC);
+				return GetTexturePourNiveauZoomEtType(TypesImage.Fnac);
 			}
 		}
 		
@@ -655,7 +657,7 @@ namespace Norvatro.VB6.Plan
 		{
 			get 
 			{
-				return GetTexturePourNiveauZoomEtType(TypesImage.TYPE_IMAGE_INDISPONIBLE);
+				return GetTexturePourNiveauZoomEtType(TypesImage.Indisp);
 			}
 		}
 		
@@ -663,7 +665,7 @@ namespace Norvatro.VB6.Plan
 		{
 			get 
 			{
-				return GetTexturePourNiveauZoomEtType(TypesImage.TYPE_IMAGE_RESERVEE);
+				return GetTexturePourNiveauZoomEtType(TypesImage.Reserve);
 			}
 		}
 		
@@ -671,7 +673,7 @@ namespace Norvatro.VB6.Plan
 		{
 			get 
 			{
-				return GetTexturePourNiveauZoomEtType(TypesImage.TYPE_IMAGE_EXPORTE);
+				return GetTexturePourNiveauZoomEtType(TypesImage.Exporte);
 			}
 		}
 
@@ -679,7 +681,7 @@ namespace Norvatro.VB6.Plan
 		{
 			get 
 			{
-				return GetTexturePourNiveauZoomEtType(TypesImage.TYPE_IMAGE_ACCES);
+				return GetTexturePourNiveauZoomEtType(TypesImage.ImageAcces);
 			}
 		}
 
@@ -688,7 +690,7 @@ namespace Norvatro.VB6.Plan
 		{
 			get 
 			{
-				return GetTexturePourNiveauZoomEtType(TypesImage.TYPE_IMAGE_WEB);
+				return GetTexturePourNiveauZoomEtType(TypesImage.Web);
 			}
 		}
 
@@ -696,7 +698,7 @@ namespace Norvatro.VB6.Plan
 		{
 			get 
 			{
-				return GetTexturePourNiveauZoomEtType(TypesImage.TYPE_IMAGE_HANDIC);
+				return GetTexturePourNiveauZoomEtType(TypesImage.Handic);
 			}
 		}
 
@@ -704,7 +706,7 @@ namespace Norvatro.VB6.Plan
 		{
 			get 
 			{
-				return GetTexturePourNiveauZoomEtType(TypesImage.TYPE_IMAGE_SELECTION);
+				return GetTexturePourNiveauZoomEtType(TypesImage.Selection);
 			}
 		}
 
@@ -712,7 +714,7 @@ namespace Norvatro.VB6.Plan
 		{
 			get 
 			{
-				return GetTexturePourNiveauZoomEtType(TypesImage.TYPE_IMAGE_INDISPONIBLE);
+				return GetTexturePourNiveauZoomEtType(TypesImage.Indisp);
 			}
 		}
 
@@ -1071,7 +1073,7 @@ namespace Norvatro.VB6.Plan
                     renderArray(RenderModel.EnCours, clipRectangle);
 				}
 
-				if (RenderModel.Mode == Modes.InterventionPlan)
+				if (RenderModel.Mode == Modes.Salle)
 				{
 					// activation de la texture invalide
 					d3dDevice.SetTexture(0, TextureInvalide);
