@@ -133,6 +133,8 @@ namespace Norvatro.VB6.Plan
 				model.LoadData(cleRepresentation, cleSalle, cleBloc, this.renderModel.NumeroPoste, this.renderModel.CleUtilisateur, false, false);
 				view = new RenderViewPrint(model);
 				view.NiveauZoom = niveauZoom;
+				// the whole plan: no contingent filter (0 would keep only the seats out of contingent)
+				view.CleContingentFiltrage = -1;
 				return view.PrintAdjusted(printBackground, imprimeContingent, imprimeStatut, imprimeNumPlace, taillePolice, cleReservationFiltrage);
 			}
 			finally

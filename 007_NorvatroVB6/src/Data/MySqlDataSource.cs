@@ -20,7 +20,8 @@ namespace Norvatro.VB6.Data
 
         public IDbConnection CreateConnection()
         {
-            return new MySqlConnection(this.connectionString);
+            // A "DSN=name" string is turned into MySql.Data's keywords from the ODBC.INI registry key.
+            return new MySqlConnection(new MySqlConnectionString(this.connectionString).ConnectionString);
         }
 
         public DbDataAdapter CreateDataAdapter(string selectCommandText, IDbConnection connection)

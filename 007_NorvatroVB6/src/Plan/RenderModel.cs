@@ -99,6 +99,8 @@ namespace Norvatro.VB6.Plan {
 		}
 
 		public void Dispose() {
+			// Stops the keep-alive, which would otherwise open the connection again.
+			this.timerDb.Enabled = false;
 			try {
 				if (this.connection != null) {
 					this.connection.Close();
