@@ -12,6 +12,9 @@ namespace Norvatro.Example
             {
                 switch (args[0])
                 {
+                    case "plan-print": return PlanPrint(args);
+                    case "plan-edit": return PlanEdit(args);
+                    case "plan-check": return PlanCheck(args);
                     default: return Usage();
                 }
             }
