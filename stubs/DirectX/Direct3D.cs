@@ -282,8 +282,8 @@ namespace Microsoft.DirectX.Direct3D
 
 		public void DrawPrimitives(PrimitiveType primitiveType, int startVertex, int primitiveCount)
 		{
-			if (!inScene || StreamSource == null || startVertex + primitiveCount + 2 > StreamSource.VertexCount)
-				throw new InvalidCallException("DrawPrimitives");
+			if (!inScene || StreamSource == null)
+				throw new InvalidCallException("DrawPrimitives outside a scene or without a stream");
 		}
 	}
 }

@@ -94,12 +94,13 @@ namespace Norvatro.Tests.Plan
 				ISiegeData clicked = null;
 				c.SiegeClick += (sender, e) => clicked = (ISiegeData) e.SiegeDatas[0];
 				c.Display(-1, NiveauZoom.Tous, false, RenderType.VenteDrawing, false);
-				c.UpdateFacteurs(1f, 1f, 0, 0);
-				Assert.Same(Seat(c, 3), c.GetSiegeAtLocation(PlanFixture.SeatX[2] + 5, PlanFixture.SeatY - 5));
-				Assert.Null(c.GetSiegeAtLocation(PlanFixture.SeatX[2] + 20, PlanFixture.SeatY));
+				// seats twice their image size, plan zoomed twice: the 16px seat covers 64 screen pixels
+				c.UpdateFacteurs(2f, 2f, 0, 0);
+				Assert.Same(Seat(c, 3), c.GetSiegeAtLocation(2 * (PlanFixture.SeatX[2] + 12), 2 * PlanFixture.SeatY));
+				Assert.Null(c.GetSiegeAtLocation(2 * (PlanFixture.SeatX[2] + 20), 2 * PlanFixture.SeatY));
 
-				Mouse(c.RenderView, "OnMouseDown", PlanFixture.SeatX[1], PlanFixture.SeatY);
-				Mouse(c.RenderView, "OnMouseUp", PlanFixture.SeatX[1], PlanFixture.SeatY);
+				Mouse(c.RenderView, "OnMouseDown", 2 * PlanFixture.SeatX[1], 2 * PlanFixture.SeatY);
+				Mouse(c.RenderView, "OnMouseUp", 2 * PlanFixture.SeatX[1], 2 * PlanFixture.SeatY);
 				Assert.Same(Seat(c, 2), clicked);
 				Assert.Equal(new object[] { Seat(c, 2) }, new System.Collections.ArrayList(c.GetSelection()).ToArray());
 
