@@ -12,6 +12,7 @@ namespace Norvatro.Example
             {
                 switch (args[0])
                 {
+                    case "plan-show": return PlanShow(args);
                     default: return Usage();
                 }
             }
