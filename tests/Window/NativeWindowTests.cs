@@ -8,25 +8,32 @@ using NativeWindow = Norvatro.Common.Win32.NativeWindow;
 namespace Norvatro.Tests.Window
 {
     // 001's NativeWindow on a borderless panel's handle, through the user32 stand-in (stubs/user32); run under xvfb-run.
+    // In the plan's collection: the window tests run one at a time (one screen, one pointer).
+    [Collection("plan")]
     public class NativeWindowTests
     {
-        static Form Host(out Panel panel)
+        internal static Form Host(out Panel panel)
+        {
+            return Host(out panel, new Rectangle(20, 30, 100, 80));
+        }
+
+        internal static Form Host(out Panel panel, Rectangle bounds)
         {
             Form form = new Form();
             form.FormBorderStyle = FormBorderStyle.None;
             form.StartPosition = FormStartPosition.Manual;
             form.Location = new Point(0, 0);
-            form.ClientSize = new Size(200, 150);
+            form.ClientSize = new Size(bounds.Right + 20, bounds.Bottom + 20);
             panel = new Panel();
             panel.BorderStyle = BorderStyle.None;
             panel.BackColor = Color.White;
-            panel.Bounds = new Rectangle(20, 30, 100, 80);
+            panel.Bounds = bounds;
             form.Controls.Add(panel);
             form.Show();
             return form;
         }
 
-        static bool Pump(Func<bool> done, int ms = 5000)
+        internal static bool Pump(Func<bool> done, int ms = 5000)
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (watch.ElapsedMilliseconds < ms)
@@ -38,7 +45,7 @@ namespace Norvatro.Tests.Window
             return false;
         }
 
-        static Color ScreenPixel(Point p)
+        internal static Color ScreenPixel(Point p)
         {
             using (Bitmap bmp = new Bitmap(1, 1))
             {
