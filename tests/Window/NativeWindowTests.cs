@@ -75,7 +75,7 @@ namespace Norvatro.Tests.Window
         }
 
         [Fact]
-        public void MouseOverThePanelRaisesEnterAndMove()
+        public void MouseOverThePanelRaisesEnterMoveAndLeave()
         {
             Panel panel;
             using (Form form = Host(out panel))
@@ -90,6 +90,11 @@ namespace Norvatro.Tests.Window
                 Cursor.Position = panel.PointToScreen(new Point(40, 30));
                 Assert.True(Pump(() => moved == new Point(40, 30)), "mouse move at (40, 30)");
                 Assert.True(entered);
+
+                bool left = false;
+                host.MouseLeave += (s, e) => left = true;
+                Cursor.Position = panel.PointToScreen(new Point(150, 30));
+                Assert.True(Pump(() => left), "mouse leave");
                 host.ReleaseHandle();
             }
         }
