@@ -32,9 +32,10 @@ namespace Norvatro.Tests.Window
                 c.Display(-1, NiveauZoom.Tous, false, RenderType.VenteDrawing, false);
 
                 Func<int, int, Color> at = (x, y) => NativeWindowTests.ScreenPixel(panel.PointToScreen(new Point(x, y)));
-                Assert.True(NativeWindowTests.Pump(() => Near(PlanFixture.Rouge, at(PlanFixture.SeatX[0], PlanFixture.SeatY))), "seat 1 red at its place");
+                // the background comes from the view's loader thread, whose Refresh repaints the window
+                Assert.True(NativeWindowTests.Pump(() => Near(PlanFixture.Fond, at(5, 5))), "background");
+                Assert.True(Near(PlanFixture.Rouge, at(PlanFixture.SeatX[0], PlanFixture.SeatY)), "seat 1 red at its place");
                 Assert.True(Near(PlanFixture.Bleu, at(PlanFixture.SeatX[2], PlanFixture.SeatY)), "seat 3 blue");
-                Assert.True(Near(PlanFixture.Fond, at(5, 5)), "background");
 
                 Cursor.Position = panel.PointToScreen(new Point(PlanFixture.SeatX[2], PlanFixture.SeatY));
                 Assert.True(NativeWindowTests.Pump(() => entered != null), "SiegeMouseEnter");
