@@ -22,7 +22,7 @@ namespace Norvatro.Tests.Window
             Form form = new Form();
             form.FormBorderStyle = FormBorderStyle.None;
             form.StartPosition = FormStartPosition.Manual;
-            form.Location = new Point(0, 0);
+            form.Location = new Point(700, 500); // away from the corner where other windows open
             form.ClientSize = new Size(bounds.Right + 20, bounds.Bottom + 20);
             panel = new Panel();
             panel.BorderStyle = BorderStyle.None;
