@@ -20,6 +20,7 @@ namespace Norvatro.Example
                     case "sepa": return Sepa(args);
                     case "xml2csv": return Xml2Csv(args);
                     case "tiles": return Tiles(args);
+                    case "plan-show": return PlanShow(args);
                     case "plan-print": return PlanPrint(args);
                     case "plan-edit": return PlanEdit(args);
                     case "plan-check": return PlanCheck(args);
