@@ -13,6 +13,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Norvatro.Norverex.BilletterieExterne.Norverex.AccessControl;
 using SyncType = Norvatro.Norverex.BilletterieExterne.Models.SyncType;
+using Norvatro.Norverex.BilletterieExterne.Interfaces;
 
 namespace Norvatro.Norverex.BilletterieExterne
 {
@@ -25,7 +26,7 @@ namespace Norvatro.Norverex.BilletterieExterne
     [ComSourceInterfaces(typeof(INorverexManager3A))]
     [Guid("532F05D1-3317-4f00-B5D9-6CBB208B6B58")]
     [ComVisible(true)]
-    public class NorverexManager3A
+    public class NorverexManager3A : INorverexManager
     {
         #region Static variables
 

@@ -23,6 +23,11 @@ namespace Norvatro.Norverex.BilletterieExterne
         {
             if (!_IsInitialise)
                 throw new Exception("Call Initialise(SolutionType pSolutionType) Methode first");
+            string key = _SolutionType.ToString();
+            if (!_INorverexManager.ContainsKey(key) && _SolutionType == SolutionType.Manager3A)
+                _INorverexManager.Add(key, new NorverexManager3A());
+            if (_INorverexManager.ContainsKey(key))
+                return _INorverexManager[key];
             throw new Exception("Enabled to get the dataprovider");
         }
         
