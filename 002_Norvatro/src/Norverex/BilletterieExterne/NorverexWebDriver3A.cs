@@ -95,8 +95,6 @@ namespace Norvatro.Norverex.BilletterieExterne
         private string jeton;
         private string jetonAccessControl;
         private SOAPDEEventIdentifier lastEvent;
-        // Unnumbered allotments priced by sendPricesNonPlace, held by the next sendDate
-        private List<KeyValuePair<List<SOAPDEPriceIdentifier>, int>> pendingNonPlace = new List<KeyValuePair<List<SOAPDEPriceIdentifier>, int>>();
         private List<ACMTicket> venteResult = new List<ACMTicket>();
 
         public NorverexWebDriver3A(ParametrageNorverex3A param)
@@ -407,7 +405,7 @@ namespace Norvatro.Norverex.BilletterieExterne
 
         /// <summary>
         /// Sends the prices of unnumbered seats; the quota of a price is the quantity of its
-        /// contingent and series, held by the next sendDate.
+        /// contingent and series (the partner holds unnumbered seats as the date's quotas).
         /// </summary>
         public Dictionary<ContingentSerieKey, List<SOAPDEPriceIdentifier>> sendPricesNonPlace(string seanceOid, DataTable dtQuantites, DataTable dtTarifs, ref List<SOAPDEPriceQuota> listQuota, bool priceable)
         {
@@ -443,12 +441,6 @@ namespace Norvatro.Norverex.BilletterieExterne
                     listQuota.Add(quota);
                 }
                 dicSeancesQuotaCache[seanceOid] = listQuota;
-                if (parQuantite)
-                {
-                    pendingNonPlace.Clear();
-                    foreach (KeyValuePair<ContingentSerieKey, List<SOAPDEPriceIdentifier>> kvp in retour)
-                        pendingNonPlace.Add(new KeyValuePair<List<SOAPDEPriceIdentifier>, int>(kvp.Value, quantites[kvp.Key]));
-                }
                 return retour;
             }
             catch (Exception ex)
@@ -459,8 +451,7 @@ namespace Norvatro.Norverex.BilletterieExterne
         }
 
         /// <summary>
-        /// Sends the performance with its quotas; for unnumbered seats it then holds the quantities
-        /// priced by sendPricesNonPlace in an allotment.
+        /// Sends the performance with its price quotas.
         /// </summary>
         public SOAPDEDateIdentifier sendDate(DataTable dtSeance, List<SOAPDEPriceQuota> listQuota, SOAPDEEventIdentifier deEvent, SOAPDEVenueIdentifier deVenue, bool isPlaced)
         {
@@ -484,22 +475,6 @@ namespace Norvatro.Norverex.BilletterieExterne
             if (id == null) return null;
             dicDateIdCache[date.id.partnerId] = id;
 
-            if (!isPlaced)
-            {
-                foreach (KeyValuePair<List<SOAPDEPriceIdentifier>, int> kvp in pendingNonPlace)
-                {
-                    SOAPDEAllotment allotment = new SOAPDEAllotment();
-                    allotment.dateId = id;
-                    allotment.priceIds = kvp.Key.ToArray();
-                    allotment.nbSeats = kvp.Value;
-                    OnLog("DE start : addAllotment", LogEventMessageType.DetailInfo);
-                    SOAPDEAllotmentResult[] results = Event.addAllotment(jeton, allotment);
-                    OnLog("DE end : addAllotment", LogEventMessageType.DetailInfo);
-                    if (results == null || results.Length == 0) throw new Exception("Le partenaire n'a pas confirmé la réception du contingent.");
-                    AddAllotCache(date.id.partnerId, results);
-                }
-                pendingNonPlace.Clear();
-            }
             return id;
         }
 
