@@ -12,6 +12,11 @@ namespace Norvatro.Example
             {
                 switch (args[0])
                 {
+                    case "norverex-check": return NorverexCheck(args);
+                    case "norverex-send": return NorverexSend(args);
+                    case "norverex-abo": return NorverexAbo(args);
+                    case "norverex-receive": return NorverexReceive(args);
+                    case "norverex-release": return NorverexRelease(args);
                     default: return Usage();
                 }
             }
