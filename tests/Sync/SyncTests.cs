@@ -1,0 +1,40 @@
+using System;
+using System.Linq;
+using Norvatro.Norverex.BilletterieExterne;
+using Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent;
+using Xunit;
+
+namespace Norvatro.Tests.Sync
+{
+    /// <summary>
+    /// The partner sync jobs of NorverexManager3A, run as the host runs them, on MariaDB and the
+    /// partner services stand-in.
+    /// </summary>
+    [Collection("Sync")]
+    public class SyncTests
+    {
+        [Fact]
+        public void SendHoldsPerformanceAtPartnerAndSeatsLocally()
+        {
+            using (SyncWorld w = new SyncWorld())
+            {
+                Assert.True(w.Send(), string.Join("\n", w.Logs));
+
+                string session;
+                SOAPDENorverexEventService ws = w.Event(out session);
+                Assert.Single(ws.getEventIdentifiersFromPartnerIds(session, new[] { "1" }));
+                Assert.Equal("1", ws.getAllVenues(session).Single().id.partnerId);
+                SOAPDEDateIdentifier date = ws.getDateIdentifiersFromPartnerIds(session, new[] { "1" }).Single();
+                SOAPDEPriceQuota quota = ws.getPriceQuotasByDateIds(session, new[] { date }).Single();
+                Assert.Equal("1-1-1-1", quota.priceId.partnerId);
+                Assert.Equal(4, quota.quota);
+                SOAPDESeat[] held = ws.getAllotment(session, new SOAPDEAllotment { dateId = date });
+                Assert.Equal(new[] { "A-1", "A-2", "A-3", "A-4" }, held.Select(s => s.id.rowId + "-" + s.id.seatNum).OrderBy(s => s).ToArray());
+
+                Assert.Equal(4, w.Count("SELECT COUNT(*) FROM PLACE_REPRESENTATION WHERE STATUT_PLACE = 7"));
+                Assert.Equal(4, w.Count("SELECT COUNT(*) FROM LIGNE_RESERVATION LR JOIN RESERVATION R ON R.CLE_RESERVATION = LR.CLE_RESERVATION " +
+                    "WHERE LR.STATUT_LIGNERESERVATION = 6 AND R.STATUT_RESA = 'T' AND R.NOM_RESERVATION = 'Norverex session'"));
+            }
+        }
+    }
+}
