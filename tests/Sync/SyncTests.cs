@@ -36,5 +36,28 @@ namespace Norvatro.Tests.Sync
                     "WHERE LR.STATUT_LIGNERESERVATION = 6 AND R.STATUT_RESA = 'T' AND R.NOM_RESERVATION = 'Norverex session'"));
             }
         }
+
+        [Fact]
+        public void ReceiveIntegratesSalesAndMovesCursor()
+        {
+            using (SyncWorld w = new SyncWorld())
+            {
+                Assert.True(w.Send());
+                w.Sales(SyncWorld.Sale(500, "BC1", 1), SyncWorld.Sale(500, "BC2", 2));
+                NorverexManager3A m = w.Manager();
+                m.InitRapatriement(w.ConnectionString, 0, SyncWorld.UserKey, true, false);
+                m.RapatrierVentesGlobal(100);
+                Assert.True(m.bRapatriementSucces, string.Join("\n", w.Logs));
+
+                Assert.Equal(1, w.Count("SELECT COUNT(*) FROM RESERVATION WHERE NUM_TRANSACTION = '500'"));
+                Assert.Equal(2, w.Count("SELECT COUNT(*) FROM LIGNE_RESERVATION LR JOIN RESERVATION R ON R.CLE_RESERVATION = LR.CLE_RESERVATION WHERE R.NUM_TRANSACTION = '500' AND LR.PRIX_EURO = 20"));
+                Assert.Equal(1, w.Count("SELECT COUNT(*) FROM CLIENT WHERE NOM_CLIENT = 'MARTIN'"));
+                Assert.Equal(2, w.Count("SELECT COUNT(*) FROM BILLET_EDITE WHERE NUM_BILLET_EXTERIEUR IN ('BC1', 'BC2')"));
+                Assert.Equal(2, w.Count("SELECT COUNT(*) FROM NOMBREACCES_BILLET"));
+                Assert.True(w.Count("SELECT COUNT(*) FROM MOUVEMENT_CAISSE") > 0);
+                Assert.Equal(2, w.Count("SELECT COUNT(*) FROM LIGNE_RESERVATION WHERE STATUT_LIGNERESERVATION = 6"));
+                Assert.True(Convert.ToDateTime(w.Scalar("SELECT DATE_SYNC FROM SYNCDATA WHERE TYPE_SYNC = 1")) > DateTime.Now.AddMinutes(-5));
+            }
+        }
     }
 }
