@@ -59,5 +59,63 @@ namespace Norvatro.Tests.Sync
                 Assert.True(Convert.ToDateTime(w.Scalar("SELECT DATE_SYNC FROM SYNCDATA WHERE TYPE_SYNC = 1")) > DateTime.Now.AddMinutes(-5));
             }
         }
+
+        [Fact]
+        public void ReleaseAfterReceiveFreesAllotmentAndSeats()
+        {
+            using (SyncWorld w = new SyncWorld())
+            {
+                Assert.True(w.Send());
+                w.Sales(SyncWorld.Sale(500, "BC1", 1));
+                NorverexManager3A m = w.Manager();
+                m.InitRapatriement(w.ConnectionString, 0, SyncWorld.UserKey, true, false);
+                m.RapatrierVentesGlobal(100);
+                m.InitLiberation(w.ConnectionString, 0, SyncWorld.UserKey);
+                m.AddParametreSeance("1", "1", "1");
+                Assert.True(m.liberer(), string.Join("\n", w.Logs));
+
+                string session;
+                SOAPDENorverexEventService ws = w.Event(out session);
+                SOAPDEDateIdentifier date = ws.getDateIdentifiersFromPartnerIds(session, new[] { "1" }).Single();
+                Assert.Empty(ws.getAllotment(session, new SOAPDEAllotment { dateId = date }) ?? new SOAPDESeat[0]);
+                Assert.Equal(3, w.Count("SELECT COUNT(*) FROM PLACE_REPRESENTATION WHERE STATUT_PLACE = 0"));
+                Assert.Equal(0, w.Count("SELECT COUNT(*) FROM RESERVATION WHERE STATUT_RESA = 'T'"));
+                Assert.Equal(1, w.Count("SELECT COUNT(*) FROM LIGNE_RESERVATION LR JOIN BILLET_EDITE B ON B.CLE_LIGNE_RESERVATION = LR.CLE_LIGNERESERVATION WHERE B.NUM_BILLET_EXTERIEUR = 'BC1'"));
+            }
+        }
+
+        [Fact]
+        public void ReleaseRefusedWithoutSuccessfulReceive()
+        {
+            using (SyncWorld w = new SyncWorld())
+            {
+                Assert.True(w.Send());
+                NorverexManager3A m = w.Manager();
+                m.InitLiberation(w.ConnectionString, 0, SyncWorld.UserKey);
+                m.AddParametreSeance("1", "1", "1");
+                Assert.False(m.liberer());
+                Assert.Equal(4, w.Count("SELECT COUNT(*) FROM PLACE_REPRESENTATION WHERE STATUT_PLACE = 7"));
+            }
+        }
+
+        [Fact]
+        public void AboSendsPackWithItsLine()
+        {
+            using (SyncWorld w = new SyncWorld())
+            {
+                Assert.True(w.Send());
+                NorverexManager3A m = w.Manager();
+                m.InitTransmission(w.ConnectionString, 0, SyncWorld.UserKey, false);
+                m.AddParametreAbo("1", "2");
+                Assert.True(m.SendAbonnement(), string.Join("\n", w.Logs));
+
+                string session;
+                SOAPDENorverexEventService ws = w.Event(out session);
+                SOAPDEPackDate packDate = ws.getPackDates(session).Single();
+                Assert.Equal("1", packDate.packId.partnerId);
+                Assert.Equal("1", packDate.dateId.partnerId);
+                Assert.Equal(1, w.Count("SELECT STATUT_NORVEREX FROM FORMULE_ABO WHERE CLE_FORMULEABO = 1"));
+            }
+        }
     }
 }
