@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Norvatro.Norverex.BilletterieExterne;
+using Norvatro.Norverex.BilletterieExterne.Interfaces;
 using Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent;
 using Xunit;
 
@@ -116,6 +117,86 @@ namespace Norvatro.Tests.Sync
                 Assert.Equal("1", packDate.dateId.partnerId);
                 Assert.Equal(1, w.Count("SELECT STATUT_NORVEREX FROM FORMULE_ABO WHERE CLE_FORMULEABO = 1"));
             }
+        }
+
+        [Theory]
+        [InlineData(null, true)]
+        [InlineData("PWD_TRANSMISSION", false)]
+        [InlineData("PWD_RAPATRIEMENT", false)]
+        public void CheckTellsWhetherBothServicesAcceptTheLogin(string wrongPassword, bool expected)
+        {
+            using (SyncWorld w = new SyncWorld())
+            {
+                if (wrongPassword != null) w.Exec("UPDATE PARAM_NORVEREX SET " + wrongPassword + " = 'wrong'");
+                NorverexManager3A m = w.Manager();
+                m.InitManager(w.ConnectionString, 0, SyncWorld.UserKey);
+                Assert.Equal(expected, m.CheckWebServiceConnection(w.ConnectionString, 0));
+            }
+        }
+
+        /// <summary>Receives with a new manager, as the host does.</summary>
+        static NorverexManager3A Receive(SyncWorld w)
+        {
+            NorverexManager3A m = w.Manager();
+            m.InitRapatriement(w.ConnectionString, 0, SyncWorld.UserKey, true, false);
+            m.RapatrierVentesGlobal(100);
+            return m;
+        }
+
+        [Fact]
+        public void ReceiveOfUnknownWithdrawalModeRollsBack()
+        {
+            using (SyncWorld w = new SyncWorld())
+            {
+                Assert.True(w.Send());
+                w.Sales(SyncWorld.Sale(500, "BC1", 1), SyncWorld.Sale(501, "BC2", 2, 9));
+                Assert.False(Receive(w).bRapatriementSucces);
+                Assert.Equal(0, w.Count("SELECT COUNT(*) FROM RESERVATION WHERE NUM_TRANSACTION IN ('500', '501')"));
+                Assert.Equal(0, w.Count("SELECT COUNT(*) FROM BILLET_EDITE"));
+                Assert.Equal(4, w.Count("SELECT COUNT(*) FROM LIGNE_RESERVATION WHERE STATUT_LIGNERESERVATION = 6"));
+                Assert.Equal(new DateTime(2026, 1, 1), Convert.ToDateTime(w.Scalar("SELECT DATE_SYNC FROM SYNCDATA WHERE TYPE_SYNC = 1")));
+            }
+        }
+
+        [Fact]
+        public void ReceiveRefusedWhileCursorIsUnset()
+        {
+            using (SyncWorld w = new SyncWorld())
+            {
+                Assert.True(w.Send());
+                w.Exec("DELETE FROM SYNCDATA");
+                w.Sales(SyncWorld.Sale(500, "BC1", 1));
+                Assert.False(Receive(w).bRapatriementSucces);
+                Assert.Equal(0, w.Count("SELECT COUNT(*) FROM RESERVATION WHERE NUM_TRANSACTION = '500'"));
+                Assert.Equal(0, w.Count("SELECT COUNT(*) FROM SYNCDATA"));
+            }
+        }
+
+        [Fact]
+        public void TicketReceivedTwiceIsIntegratedOnce()
+        {
+            using (SyncWorld w = new SyncWorld())
+            {
+                Assert.True(w.Send());
+                w.Sales(SyncWorld.Sale(500, "BC1", 1));
+                Assert.True(Receive(w).bRapatriementSucces);
+                w.Exec("UPDATE SYNCDATA SET DATE_SYNC = '2026-01-01'");
+                Assert.True(Receive(w).bRapatriementSucces, string.Join("\n", w.Logs));
+                Assert.Equal(1, w.Count("SELECT COUNT(*) FROM RESERVATION WHERE NUM_TRANSACTION = '500'"));
+                Assert.Equal(1, w.Count("SELECT COUNT(*) FROM BILLET_EDITE"));
+            }
+        }
+
+        [Fact]
+        public void FactoryGivesOneManagerOfTheSolutionSet()
+        {
+            NorverexManagerFactory.Initialise(SolutionType.Manager3A);
+            INorverexManager m = NorverexManagerFactory.GetNorverexManager();
+            Assert.IsType<NorverexManager3A>(m);
+            Assert.Same(m, NorverexManagerFactory.GetNorverexManager());
+            NorverexManagerFactory.Initialise(SolutionType.ManagerSS);
+            Assert.Throws<Exception>(() => NorverexManagerFactory.GetNorverexManager());
+            NorverexManagerFactory.Initialise(SolutionType.Manager3A);
         }
     }
 }
