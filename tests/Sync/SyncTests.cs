@@ -198,5 +198,21 @@ namespace Norvatro.Tests.Sync
             Assert.Throws<Exception>(() => NorverexManagerFactory.GetNorverexManager());
             NorverexManagerFactory.Initialise(SolutionType.Manager3A);
         }
+
+        [Fact]
+        public void ReceiveIntegratesSaleOnSubscriptionPerformance()
+        {
+            using (SyncWorld w = new SyncWorld())
+            {
+                Assert.True(w.Send());
+                NorverexManager3A m = w.Manager();
+                m.InitTransmission(w.ConnectionString, 0, SyncWorld.UserKey, false);
+                m.AddParametreAbo("1", "2");
+                Assert.True(m.SendAbonnement());
+                w.Sales(SyncWorld.Sale(500, "BC1", 1));
+                Assert.True(Receive(w).bRapatriementSucces, string.Join("\n", w.Logs));
+                Assert.Equal(1, w.Count("SELECT COUNT(*) FROM BILLET_EDITE WHERE NUM_BILLET_EXTERIEUR = 'BC1'"));
+            }
+        }
     }
 }

@@ -1140,7 +1140,7 @@ namespace Norvatro.Norverex.BilletterieExterne
             List<string> listeOidsSeances, List<PackTicket> lstPackNorverex3A, DateTime lastDownloadDate)
         {
             if (lstPackNorverex3A.Count == 0) Log("Aucune formule d'abonnement a télécharger", EventLogEntryType.Information);
-            if (listeOidsSeances == null || listeOidsSeances.Count == 0) return null;
+            if ((listeOidsSeances == null || listeOidsSeances.Count == 0) && lstPackNorverex3A.Count == 0) return null;
            
             Dictionary<DateTime, List<string>> listDates = new Dictionary<DateTime, List<string>>();
 
