@@ -214,5 +214,21 @@ namespace Norvatro.Tests.Sync
                 Assert.Equal(1, w.Count("SELECT COUNT(*) FROM BILLET_EDITE WHERE NUM_BILLET_EXTERIEUR = 'BC1'"));
             }
         }
+
+        [Fact]
+        public void SendUnnumberedSendsQuantityAsQuota()
+        {
+            using (SyncWorld w = new SyncWorld())
+            {
+                w.Exec("UPDATE SALLE SET TYPE_SALLE = 1; UPDATE PLACE_REPRESENTATION SET NUM_PLACE = ''");
+                Assert.True(w.Send(), string.Join("\n", w.Logs));
+
+                string session;
+                SOAPDENorverexEventService ws = w.Event(out session);
+                SOAPDEDateIdentifier date = ws.getDateIdentifiersFromPartnerIds(session, new[] { "1" }).Single();
+                Assert.Equal(4, ws.getPriceQuotasByDateIds(session, new[] { date }).Single().quota);
+                Assert.Equal(4, w.Count("SELECT COUNT(*) FROM PLACE_REPRESENTATION WHERE STATUT_PLACE = 7"));
+            }
+        }
     }
 }
