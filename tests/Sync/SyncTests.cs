@@ -230,5 +230,22 @@ namespace Norvatro.Tests.Sync
                 Assert.Equal(4, w.Count("SELECT COUNT(*) FROM PLACE_REPRESENTATION WHERE STATUT_PLACE = 7"));
             }
         }
+
+        [Fact]
+        public void ReceiveOfSelectedPerformancesIntegratesTheirSales()
+        {
+            using (SyncWorld w = new SyncWorld())
+            {
+                Assert.True(w.Send());
+                w.Sales(SyncWorld.Sale(500, "BC1", 1));
+                NorverexManager3A m = w.Manager();
+                m.InitRapatriement(w.ConnectionString, 0, SyncWorld.UserKey, true, false);
+                m.AddParametreSeance("1", "1", "1");
+                m.RapatrierVentes();
+                Assert.True(m.bRapatriementSucces, string.Join("\n", w.Logs));
+                Assert.Equal(1, w.Count("SELECT COUNT(*) FROM BILLET_EDITE WHERE NUM_BILLET_EXTERIEUR = 'BC1'"));
+                Assert.Equal(1, w.Count("SELECT COUNT(*) FROM REPRESENTATION WHERE DATE_DERNIER_RAPATRIEMENT IS NOT NULL"));
+            }
+        }
     }
 }
