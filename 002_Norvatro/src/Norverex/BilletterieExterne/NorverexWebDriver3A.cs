@@ -602,8 +602,8 @@ namespace Norvatro.Norverex.BilletterieExterne
         }
 
         /// <summary>
-        /// Sends the subscription formula with its lines: at most one performance per line, at least
-        /// the mandatory lines (never under incrementLimit).
+        /// Sends the subscription formula with its lines: at most all its lines, at least the
+        /// mandatory ones plus incrementMiniLimit (never under incrementLimit).
         /// </summary>
         public SOAPDEPackIdentifier sendPack(string oidAbo, List<SOAPDEPackLine> lines, int incrementLimit, int incrementMiniLimit, string calcMinMax, string nomFo, List<SOAPDEPrice> prices)
         {
