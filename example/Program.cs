@@ -24,6 +24,11 @@ namespace Norvatro.Example
                     case "plan-print": return PlanPrint(args);
                     case "plan-edit": return PlanEdit(args);
                     case "plan-check": return PlanCheck(args);
+                    case "norverex-check": return NorverexCheck(args);
+                    case "norverex-send": return NorverexSend(args);
+                    case "norverex-abo": return NorverexAbo(args);
+                    case "norverex-receive": return NorverexReceive(args);
+                    case "norverex-release": return NorverexRelease(args);
                     default: return Usage();
                 }
             }

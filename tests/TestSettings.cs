@@ -12,13 +12,14 @@ namespace Norvatro.Tests
 {
     /// <summary>
     /// Under Mono the first SOAP proxy call puts System.Web's configuration in place, after which
-    /// appSettings read empty: the collections run by name, so 001's (Core), which read appSettings, come first.
+    /// appSettings read empty: 001's tests (Core), which read appSettings, run first, then the other collections by name.
     /// </summary>
     public class CollectionsByName : ITestCollectionOrderer
     {
         public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
         {
-            return testCollections.OrderBy(c => c.DisplayName, StringComparer.Ordinal);
+            return testCollections.OrderBy(c => c.DisplayName.Contains("Norvatro.Tests.Core.") ? 0 : 1)
+                .ThenBy(c => c.DisplayName, StringComparer.Ordinal);
         }
     }
 }
