@@ -96,7 +96,7 @@ namespace NorverexServices
                     .Set("paymentPlatform", s.PaymentPlatform).Set("paymentMethod", s.PaymentPlatform)
                     .Set("dateOfPurchase", s.DateOfPurchase).Set("dateOfDelete", s.DateOfDelete)
                     .Set("firstName", user.S("firstName")).Set("lastName", user.S("lastName")).Set("barcode", s.Barcode)
-                    .Set("isCancelled", s.Cancelled).Set("isDeleted", s.Cancelled)
+                    .Set("isCancelled", false).Set("isDeleted", s.Cancelled)
                     .Set("seatList", new NodeList("tns:SOAPDACnorverexSeat", new object[] { seat }));
             }
         }

@@ -7,7 +7,8 @@
 //   cancel;TRANSACTION_ID;CANCELLED_AT
 // DATE, PRICE and BLOCK are the back office's own ids (partnerId) of the performance, the price and
 // the block; ROW and NUMBER are empty for an unnumbered seat. Each sale line is one ticket of one
-// seat, its id the line's rank among the sales; a cancel line cancels all tickets of a transaction.
+// seat, its id the line's rank among the sales; a cancel line deletes (refunds) all tickets of a
+// transaction after their sale: isDeleted with its date, as the partner reports a cancelled sale.
 // Dates are written yyyy-MM-dd HH:mm:ss.
 using System;
 using System.Collections.Generic;
