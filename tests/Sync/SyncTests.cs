@@ -179,17 +179,11 @@ namespace Norvatro.Tests.Sync
             {
                 Assert.True(w.Send());
                 w.Sales(SyncWorld.Sale(500, "BC1", 1));
-                NorverexManager3A m = w.Manager();
-                m.InitRapatriement(w.ConnectionString, 0, SyncWorld.UserKey, true, false);
-                m.RapatrierVentesGlobal(100);
-                Assert.True(m.bRapatriementSucces);
+                Assert.True(Receive(w).bRapatriementSucces);
 
                 w.Sales(SyncWorld.Sale(500, "BC1", 1), "cancel;500;" + DateTime.Now.AddSeconds(1).ToString("yyyy-MM-dd HH:mm:ss"));
                 System.Threading.Thread.Sleep(2000);
-                m = w.Manager();
-                m.InitRapatriement(w.ConnectionString, 0, SyncWorld.UserKey, true, false);
-                m.RapatrierVentesGlobal(100);
-                Assert.True(m.bRapatriementSucces, string.Join("\n", w.Logs));
+                Assert.True(Receive(w).bRapatriementSucces, string.Join("\n", w.Logs));
                 Assert.True(1 == w.Count("SELECT COUNT(*) FROM LIGNE_RESERVATION LR JOIN BILLET_EDITE B ON B.CLE_LIGNE_RESERVATION = LR.CLE_LIGNERESERVATION WHERE B.NUM_BILLET_EXTERIEUR = 'BC1' AND LR.STATUT_LIGNERESERVATION = 2"), string.Join("\n", w.Logs));
             }
         }
