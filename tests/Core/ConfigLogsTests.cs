@@ -7,24 +7,25 @@ using Xunit;
 
 namespace Norvatro.Tests.Core
 {
-    // Job 2: ConfigLogs reads and applies the Logs* keys of a program's .exe.config (or of an app.config).
+    // Job 2: ConfigLogs reads and applies the Logs* keys of a program's .exe.config (or of an app.config);
+    // the program's folder and name keep their capitals.
     public class ConfigLogsTests : IDisposable
     {
-        readonly string dir = Path.Combine(Path.GetTempPath(), "norvatro-" + Guid.NewGuid().ToString("N"));
+        readonly string dir = Path.Combine(Path.GetTempPath(), "Norvatro-" + Guid.NewGuid().ToString("N"));
 
         public ConfigLogsTests() { Directory.CreateDirectory(dir); }
         public void Dispose() { Directory.Delete(dir, true); }
 
         string WriteProgram(string configName, string settings)
         {
-            File.WriteAllText(Path.Combine(dir, "prog.exe"), "");
+            File.WriteAllText(Path.Combine(dir, "Caisse.exe"), "");
             string config = Path.Combine(dir, configName);
             File.WriteAllText(config, "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings>" + settings + "</appSettings></configuration>");
-            return configName == "app.config" ? config : Path.Combine(dir, "prog.exe");
+            return configName == "app.config" ? config : Path.Combine(dir, "Caisse.exe");
         }
 
         [Theory]
-        [InlineData("prog.exe.config")]
+        [InlineData("Caisse.exe.config")]
         [InlineData("app.config")]
         public void GetConfigThenApplyConfig_ReadAndWriteTheLogsKeys(string configName)
         {
@@ -54,7 +55,7 @@ namespace Norvatro.Tests.Core
         [Fact]
         public void GetConfig_FromTheProgramFolder_FillsMissingKeysWithDefaults()
         {
-            WriteProgram("prog.exe.config", "");
+            WriteProgram("Caisse.exe.config", "");
             ConfigLogs config = ConfigLogs.GetConfig(dir);
             Assert.False(config.LogsActive);
             Assert.Empty(config.SendersActifs);
@@ -64,13 +65,13 @@ namespace Norvatro.Tests.Core
         [Fact]
         public void GetConfigAndApplyConfig_WithoutAProgramConfig_GiveNothing()
         {
-            File.WriteAllText(Path.Combine(dir, "prog.exe"), "");
+            File.WriteAllText(Path.Combine(dir, "Caisse.exe"), "");
             File.WriteAllText(Path.Combine(dir, "other.txt"), "");
-            Assert.Null(ConfigLogs.GetConfig(Path.Combine(dir, "prog.exe")));
+            Assert.Null(ConfigLogs.GetConfig(Path.Combine(dir, "Caisse.exe")));
             Assert.Null(ConfigLogs.GetConfig(Path.Combine(dir, "other.txt")));
             Assert.Null(ConfigLogs.GetConfig(dir));
-            Assert.False(ConfigLogs.ApplyConfig(new ConfigLogs(), Path.Combine(dir, "prog.exe")));
-            Assert.False(ConfigLogs.ApplyConfig(null, WriteProgram("prog.exe.config", "")));
+            Assert.False(ConfigLogs.ApplyConfig(new ConfigLogs(), Path.Combine(dir, "Caisse.exe")));
+            Assert.False(ConfigLogs.ApplyConfig(null, WriteProgram("Caisse.exe.config", "")));
         }
     }
 }

@@ -41,6 +41,7 @@ namespace Norvatro.Tests.Core
         {
             Assert.Equal(expected, UtilConfig.IsTrueValue(value));
         }
+
     }
 
     // Job 11: small helpers.
@@ -200,5 +201,28 @@ namespace Norvatro.Tests.Core
                 Assert.Equal(Color.Black.ToArgb(), bmp.GetPixel(1, 0).ToArgb());
             }
         }
+    }
+}
+
+// Job 4: a program's section group and its sections. Reading every section puts System.Web's configuration
+// in place, after which Mono reads appSettings empty: outside Core, this runs after 001's other tests.
+namespace Norvatro.Tests.Config
+{
+    public class UtilConfigSectionsTests
+    {
+        [Fact]
+        public void GetAndGetSections_FindTheProgramsGroupAndItsSections()
+        {
+            Assert.NotNull(UtilConfig.Get<BilletterieGroup>());
+            Assert.Equal(new[] { "Caisse", "Web" }, UtilConfig.GetSections<PointDeVenteSection>().Select(s => s.Nom).OrderBy(n => n));
+        }
+    }
+
+    // The section group and sections that tests/App.config declares.
+    public class BilletterieGroup : System.Configuration.ConfigurationSectionGroup { }
+    public class PointDeVenteSection : System.Configuration.ConfigurationSection
+    {
+        [System.Configuration.ConfigurationProperty("nom")]
+        public string Nom { get { return (string)this["nom"]; } }
     }
 }

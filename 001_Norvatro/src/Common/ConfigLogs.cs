@@ -59,7 +59,7 @@ namespace Norvatro.Common
                 }
                 else if (fi.Extension.ToLower() == ".exe")
                 {
-                    sPath = sPath.ToLower().Replace(".exe", ".exe.config");
+                    sPath = Path.ChangeExtension(sPath, ".exe.config");
                 }
                 if (File.Exists(sPath))
                 {
@@ -78,7 +78,7 @@ namespace Norvatro.Common
                 {
                     return null;
                 }
-                sPath = sConfig.ToLower().Replace(".exe.config", ".exe");
+                sPath = sConfig.EndsWith(".exe.config", StringComparison.OrdinalIgnoreCase) ? sConfig.Substring(0, sConfig.Length - ".config".Length) : sConfig;
             }
             else
             {

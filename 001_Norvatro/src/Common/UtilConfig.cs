@@ -122,9 +122,10 @@ namespace Norvatro.Common
         {
             if (oCoConf == null)
                 return null;
-            foreach (System.Configuration.ConfigurationSectionGroup group in oCoConf)
+            foreach (string sKey in oCoConf.Keys)
             {
-                if (System.Type.GetType(group.Type) == typeof(TypeGroupSection))
+                System.Configuration.ConfigurationSectionGroup group = oCoConf[sKey];
+                if (group.GetType() == typeof(TypeGroupSection))
                     return group as TypeGroupSection;
                 System.Configuration.ConfigurationSectionGroup oResult = Get<TypeGroupSection>(group.SectionGroups);
                 if (oResult != null)
@@ -146,10 +147,14 @@ namespace Norvatro.Common
         private static List<TypeSection> GetSections<TypeSection>(System.Configuration.ConfigurationSectionGroupCollection oGroupConf) where TypeSection : System.Configuration.ConfigurationElement
         {
             List<TypeSection> oResult = new List<TypeSection>();
-            foreach (System.Configuration.ConfigurationSectionGroup item in oGroupConf)
+            foreach (string sKey in oGroupConf.Keys)
             {
-                foreach (System.Configuration.ConfigurationSection section2 in item.Sections)
+                System.Configuration.ConfigurationSectionGroup item = oGroupConf[sKey];
+                foreach (string sSection in item.Sections.Keys)
                 {
+                    System.Configuration.ConfigurationSection section2;
+                    try { section2 = item.Sections[sSection]; }
+                    catch (NotImplementedException) { continue; } // sections que Mono ne sait pas lire (system.net/requestCaching)
                     TypeSection section = section2 as TypeSection;
                     if (section != null)
                         oResult.Add(section);
