@@ -2,6 +2,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using Norvatro.Tools.Sepa.Com;
 
 namespace Norvatro.Example
@@ -10,6 +11,7 @@ namespace Norvatro.Example
     {
         static int IbanCheck(string[] args)
         {
+            if (args.Length < 2) return Usage();
             IIBANWrapper iban = new IBANWrapper();
             Console.WriteLine(iban.Check(args[1]));
             return 0;
@@ -17,6 +19,7 @@ namespace Norvatro.Example
 
         static int IbanFromRib(string[] args)
         {
+            if (args.Length < 3) return Usage();
             IIBANWrapper iban = new IBANWrapper();
             Console.WriteLine(iban.FromRIB(args[1], args[2]));
             return 0;
@@ -24,6 +27,7 @@ namespace Norvatro.Example
 
         static int RibCheck(string[] args)
         {
+            if (args.Length < 2) return Usage();
             IRIBWrapper rib = new RIBWrapper();
             Console.WriteLine(rib.Check(args[1]));
             return 0;
@@ -31,6 +35,7 @@ namespace Norvatro.Example
 
         static int RibFromIban(string[] args)
         {
+            if (args.Length < 2) return Usage();
             IRIBWrapper rib = new RIBWrapper();
             Console.WriteLine(rib.FromIBAN(args[1]));
             return 0;
@@ -38,6 +43,7 @@ namespace Norvatro.Example
 
         static int Diacritics(string[] args)
         {
+            if (args.Length < 2) return Usage();
             ISepaToolBoxWrapper toolBox = new SepaToolBoxWrapper();
             Console.WriteLine(toolBox.RemoveDiacritics(args[1]));
             return 0;
@@ -49,6 +55,7 @@ namespace Norvatro.Example
         /// </summary>
         static int Sepa(string[] args)
         {
+            if (args.Length < 8) return Usage();
             int revision = int.Parse(args[1], CultureInfo.InvariantCulture);
             IDocumentHelper document = new SepaDocumentWrapper();
             if (!document.CreateDocumentHelper(revision))
@@ -56,7 +63,6 @@ namespace Norvatro.Example
                 Console.WriteLine("revision {0} refused", revision);
                 return 1;
             }
-            if (args.Length < 8) return Usage();
 
             string folder = args[2], creditor = args[3], bic = args[4], iban = args[5], ics = args[6];
             int count = args.Length - 7;
@@ -66,17 +72,23 @@ namespace Norvatro.Example
 
             string messageId = "NORVATRO" + DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
             document.AddGroupHeaderWithICS((double)sum, count, creditor, ics, messageId);
-            document.AddInstruction("PMT" + messageId, count, (double)sum, DateTime.Today, creditor, bic, iban, ics, false);
-            for (int i = 7; i < args.Length; i++)
+            // one instruction per sequence type, with its own count and sum (revision 2 holds the type on the instruction)
+            foreach (var instruction in args.Skip(7).Select((tx, n) => new { T = tx.Split(','), Id = n + 1 }).GroupBy(tx => tx.T[6]))
             {
-                string[] t = args[i].Split(',');
-                DateTime signed = DateTime.ParseExact(t[4], "yyyy-MM-dd", CultureInfo.InvariantCulture);
-                if (!document.AddTransactionToInstruction("PMT" + messageId, (i - 6).ToString(CultureInfo.InvariantCulture), messageId,
-                        double.Parse(t[5], CultureInfo.InvariantCulture), t[0], t[1], t[2], "Abonnement " + t[3],
-                        int.Parse(t[6], CultureInfo.InvariantCulture), t[3], signed))
+                string instructionId = "PMT" + messageId + "-" + instruction.Key;
+                document.AddInstruction(instructionId, instruction.Count(),
+                    (double)instruction.Sum(tx => decimal.Parse(tx.T[5], CultureInfo.InvariantCulture)), DateTime.Today, creditor, bic, iban, ics, false);
+                foreach (var tx in instruction)
                 {
-                    Console.WriteLine("transaction {0} refused", i - 6);
-                    return 1;
+                    string[] t = tx.T;
+                    DateTime signed = DateTime.ParseExact(t[4], "yyyy-MM-dd", CultureInfo.InvariantCulture);
+                    if (!document.AddTransactionToInstruction(instructionId, tx.Id.ToString(CultureInfo.InvariantCulture), messageId,
+                            double.Parse(t[5], CultureInfo.InvariantCulture), t[0], t[1], t[2], "Abonnement " + t[3],
+                            int.Parse(t[6], CultureInfo.InvariantCulture), t[3], signed))
+                    {
+                        Console.WriteLine("transaction {0} refused", tx.Id);
+                        return 1;
+                    }
                 }
             }
             if (!document.WriteToDisk(folder))
