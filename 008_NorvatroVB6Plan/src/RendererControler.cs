@@ -58,6 +58,8 @@ namespace Norvatro.VB6.Plan
 			this.hwnd = hwnd;
 			if (this.renderView != null && hwnd != IntPtr.Zero)
 			{
+				if (this.renderView.RenderHost != null)
+					this.renderView.RenderHost.ReleaseHandle();
 				this.renderView.AssignHandle(hwnd);
 			}
 		}
@@ -89,6 +91,7 @@ namespace Norvatro.VB6.Plan
 			if (this.renderViewMire != null)
 			{
 				this.renderViewMire.Display(cleContingentFiltrage, niveauZoom, displayNumSiege, clignotement);
+				this.renderViewMire.CleanupMire();
 				this.renderViewMire.Refresh();
 			}
 			if (this.renderViewEcranPublic != null)
@@ -350,10 +353,18 @@ namespace Norvatro.VB6.Plan
 			return sieges;
 		}
 
+		/// <summary>Repaints every view; the mire rebuilds its cached picture.</summary>
 		private void Refresh()
 		{
 			if (this.renderView != null)
 				this.renderView.Refresh();
+			if (this.renderViewMire != null)
+			{
+				this.renderViewMire.CleanupMire();
+				this.renderViewMire.Refresh();
+			}
+			if (this.renderViewEcranPublic != null)
+				this.renderViewEcranPublic.Refresh();
 		}
 
 		private void cleanupView()
