@@ -5,6 +5,7 @@ using System.IO.IsolatedStorage;
 using System.Reflection;
 using Microsoft.Win32;
 using Norvatro.VB6.Configuration;
+using Norvatro.VB6.Data;
 using Norvatro.VB6.Plan;
 using Xunit;
 
@@ -79,6 +80,14 @@ namespace Norvatro.Tests.Plan
 					Assert.Equal(enCours ? 0 : 1, c.RenderModel.Reserves.Count);
 				}
 			});
+		}
+
+		[Fact]
+		public void MySqlDataSource_hands_a_plain_connection_string_to_MySql_as_it_is()
+		{
+			string cs = "server=" + db.Cs.Server + ";port=" + db.Cs.Port + ";database=" + db.Cs.Database + ";uid=" + db.Cs.UserID + ";pwd=" + db.Cs.Password;
+			using (IDbConnection cn = new MySqlDataSource(cs).CreateConnection())
+				cn.Open();
 		}
 
 		[Fact]

@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using MySql.Data.MySqlClient;
 using System.Data.Common;
@@ -20,8 +21,11 @@ namespace Norvatro.VB6.Data
 
         public IDbConnection CreateConnection()
         {
-            // A "DSN=name" string is turned into MySql.Data's keywords from the ODBC.INI registry key.
-            return new MySqlConnection(new MySqlConnectionString(this.connectionString).ConnectionString);
+            // A "DSN=name" string is turned into MySql.Data's keywords from the ODBC.INI registry key;
+            // any other string goes to MySqlConnection as it is.
+            if (this.connectionString.TrimStart().StartsWith("DSN=", StringComparison.OrdinalIgnoreCase))
+                return new MySqlConnection(new MySqlConnectionString(this.connectionString).ConnectionString);
+            return new MySqlConnection(this.connectionString);
         }
 
         public DbDataAdapter CreateDataAdapter(string selectCommandText, IDbConnection connection)
