@@ -87,8 +87,8 @@ namespace Norvatro.Example
 		// plan-check ... [numplace|numplacebis|both]: VerifieSalle, the count of invalid seats
 		static int PlanCheck(string[] args)
 		{
-			if (args.Length < 9) { Console.Error.WriteLine("usage: plan-check " + PlanArgs + " [numplace|numplacebis|both]"); return 2; }
 			string what = args.Length > 9 ? args[9].ToLowerInvariant() : "numplace";
+			if (args.Length < 9 || Array.IndexOf(new[] { "numplace", "numplacebis", "both" }, what) < 0) { Console.Error.WriteLine("usage: plan-check " + PlanArgs + " [numplace|numplacebis|both]"); return 2; }
 			TypesVerification type = what == "both" ? TypesVerification.NumPlace | TypesVerification.NumPlaceBis
 				: what == "numplacebis" ? TypesVerification.NumPlaceBis : TypesVerification.NumPlace;
 			using (RendererControler c = PlanControler(args))
