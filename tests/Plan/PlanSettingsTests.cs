@@ -93,16 +93,29 @@ namespace Norvatro.Tests.Plan
 		[Fact]
 		public void LocalSettings_ConfigFile_keeps_its_sections_in_isolated_storage()
 		{
-			ConfigFile config = LocalSettings.ConfigFile;
-			config.ConfigSections["plan-test"] = "Orchestre";
-			config.ConfigSections["plan-zoom"] = 1536;
-			config.Save();
-
-			using (IsolatedStorageFileStream file = new IsolatedStorageFileStream("configVB6.xml", FileMode.Open, FileAccess.Read, FileShare.ReadWrite, LocalSettings.Storage))
+			// a new store of its own, not the user's: mono keeps the user's stores under XDG_CONFIG_HOME
+			string root = Path.Combine(Path.GetTempPath(), "norvatro-store-" + Guid.NewGuid().ToString("N"));
+			string old = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", root);
+			try
 			{
-				ConfigFile reread = (ConfigFile) typeof(ConfigFile).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(FileStream) }, null).Invoke(new object[] { file });
-				Assert.Equal("Orchestre", reread.ConfigSections["plan-test"]);
-				Assert.Equal(1536, reread.ConfigSections["plan-zoom"]);
+				ConfigFile config = LocalSettings.ConfigFile;
+				Assert.Empty(config.ConfigSections);
+				config.ConfigSections["plan-test"] = "Orchestre";
+				config.ConfigSections["plan-zoom"] = 1536;
+				config.Save();
+
+				using (IsolatedStorageFileStream file = new IsolatedStorageFileStream("configVB6.xml", FileMode.Open, FileAccess.Read, FileShare.ReadWrite, LocalSettings.Storage))
+				{
+					ConfigFile reread = (ConfigFile) typeof(ConfigFile).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(FileStream) }, null).Invoke(new object[] { file });
+					Assert.Equal("Orchestre", reread.ConfigSections["plan-test"]);
+					Assert.Equal(1536, reread.ConfigSections["plan-zoom"]);
+				}
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", old);
+				if (Directory.Exists(root)) Directory.Delete(root, true);
 			}
 		}
 	}
