@@ -4,9 +4,10 @@
  * session with connect, keeps its token, and sends one item at a time; the access-control session
  * (sales, users) is opened on first use.
  * Identifiers sent to the partner (partnerId) are the back office's own keys: the show, the venue,
- * the performance, the price category, the floor (block, with the venue in partSalleId), the
- * subscription formula and its line; a price carries "tariff-contingent-series-category" so that
- * a sold seat's price gives back its contingent and series.
+ * the performance, the show and price category ("show-category": a price group belongs to its
+ * show), the floor (block, with the venue in partSalleId), the subscription formula and its
+ * line; a price carries "tariff-contingent-series-category" so that a sold seat's price gives
+ * back its contingent and series.
  */
 using System;
 using System.Collections.Generic;
@@ -236,13 +237,14 @@ namespace Norvatro.Norverex.BilletterieExterne
         }
 
         /// <summary>
-        /// "dd/MM/yy HH:mm" of the data provider to the partner's "yyyy-MM-dd HH:mm:ss"
+        /// "dd/MM/yy HH:mm" of the data provider to the partner's "yyyy-MM-dd HH:mm:ss"; a
+        /// two-digit year is of this century
         /// </summary>
         private static string PartnerDate(string localDate)
         {
             DateTime d;
             if (DateTime.TryParseExact(localDate, new string[] { "dd/MM/yy HH:mm", "dd/MM/yy" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out d))
-                return ToolBox.GetStringFromDate(d);
+                return ToolBox.GetStringFromDate(d.Year < 2000 ? d.AddYears(100) : d);
             return string.Empty;
         }
 
@@ -280,7 +282,7 @@ namespace Norvatro.Norverex.BilletterieExterne
 
         private SOAPDEPriceGroupIdentifier SendPriceGroup(DataRow tarif, SOAPDEEventIdentifier eventId)
         {
-            string key = Str(tarif, "priceGroupId");
+            string key = (eventId == null ? null : eventId.partnerId) + "-" + Str(tarif, "priceGroupId");
             if (dicCatTarifCache.ContainsKey(key)) return dicCatTarifCache[key];
             SOAPDEPriceGroup group = new SOAPDEPriceGroup();
             group.id = new SOAPDEPriceGroupIdentifier();
@@ -561,8 +563,8 @@ namespace Norvatro.Norverex.BilletterieExterne
         }
 
         /// <summary>
-        /// One value per performance and price category of the line; the performances must have
-        /// been sent before.
+        /// One value per performance and price category of the line that has a price group for
+        /// the performance's event; the performances must have been sent before.
         /// </summary>
         public List<SOAPDEPackLineValue> sendPackLineValue(string oidAbo, string oidLigneAbo, Dictionary<string, SeanceAndContingent> listeOidsSeances, List<string> listOidsSeries, List<string> lstOidsCategorieTarif, bool priceable)
         {
@@ -577,10 +579,12 @@ namespace Norvatro.Norverex.BilletterieExterne
                     if (dateId == null) throw new Exception(string.Format("La représentation {0} n'a pas été transmise au partenaire.", oidSeance));
                     foreach (string oidCat in lstOidsCategorieTarif)
                     {
+                        string key = eventId.partnerId + "-" + oidCat;
+                        if (!dicCatTarifCache.ContainsKey(key)) continue;
                         SOAPDEPackLineValue v = new SOAPDEPackLineValue();
                         v.eventId = eventId;
                         v.dateId = dateId;
-                        v.priceGroupId = dicCatTarifCache.ContainsKey(oidCat) ? dicCatTarifCache[oidCat] : null;
+                        v.priceGroupId = dicCatTarifCache[key];
                         retour.Add(v);
                     }
                 }
