@@ -396,8 +396,9 @@ namespace Norvatro.Norverex.DataProvider
         }
 
         /// <summary>
-        /// Removes a subscription with its lines, shares and cash movements, and unlinks the
-        /// booking lines and bookings that pointed at its lines.
+        /// Removes a subscription with its lines, shares, cash movements and their payments, and
+        /// its customer-account debits with their history, and unlinks the booking lines and
+        /// bookings that pointed at its lines.
         /// </summary>
         public void RollBackAbonnement(string sCleAbo)
         {
@@ -405,7 +406,9 @@ namespace Norvatro.Norverex.DataProvider
             MySqlCommand cmd = new MySqlCommand(
                 " UPDATE LIGNE_RESERVATION LR JOIN LIGNE_ABONNEMENT LA ON LA.Cle_LigneAbo = LR.CLE_LIGNEABO SET LR.CLE_LIGNEABO = 0 WHERE LA.Cle_Abo = @abo; " +
                 " UPDATE RESERVATION R JOIN LIGNE_ABONNEMENT LA ON LA.Cle_LigneAbo = R.CLE_LIGNEABO SET R.CLE_LIGNEABO = 0 WHERE LA.Cle_Abo = @abo; " +
-                " DELETE EC FROM ENC_CAISSE EC JOIN MOUVEMENT_CAISSE MC ON MC.Cle_MvtCaisse = EC.CLE_MVTCAISSE WHERE MC.Cle_Abo = @abo; " +
+                " DELETE EC, E FROM ENC_CAISSE EC JOIN MOUVEMENT_CAISSE MC ON MC.Cle_MvtCaisse = EC.CLE_MVTCAISSE " +
+                " LEFT JOIN ENCAISSEMENT E ON E.CLE_ENCAISSEMENT = EC.CLE_ENCAISSEMENT WHERE MC.Cle_Abo = @abo; " +
+                " DELETE H, M FROM MVT_COMPTE_CLIENT M LEFT JOIN HISTORIQUE_CPTE_CLIENT H ON H.CLE_MVT_COMPTE_CLIENT = M.CLE_MVT_COMPTE_CLIENT WHERE M.CLE_ABONNEMENT = @abo; " +
                 " DELETE FROM MOUVEMENT_CAISSE WHERE Cle_Abo = @abo; " +
                 " DELETE FROM VENTILATION WHERE Cle_Abo = @abo; " +
                 " DELETE FROM LIGNE_ABONNEMENT WHERE Cle_Abo = @abo; " +
@@ -606,8 +609,9 @@ namespace Norvatro.Norverex.DataProvider
                 string[] cles = ligne.Split('-');
                 if (cles.Length < 2) continue;
                 MySqlCommand cmd = new MySqlCommand(" UPDATE LIGNE_RESERVATION SET CLE_RESERVATION = @resa, STATUT_LIGNERESERVATION = 6, PRIX_EURO = 0, PRIX_FRANC = 0, " +
-                    " DROIT_GARDE_EURO = 0, DROIT_GARDE_FRANC = 0, CLE_LIGNEABO = 0 WHERE CLE_LIGNERESERVATION = @ligne");
+                    " DROIT_GARDE_EURO = 0, DROIT_GARDE_FRANC = 0, CLE_LIGNEABO = 0, CLE_CAT_TARIF = @cat WHERE CLE_LIGNERESERVATION = @ligne");
                 AjouterParametre(cmd, "@resa", cles[1]);
+                AjouterParametre(cmd, "@cat", GetFirstCategorieTarifaire());
                 AjouterParametre(cmd, "@ligne", cles[0]);
                 ExecuteNonQuery(cmd);
                 if (!resasTransmises.Contains(cles[1])) resasTransmises.Add(cles[1]);
@@ -617,7 +621,7 @@ namespace Norvatro.Norverex.DataProvider
 
             SupprimerLignes("BILLET_EDITE", "CLE_BILLET_EDITE", alBilletEdite);
             SupprimerLignes("NOMBREACCES_BILLET", "CLE_NOMBREACCES_BILLET", alNombreAccesBillet);
-            SupprimerLignes("ENC_CAISSE", "CLE_MVTCAISSE", alMvtCaisse);
+            SupprimerLignes("EC, E USING ENC_CAISSE EC LEFT JOIN ENCAISSEMENT E ON E.CLE_ENCAISSEMENT = EC.CLE_ENCAISSEMENT", "EC.CLE_MVTCAISSE", alMvtCaisse);
             SupprimerLignes("MOUVEMENT_CAISSE", "Cle_MvtCaisse", alMvtCaisse);
             SupprimerLignes("HISTORIQUE_CPTE_CLIENT", "CLE_MVT_COMPTE_CLIENT", alCpteClient);
             SupprimerLignes("MVT_COMPTE_CLIENT", "CLE_MVT_COMPTE_CLIENT", alCpteClient);
