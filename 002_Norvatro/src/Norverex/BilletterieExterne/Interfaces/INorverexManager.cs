@@ -18,6 +18,12 @@ namespace Norvatro.Norverex.BilletterieExterne.Interfaces
 
         void InitManager(string p_ctnString, int p_type, string cleUtilisateur);
 
+        void InitTransmission(string p_ctnString, int p_type, string cleUtilisateur, bool informationsDetaillees);
+
+        void InitRapatriement(string p_ctnString, int p_type, string cleUtilisateur, bool integrerFraisRetraitRevendeur, bool informationsDetaillees);
+
+        void InitLiberation(string p_ctnString, int p_type, string cleUtilisateur);
+
         void AddParametreSeance(string cleSpectacle, string cleRepresentation, string cleContingent);
 
         bool SendContingent();
