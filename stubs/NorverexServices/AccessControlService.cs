@@ -10,27 +10,12 @@ namespace NorverexServices
     public partial class Partner
     {
         readonly HashSet<string> acSessions = new HashSet<string>();
-        string lastResult = "OK";
 
         public object CallAccessControl(string m, Node a)
         {
             if (m == "connect") return Connect(a, acSessions);
-            string session = a.S("sessionId") ?? "";
-            if (m == "isSessionConnected") return acSessions.Contains(session);
-            if (!acSessions.Contains(session)) throw new SoapFault("Session inconnue ou fermée");
-            if (m == "getLastResultCode") return lastResult == "OK" ? "0" : "1";
-            if (m == "getLastResultMessage") return lastResult;
-            try
-            {
-                object r = AccessControl(m, a);
-                lastResult = "OK";
-                return r;
-            }
-            catch (SoapFault f)
-            {
-                lastResult = f.Message;
-                throw;
-            }
+            if (!acSessions.Contains(a.S("sessionId") ?? "")) throw new SoapFault("Session inconnue ou fermée");
+            return AccessControl(m, a);
         }
 
         object AccessControl(string m, Node a)
@@ -47,17 +32,11 @@ namespace NorverexServices
                 case "getNorverexTicketList":
                     IEnumerable<Node> page = Tickets(packs).Where(t => In(t.S("dateOfPurchase"), a.S("fromDateOfPurchase"), a.S("toDateOfPurchase"))).Skip(a.I("offset"));
                     return Tickets(a.I("maxNumber") > 0 ? page.Take(a.I("maxNumber")) : page);
-                case "getNorverexTransactionListByDate":
-                    return Transactions(Tickets(packs).Where(t => In(t.S("dateOfPurchase"), a.S("fromDateOfPurchase"), a.S("toDateOfPurchase"))));
                 case "getDeletedNorverexTransactionListByDate":
                     return Transactions(Tickets(packs).Where(t => t.B("isDeleted") && In(t.S("dateOfDelete"), a.S("fromDateOfPurchase"), a.S("toDateOfPurchase"))));
                 case "getNorverexUserList":
                     Sales();
                     return new NodeList("tns:SOAPDACnorverexUser", a.Strings("userIdList").Select(int.Parse).Where(users.ContainsKey).Select(u => users[u].Copy()));
-                case "getSaleChannelByIdList":
-                    Sales();
-                    return new NodeList("tns:SOAPDACsaleChannel", a.Strings("saleChannelIdList").Select(int.Parse).Where(channels.ContainsKey)
-                        .Select(c => new Node("SOAPDACsaleChannel").Set("id", c).Set("name", channels[c])));
                 default: throw new SoapFault("Opération non prise en charge : " + m);
             }
         }

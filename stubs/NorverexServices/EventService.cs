@@ -26,7 +26,6 @@ namespace NorverexServices
             prices = new List<Node>(), dates = new List<Node>(), packs = new List<Node>();
         readonly Dictionary<Node, Node> blockGroups = new Dictionary<Node, Node>();
         readonly List<Held> held = new List<Held>();
-        Node lastStatus = Status(0, "OK");
 
         public Partner(string login, string password, string salesFile)
         {
@@ -35,27 +34,11 @@ namespace NorverexServices
             this.salesFile = salesFile;
         }
 
-        static Node Status(int code, string message)
-        {
-            return new Node("SOAPDEStatus").Set("code", code).Set("message", message);
-        }
-
         public object CallEvent(string m, Node a)
         {
             if (m == "connect") return Connect(a, eventSessions);
             if (!eventSessions.Contains(a.S("sessionId") ?? "")) throw new SoapFault("Session inconnue ou fermée");
-            if (m == "getLastCommandStatus") return lastStatus;
-            try
-            {
-                object r = Event(m, a);
-                lastStatus = Status(0, "OK");
-                return r;
-            }
-            catch (SoapFault f)
-            {
-                lastStatus = Status(1, f.Message);
-                throw;
-            }
+            return Event(m, a);
         }
 
         string Connect(Node a, HashSet<string> sessions)
@@ -77,34 +60,22 @@ namespace NorverexServices
                 case "getAllVenues": return List("SOAPDEVenue", venues);
                 case "getBlocksPerVenueId": return Venue(a.N("venueId"))["blocks"];
                 case "getBlockGroupsPerVenueId": return List("SOAPDEBlockGroup", new[] { blockGroups[Venue(a.N("venueId"))] });
-                case "getBlockGroupPerId": return blockGroups.Values.FirstOrDefault(g => Same(g.N("id"), a.N("blockGroupId")));
                 case "getBlockPerId": return venues.SelectMany(v => v.Nodes("blocks")).FirstOrDefault(b => SameBlock(b.N("id"), a.N("blockId")));
-                case "addEvent":
-                case "saveEvent": return Upsert(events, a.N("event"), "SOAPDEEventIdentifier");
+                case "addEvent": return Upsert(events, a.N("event"), "SOAPDEEventIdentifier");
                 case "getEventIdentifiersFromPartnerIds": return Ids("SOAPDEEventIdentifier", events, a.Strings("eventIds"));
                 case "addPriceGroup":
                     Node g = a.N("priceGroup");
                     g.Set("eventId", Ref(events, g.N("eventId"), "évènement"));
                     return Upsert(priceGroups, g, "SOAPDEPriceGroupIdentifier");
-                case "addPrice":
-                case "savePrice": return AddPrice(a.N("price"));
-                case "addPrices": return List("SOAPDEPriceIdentifier", a.Nodes("prices").Select(AddPrice));
-                case "getPriceByPartnerId": return Id(Find(prices, new Node("").Set("partnerId", a.S("partPriceId"))));
+                case "addPrice": return AddPrice(a.N("price"));
                 case "restorePriceIdentifier": return Id(Find(prices, a.N("priceId")));
-                case "addDate":
-                case "saveDate": return AddDate(a.N("date"));
+                case "addDate": return AddDate(a.N("date"));
                 case "getDate": return Find(dates, a.N("dateId"));
                 case "getDateIdentifiersFromPartnerIds": return Ids("SOAPDEDateIdentifier", dates, a.Strings("dateIds"));
                 case "restoreDateIdentifier": return Id(Find(dates, a.N("dateId")));
                 case "getPriceQuotasByDateIds": return Quotas(a.Nodes("dateIds").Select(d => Find(dates, Ref(dates, d, "représentation"))));
-                case "getPriceQuotasByEventId":
-                    Node ev = Ref(events, a.N("eventId"), "évènement");
-                    DateTime from = ParseDate(a.S("dateBegin"), DateTime.MinValue), to = ParseDate(a.S("dateEnd"), DateTime.MaxValue);
-                    return Quotas(dates.Where(d => Same(d.N("eventId"), ev) && ParseDate(d.S("startDate"), DateTime.MinValue) >= from && ParseDate(d.S("startDate"), DateTime.MinValue) <= to));
                 case "addAllotment": return List("SOAPDEAllotmentResult", AddAllotment(a.N("allotment")));
-                case "addAllotments": return List("SOAPDEAllotmentResult", a.Nodes("allotments").SelectMany(AddAllotment));
                 case "delAllotment": return List("SOAPDEAllotmentResult", DelAllotment(a.N("allotment"), ParseDate(a.S("dateOfLastRepatriation"), DateTime.MinValue)));
-                case "getAllotment": return List("SOAPDESeat", Matching(a.N("allotment")).Select(h => Seat(h, SalesOf(h.Date).Any(x => x.Block == h.Block && x.Row == h.Row && x.Number == h.Number) ? 3 : 1)));
                 case "addPack": return AddPack(a.N("pack"));
                 case "getPackDates": return List("SOAPDEPackDate", PackDates());
                 default: throw new SoapFault("Opération non prise en charge : " + m);

@@ -2,7 +2,6 @@
 // read from the data file named at start (read again when it changes). One record a line, fields
 // separated by ';', '#' starts a comment:
 //   user;ID;CIVILITY_ID;LAST_NAME;FIRST_NAME;EMAIL;ADDRESS;ZIP_CODE;CITY;COUNTRY_ID
-//   channel;ID;NAME
 //   sale;TRANSACTION_ID;DATE;PURCHASED_AT;USER_ID;CHANNEL_ID;DISTRIBUTION_METHOD;PAYMENT_PLATFORM;BARCODE;BLOCK;ROW;NUMBER;PRICE;AMOUNT_CENTS[;PACK_ID;PACK_TICKET_ID]
 //   cancel;TRANSACTION_ID;CANCELLED_AT
 // DATE, PRICE and BLOCK are the back office's own ids (partnerId) of the performance, the price and
@@ -33,7 +32,6 @@ namespace NorverexServices
         DateTime salesRead = DateTime.MinValue;
         List<Sale> sales = new List<Sale>();
         Dictionary<int, Node> users = new Dictionary<int, Node>();
-        Dictionary<int, string> channels = new Dictionary<int, string>();
 
         public static DateTime ParseDate(string s, DateTime byDefault)
         {
@@ -48,7 +46,6 @@ namespace NorverexServices
             salesRead = stamp;
             sales = new List<Sale>();
             users = new Dictionary<int, Node>();
-            channels = new Dictionary<int, string>();
             if (stamp == DateTime.MinValue) return sales;
             foreach (string line in File.ReadAllLines(salesFile))
             {
@@ -61,7 +58,6 @@ namespace NorverexServices
                             .Set("email", f[5]).Set("address", f[6]).Set("zipCode", f[7]).Set("city", f[8]).Set("countryId", i(9))
                             .Set("isAboNewsletter", false).Set("optin1", false).Set("optin2", false);
                         break;
-                    case "channel": channels[i(1)] = f[2]; break;
                     case "sale":
                         sales.Add(new Sale
                         {

@@ -5,7 +5,6 @@ namespace Norvatro.Norverex.BilletterieExterne.Models
     /// </summary>
     public enum SyncType
     {
-        Send = 0,
         Receive = 1
     }
 }

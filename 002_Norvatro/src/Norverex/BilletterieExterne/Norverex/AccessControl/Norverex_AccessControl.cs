@@ -1297,27 +1297,6 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.AccessControl {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.SoapTypeAttribute(Namespace="https://ssl.norverex.com/wssoap/")]
     public class SOAPDACpartnerTicket {
-        
-        private string barcodeField;
-        private int dateIdField;
-        private string firstNameField;
-        private string lastNameField;
-        private string priceNameField;
-        private int priceCentsField;
-        private string dateOfPurchaseField;
-        private bool isCancelledField;
-        private bool isDeletedField;
-        private SOAPDACnorverexSeat seatField;
-        public string barcode { get { return this.barcodeField; } set { this.barcodeField = value; } }
-        public int dateId { get { return this.dateIdField; } set { this.dateIdField = value; } }
-        public string firstName { get { return this.firstNameField; } set { this.firstNameField = value; } }
-        public string lastName { get { return this.lastNameField; } set { this.lastNameField = value; } }
-        public string priceName { get { return this.priceNameField; } set { this.priceNameField = value; } }
-        public int priceCents { get { return this.priceCentsField; } set { this.priceCentsField = value; } }
-        public string dateOfPurchase { get { return this.dateOfPurchaseField; } set { this.dateOfPurchaseField = value; } }
-        public bool isCancelled { get { return this.isCancelledField; } set { this.isCancelledField = value; } }
-        public bool isDeleted { get { return this.isDeletedField; } set { this.isDeletedField = value; } }
-        public SOAPDACnorverexSeat seat { get { return this.seatField; } set { this.seatField = value; } }
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
@@ -1326,10 +1305,5 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.AccessControl {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.SoapTypeAttribute(Namespace="https://ssl.norverex.com/wssoap/")]
     public class SOAPDACsaleChannel {
-        
-        private int idField;
-        private string nameField;
-        public int id { get { return this.idField; } set { this.idField = value; } }
-        public string name { get { return this.nameField; } set { this.nameField = value; } }
     }
 }

@@ -10,11 +10,6 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.SoapTypeAttribute(Namespace="https://ssl.norverex.com/wssoap/")]
     public class SOAPDEStatus {
-        
-        private int codeField;
-        private string messageField;
-        public int code { get { return this.codeField; } set { this.codeField = value; } }
-        public string message { get { return this.messageField; } set { this.messageField = value; } }
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
@@ -42,19 +37,15 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent {
         private string addressField;
         private string zipcodeField;
         private string cityField;
-        private string countryField;
         private int capacityField;
         private int seatingTypeField;
-        private SOAPDEBlock[] blocksField;
         public SOAPDEVenueIdentifier id { get { return this.idField; } set { this.idField = value; } }
         public string name { get { return this.nameField; } set { this.nameField = value; } }
         public string address { get { return this.addressField; } set { this.addressField = value; } }
         public string zipcode { get { return this.zipcodeField; } set { this.zipcodeField = value; } }
         public string city { get { return this.cityField; } set { this.cityField = value; } }
-        public string country { get { return this.countryField; } set { this.countryField = value; } }
         public int capacity { get { return this.capacityField; } set { this.capacityField = value; } }
         public int seatingType { get { return this.seatingTypeField; } set { this.seatingTypeField = value; } }
-        public SOAPDEBlock[] blocks { get { return this.blocksField; } set { this.blocksField = value; } }
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
@@ -65,9 +56,7 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent {
     public class SOAPDEBlockGroupIdentifier {
         
         private int norverexIdField;
-        private string partnerIdField;
         public int norverexId { get { return this.norverexIdField; } set { this.norverexIdField = value; } }
-        public string partnerId { get { return this.partnerIdField; } set { this.partnerIdField = value; } }
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
@@ -78,11 +67,7 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent {
     public class SOAPDEBlockGroup {
         
         private SOAPDEBlockGroupIdentifier idField;
-        private SOAPDEVenueIdentifier venueIdField;
-        private string nameField;
         public SOAPDEBlockGroupIdentifier id { get { return this.idField; } set { this.idField = value; } }
-        public SOAPDEVenueIdentifier venueId { get { return this.venueIdField; } set { this.venueIdField = value; } }
-        public string name { get { return this.nameField; } set { this.nameField = value; } }
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
@@ -108,13 +93,7 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent {
     public class SOAPDEBlock {
         
         private SOAPDEBlockIdentifier idField;
-        private SOAPDEBlockGroupIdentifier blockGroupIdField;
-        private string nameField;
-        private int nbSeatsField;
         public SOAPDEBlockIdentifier id { get { return this.idField; } set { this.idField = value; } }
-        public SOAPDEBlockGroupIdentifier blockGroupId { get { return this.blockGroupIdField; } set { this.blockGroupIdField = value; } }
-        public string name { get { return this.nameField; } set { this.nameField = value; } }
-        public int nbSeats { get { return this.nbSeatsField; } set { this.nbSeatsField = value; } }
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
@@ -140,11 +119,7 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent {
     public class SOAPDESeat {
         
         private SOAPDESeatIdentifier idField;
-        private int statusField;
-        private SOAPDEPriceIdentifier priceIdField;
         public SOAPDESeatIdentifier id { get { return this.idField; } set { this.idField = value; } }
-        public int status { get { return this.statusField; } set { this.statusField = value; } }
-        public SOAPDEPriceIdentifier priceId { get { return this.priceIdField; } set { this.priceIdField = value; } }
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
@@ -153,11 +128,6 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.SoapTypeAttribute(Namespace="https://ssl.norverex.com/wssoap/")]
     public class SOAPDEPromoterIdentifier {
-        
-        private int norverexIdField;
-        private string partnerIdField;
-        public int norverexId { get { return this.norverexIdField; } set { this.norverexIdField = value; } }
-        public string partnerId { get { return this.partnerIdField; } set { this.partnerIdField = value; } }
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
@@ -166,11 +136,6 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.SoapTypeAttribute(Namespace="https://ssl.norverex.com/wssoap/")]
     public class SOAPDEPromoter {
-        
-        private SOAPDEPromoterIdentifier idField;
-        private string nameField;
-        public SOAPDEPromoterIdentifier id { get { return this.idField; } set { this.idField = value; } }
-        public string name { get { return this.nameField; } set { this.nameField = value; } }
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
@@ -199,14 +164,12 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent {
         private int vatRateField;
         private string themeField;
         private string classificationField;
-        private SOAPDEPromoterIdentifier promoterIdField;
         public SOAPDEEventIdentifier id { get { return this.idField; } set { this.idField = value; } }
         public string name { get { return this.nameField; } set { this.nameField = value; } }
         public string description { get { return this.descriptionField; } set { this.descriptionField = value; } }
         public int vatRate { get { return this.vatRateField; } set { this.vatRateField = value; } }
         public string theme { get { return this.themeField; } set { this.themeField = value; } }
         public string classification { get { return this.classificationField; } set { this.classificationField = value; } }
-        public SOAPDEPromoterIdentifier promoterId { get { return this.promoterIdField; } set { this.promoterIdField = value; } }
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
@@ -291,13 +254,9 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent {
     public class SOAPDEPriceQuota {
         
         private SOAPDEPriceIdentifier priceIdField;
-        private SOAPDEDateIdentifier dateIdField;
         private int quotaField;
-        private int nbSeatsSoldField;
         public SOAPDEPriceIdentifier priceId { get { return this.priceIdField; } set { this.priceIdField = value; } }
-        public SOAPDEDateIdentifier dateId { get { return this.dateIdField; } set { this.dateIdField = value; } }
         public int quota { get { return this.quotaField; } set { this.quotaField = value; } }
-        public int nbSeatsSold { get { return this.nbSeatsSoldField; } set { this.nbSeatsSoldField = value; } }
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
@@ -368,16 +327,10 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent {
     [System.Xml.Serialization.SoapTypeAttribute(Namespace="https://ssl.norverex.com/wssoap/")]
     public class SOAPDEAllotmentResult {
         
-        private SOAPDEDateIdentifier dateIdField;
-        private SOAPDEBlockIdentifier blockIdField;
-        private int nbSeatsField;
         private int nbSeatsSoldField;
         private int nbSeatsInCartOrReservedField;
         private int nbSeatsInConflictsField;
         private SOAPDESeat[] seatsInConflictsField;
-        public SOAPDEDateIdentifier dateId { get { return this.dateIdField; } set { this.dateIdField = value; } }
-        public SOAPDEBlockIdentifier blockId { get { return this.blockIdField; } set { this.blockIdField = value; } }
-        public int nbSeats { get { return this.nbSeatsField; } set { this.nbSeatsField = value; } }
         public int nbSeatsSold { get { return this.nbSeatsSoldField; } set { this.nbSeatsSoldField = value; } }
         public int nbSeatsInCartOrReserved { get { return this.nbSeatsInCartOrReservedField; } set { this.nbSeatsInCartOrReservedField = value; } }
         public int nbSeatsInConflicts { get { return this.nbSeatsInConflictsField; } set { this.nbSeatsInConflictsField = value; } }
@@ -473,11 +426,6 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.SoapTypeAttribute(Namespace="https://ssl.norverex.com/wssoap/")]
     public class SOAPDEZoneIdentifier {
-        
-        private int norverexIdField;
-        private string partnerIdField;
-        public int norverexId { get { return this.norverexIdField; } set { this.norverexIdField = value; } }
-        public string partnerId { get { return this.partnerIdField; } set { this.partnerIdField = value; } }
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
@@ -486,13 +434,6 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.SoapTypeAttribute(Namespace="https://ssl.norverex.com/wssoap/")]
     public class SOAPDEZone {
-        
-        private SOAPDEZoneIdentifier idField;
-        private SOAPDEEventIdentifier eventIdField;
-        private string nameField;
-        public SOAPDEZoneIdentifier id { get { return this.idField; } set { this.idField = value; } }
-        public SOAPDEEventIdentifier eventId { get { return this.eventIdField; } set { this.eventIdField = value; } }
-        public string name { get { return this.nameField; } set { this.nameField = value; } }
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
@@ -501,11 +442,6 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.SoapTypeAttribute(Namespace="https://ssl.norverex.com/wssoap/")]
     public class SOAPDEAccessTypeIdentifier {
-        
-        private int norverexIdField;
-        private string partnerIdField;
-        public int norverexId { get { return this.norverexIdField; } set { this.norverexIdField = value; } }
-        public string partnerId { get { return this.partnerIdField; } set { this.partnerIdField = value; } }
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
@@ -514,11 +450,6 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.SoapTypeAttribute(Namespace="https://ssl.norverex.com/wssoap/")]
     public class SOAPDEAccessType {
-        
-        private SOAPDEAccessTypeIdentifier idField;
-        private string nameField;
-        public SOAPDEAccessTypeIdentifier id { get { return this.idField; } set { this.idField = value; } }
-        public string name { get { return this.nameField; } set { this.nameField = value; } }
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
@@ -527,13 +458,6 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.SoapTypeAttribute(Namespace="https://ssl.norverex.com/wssoap/")]
     public class SOAPDEAccessPointControl {
-        
-        private string partnerIdField;
-        private string nameField;
-        private SOAPDEZoneIdentifier[] zoneIdsField;
-        public string partnerId { get { return this.partnerIdField; } set { this.partnerIdField = value; } }
-        public string name { get { return this.nameField; } set { this.nameField = value; } }
-        public SOAPDEZoneIdentifier[] zoneIds { get { return this.zoneIdsField; } set { this.zoneIdsField = value; } }
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
@@ -542,12 +466,5 @@ namespace Norvatro.Norverex.BilletterieExterne.Norverex.NorverexEvent {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.SoapTypeAttribute(Namespace="https://ssl.norverex.com/wssoap/")]
     public class SOAPDEFormuleAdhesion {
-        
-        private string partnerIdField;
-        private string nameField;
-        private int amountCentsField;
-        public string partnerId { get { return this.partnerIdField; } set { this.partnerIdField = value; } }
-        public string name { get { return this.nameField; } set { this.nameField = value; } }
-        public int amountCents { get { return this.amountCentsField; } set { this.amountCentsField = value; } }
     }
 }
