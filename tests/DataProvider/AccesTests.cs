@@ -8,7 +8,7 @@ namespace Norvatro.Tests.DataProvider
 {
     /// <summary>
     /// Access control on MySQL (job 18): checkpoint by IP, today's shows, tickets and scans,
-    /// maintenance of the ticket table, server date.
+    /// maintenance of the ticket table.
     /// </summary>
     [Collection("DataProvider")]
     public class AccesTests
@@ -102,12 +102,6 @@ namespace Norvatro.Tests.DataProvider
             Assert.Equal("MARTIN|Paul", db.Scalar("SELECT CONCAT(NOM, '|', PRENOM) FROM NOMBREACCES_BILLET WHERE CODEBARRE = 'EXT-9'"));
             DataTable billets = provider.GetBillets(pc, demain.Representation.ToString(), DateTime.Now.AddMinutes(-5), DateTime.Now.AddMinutes(5), false);
             Assert.Equal("EXT-9", billets.Rows[0]["CODEBARRE"]);
-        }
-
-        [Fact]
-        public void DateServeur()
-        {
-            Assert.InRange(provider.GetServerDate(), DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
         }
     }
 

@@ -76,7 +76,8 @@ namespace Norvatro.Tests.DataProvider
 
             DataTable transmis = provider.GetContingentTransmit(canalWeb, s.Representation.ToString());
             Assert.Equal(attendus, transmis.Rows.Count);
-            Assert.Empty(provider.GetContingentATransmettre(canalWeb, s.Representation.ToString()).Rows.Cast());
+            db.Exec("UPDATE PLACE_REPRESENTATION SET STATUT_PLACE = 0 WHERE CLE_PLACEREPRESENTATION = " + s.Places[1]);
+            Assert.Equal(attendus - 1, provider.GetContingentATransmettre(canalWeb, s.Representation.ToString()).Rows.Count);
         }
     }
 }

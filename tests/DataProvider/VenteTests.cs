@@ -56,6 +56,9 @@ namespace Norvatro.Tests.DataProvider
             DataRow tarif = provider.GetTarifsForNorverexTransmit(rep, "54", true).Rows[0];
             Assert.Equal("Serie 1 - Plein|2000|150", tarif["libelle"] + "|" + Convert.ToDouble(tarif["Prix"]) + "|" + Convert.ToDouble(tarif["prodMargin"]));
             Assert.Empty(provider.GetTarifsForNorverexTransmit(rep, "54", false).Rows.Cast());
+            db.Exec("UPDATE PLACE_REPRESENTATION SET NUM_PLACE = '' WHERE CLE_PLACEREPRESENTATION = " + s.Places[1]);
+            Assert.True(provider.IsSeanceNumeroteMixte(rep, "54"));
+            Assert.Single(provider.GetTarifsForNorverexTransmit(rep, "54", false).Rows.Cast());
         }
 
         [Fact]
@@ -98,6 +101,7 @@ namespace Norvatro.Tests.DataProvider
         [Fact]
         public void VenteIntegreePuisAnnulee()
         {
+            db.Exec("INSERT INTO CATEGORIE_TARIFAIRE (LIBELLE_CAT_TARIF) VALUES ('Transmission')"); // the sale's category is not the first
             Seance s = db.CreerSeance("CURDATE() + INTERVAL 8 DAY", 52, 2);
             string rep = s.Representation.ToString();
             List<string> lignes;
@@ -151,10 +155,10 @@ namespace Norvatro.Tests.DataProvider
                 new List<string> { mvtCaisse, mvtFrais }, new List<string> { cc }, new List<string> { mvtLigne }, new List<string> { commande },
                 new List<string> { ligneCommande }, new List<string>(), new List<string>(), new List<string> { assoc });
             Assert.Equal(2, provider.GetQuantiteResa(resaT));
-            Assert.Equal(resaT + "|6|0", db.Scalar("SELECT CONCAT(CLE_RESERVATION, '|', STATUT_LIGNERESERVATION, '|', PRIX_EURO) FROM LIGNE_RESERVATION WHERE CLE_LIGNERESERVATION = " + lignes[0]));
+            Assert.Equal(resaT + "|6|0|" + provider.GetFirstCategorieTarifaire(), db.Scalar("SELECT CONCAT(CLE_RESERVATION, '|', STATUT_LIGNERESERVATION, '|', PRIX_EURO, '|', CLE_CAT_TARIF) FROM LIGNE_RESERVATION WHERE CLE_LIGNERESERVATION = " + lignes[0]));
             Assert.Equal(0L, Compter("RESERVATION", "CLE_RESERVATION = " + resa) + Compter("BILLET_EDITE", "CLE_BILLET_EDITE = " + billet)
                 + Compter("NOMBREACCES_BILLET", "CLE_NOMBREACCES_BILLET = " + acces) + Compter("MOUVEMENT_CAISSE", "Cle_MvtCaisse IN (" + mvtCaisse + "," + mvtFrais + ")")
-                + Compter("ENC_CAISSE", "CLE_MVTCAISSE = " + mvtCaisse) + Compter("MVT_COMPTE_CLIENT", "CLE_MVT_COMPTE_CLIENT = " + cc)
+                + Compter("ENC_CAISSE", "CLE_MVTCAISSE = " + mvtCaisse) + Compter("ENCAISSEMENT", "CLE_ENCAISSEMENT = " + encaissement) + Compter("MVT_COMPTE_CLIENT", "CLE_MVT_COMPTE_CLIENT = " + cc)
                 + Compter("HISTORIQUE_CPTE_CLIENT", "CLE_HISTORIQUE_CPTE_CLIENT = " + histo) + Compter("MOUVEMENT_LIGNE", "CLE_MVTLIGNE = " + mvtLigne)
                 + Compter("COMMANDE", "CLE_COMMANDE = " + commande) + Compter("LIGNE_COMMANDE", "CLE_LIGNECOMMANDE = " + ligneCommande));
             Assert.Equal(string.Empty, provider.GetResaFromTicket("555"));

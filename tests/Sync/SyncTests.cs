@@ -29,8 +29,10 @@ namespace Norvatro.Tests.Sync
                 SOAPDEPriceQuota quota = ws.getPriceQuotasByDateIds(session, new[] { date }).Single();
                 Assert.Equal("1-1-1-1", quota.priceId.partnerId);
                 Assert.Equal(4, quota.quota);
-                SOAPDESeat[] held = ws.getAllotment(session, new SOAPDEAllotment { dateId = date });
-                Assert.Equal(new[] { "A-1", "A-2", "A-3", "A-4" }, held.Select(s => s.id.rowId + "-" + s.id.seatNum).OrderBy(s => s).ToArray());
+                SOAPDEBlockIdentifier floor = new SOAPDEBlockIdentifier { partnerId = "1", partSalleId = "1" };
+                SOAPDESeatIdentifier[] seats = "12345".Select(n => new SOAPDESeatIdentifier { blockId = floor, rowId = "A", seatNum = n.ToString() }).ToArray();
+                SOAPDEAllotmentResult held = ws.addAllotment(session, new SOAPDEAllotment { dateId = date, priceIds = new[] { quota.priceId }, seats = seats }).Single();
+                Assert.Equal(new[] { "A-1", "A-2", "A-3", "A-4" }, held.seatsInConflicts.Select(x => x.id.rowId + "-" + x.id.seatNum).OrderBy(x => x).ToArray());
 
                 Assert.Equal(4, w.Count("SELECT COUNT(*) FROM PLACE_REPRESENTATION WHERE STATUT_PLACE = 7"));
                 Assert.Equal(4, w.Count("SELECT COUNT(*) FROM LIGNE_RESERVATION LR JOIN RESERVATION R ON R.CLE_RESERVATION = LR.CLE_RESERVATION " +
@@ -78,7 +80,9 @@ namespace Norvatro.Tests.Sync
                 string session;
                 SOAPDENorverexEventService ws = w.Event(out session);
                 SOAPDEDateIdentifier date = ws.getDateIdentifiersFromPartnerIds(session, new[] { "1" }).Single();
-                Assert.Empty(ws.getAllotment(session, new SOAPDEAllotment { dateId = date }) ?? new SOAPDESeat[0]);
+                SOAPDEBlockIdentifier[] floor = { new SOAPDEBlockIdentifier { partnerId = "1", partSalleId = "1" } };
+                Assert.Empty(ws.delAllotment(session, new SOAPDEAllotment { dateId = date, blockIds = floor }, null) ?? new SOAPDEAllotmentResult[0]);
+                Assert.Equal(new DateTime(2030, 3, 1, 20, 0, 0), Convert.ToDateTime(w.Scalar("SELECT VEL_DATE_FIN_VENTE FROM REPRESENTATION WHERE CLE_REPRESENTATION = 1")));
                 Assert.Equal(3, w.Count("SELECT COUNT(*) FROM PLACE_REPRESENTATION WHERE STATUT_PLACE = 0"));
                 Assert.Equal(0, w.Count("SELECT COUNT(*) FROM RESERVATION WHERE STATUT_RESA = 'T'"));
                 Assert.Equal(1, w.Count("SELECT COUNT(*) FROM LIGNE_RESERVATION LR JOIN BILLET_EDITE B ON B.CLE_LIGNE_RESERVATION = LR.CLE_LIGNERESERVATION WHERE B.NUM_BILLET_EXTERIEUR = 'BC1'"));
@@ -108,6 +112,7 @@ namespace Norvatro.Tests.Sync
                 NorverexManager3A m = w.Manager();
                 m.InitTransmission(w.ConnectionString, 0, SyncWorld.UserKey, false);
                 m.AddParametreAbo("1", "2");
+                m.AddParametreAbo("1", "1");
                 Assert.True(m.SendAbonnement(), string.Join("\n", w.Logs));
 
                 string session;
@@ -153,6 +158,7 @@ namespace Norvatro.Tests.Sync
                 Assert.False(Receive(w).bRapatriementSucces);
                 Assert.Equal(0, w.Count("SELECT COUNT(*) FROM RESERVATION WHERE NUM_TRANSACTION IN ('500', '501')"));
                 Assert.Equal(0, w.Count("SELECT COUNT(*) FROM BILLET_EDITE"));
+                Assert.Equal(0, w.Count("SELECT COUNT(*) FROM ENCAISSEMENT"));
                 Assert.Equal(4, w.Count("SELECT COUNT(*) FROM LIGNE_RESERVATION WHERE STATUT_LIGNERESERVATION = 6"));
                 Assert.Equal(new DateTime(2026, 1, 1), Convert.ToDateTime(w.Scalar("SELECT DATE_SYNC FROM SYNCDATA WHERE TYPE_SYNC = 1")));
             }
@@ -204,15 +210,68 @@ namespace Norvatro.Tests.Sync
         }
 
         [Fact]
-        public void FactoryGivesOneManagerOfTheSolutionSet()
+        public void FactoryGivesOneManagerThatReceives()
         {
-            NorverexManagerFactory.Initialise(SolutionType.Manager3A);
-            INorverexManager m = NorverexManagerFactory.GetNorverexManager();
-            Assert.IsType<NorverexManager3A>(m);
-            Assert.Same(m, NorverexManagerFactory.GetNorverexManager());
-            NorverexManagerFactory.Initialise(SolutionType.ManagerSS);
-            Assert.Throws<Exception>(() => NorverexManagerFactory.GetNorverexManager());
-            NorverexManagerFactory.Initialise(SolutionType.Manager3A);
+            using (SyncWorld w = new SyncWorld())
+            {
+                Assert.True(w.Send());
+                w.Sales(SyncWorld.Sale(500, "BC1", 1));
+                NorverexManagerFactory.Initialise(SolutionType.Manager3A);
+                INorverexManager m = NorverexManagerFactory.GetNorverexManager();
+                Assert.Same(m, NorverexManagerFactory.GetNorverexManager());
+                m.InitRapatriement(w.ConnectionString, 0, SyncWorld.UserKey, true, false);
+                m.RapatrierVentesGlobal(100);
+                Assert.Equal(1, w.Count("SELECT COUNT(*) FROM BILLET_EDITE WHERE NUM_BILLET_EXTERIEUR = 'BC1'"));
+                NorverexManagerFactory.Initialise(SolutionType.ManagerSS);
+                Assert.Throws<Exception>(() => NorverexManagerFactory.GetNorverexManager());
+                NorverexManagerFactory.Initialise(SolutionType.Manager3A);
+            }
+        }
+
+        [Fact]
+        public void SendOfTwoShowsKeepsTheirDatesAndPriceGroups()
+        {
+            using (SyncWorld w = new SyncWorld())
+            {
+                w.Exec(@"INSERT INTO SPECTACLE (CLE_SPECTACLE, NOM_SPECTACLE, TVA_DEPART) VALUES (2, 'Theatre', 5.5);
+INSERT INTO REPRESENTATION (CLE_REPRESENTATION, CLE_SPECTACLE, CLESALLE, LIBELLE_REPRESENTATION, DATE_REPRESENTATION, HEURE_REPRESENTATION, HEURE_FIN, STATUT_REPRESENTATION, VEL_DATE_DEBUT_VENTE, VEL_DATE_FIN_VENTE)
+  VALUES (2, 2, 1, 'Piece', '2031-05-02', '20:30', '22:30', 0, '2026-01-01 09:00', '2031-05-02 20:00');
+INSERT INTO TARIF_REPRESENTATION (CLE_TARIF_REPRESENTATION, CLE_REPRESENTATION, CLE_CAT_TARIF, CLE_SERIE, PRIX_EURO, DROIT_GARDE_EURO, INTERFACE, WEB) VALUES (3, 2, 1, 1, 25, 1, 1, 0);
+INSERT INTO PLAN_PLACE (CLE_PLACE) VALUES (5);
+INSERT INTO PLACE_REPRESENTATION (CLE_PLACE, CLE_REPRESENTATION, CLE_ETAGE, NUM_PLACE, ZONE, CLE_SERIE, LIBELLE_SERIE, CLE_CONTINGENT, LIBELLE_CONTINGENT, STATUT_PLACE)
+  VALUES (5, 2, 1, 'A-1', 'Z1', 1, 'Serie 1', 1, 'Partenaire', 0);");
+                NorverexManager3A m = w.Manager();
+                m.InitTransmission(w.ConnectionString, 0, SyncWorld.UserKey, false);
+                m.AddParametreSeance("1", "1", "1");
+                m.AddParametreSeance("2", "2", "1");
+                Assert.True(m.SendContingent(), string.Join("\n", w.Logs));
+
+                string session;
+                SOAPDENorverexEventService ws = w.Event(out session);
+                SOAPDEDate date = ws.getDate(session, ws.getDateIdentifiersFromPartnerIds(session, new[] { "2" }).Single());
+                Assert.Equal("2031-05-02 20:30:00|2031-05-02 20:00:00", date.startDate + "|" + date.salesEndDate);
+                Assert.Equal(2, m.Driver.dicCatTarifCache.Values.Select(g => g.norverexId).Distinct().Count());
+            }
+        }
+
+        [Fact]
+        public void PackReceivedTwiceIsPaidAndDebitedOnce()
+        {
+            using (SyncWorld w = new SyncWorld())
+            {
+                Assert.True(w.Send());
+                NorverexManager3A m = w.Manager();
+                m.InitTransmission(w.ConnectionString, 0, SyncWorld.UserKey, false);
+                m.AddParametreAbo("1", "2");
+                Assert.True(m.SendAbonnement());
+                w.Exec("UPDATE SITE SET UTILISE_COMPTECLIENT = 1");
+                w.Sales("sale;600;1;{at};7;3;1;2;PK1;1;;;2-1-1-2;1500;1;1", "sale;600;1;{at};7;3;1;2;BC1;1;A;1;2-1-1-2;1500;1;1");
+                Assert.True(Receive(w).bRapatriementSucces, string.Join("\n", w.Logs));
+                w.Exec("UPDATE SYNCDATA SET DATE_SYNC = '2026-01-01'");
+                Assert.True(Receive(w).bRapatriementSucces, string.Join("\n", w.Logs));
+                Assert.Equal(1, w.Count("SELECT COUNT(*) FROM MVT_COMPTE_CLIENT WHERE CLE_ABONNEMENT <> 0"));
+                Assert.Equal(0, w.Count("SELECT COUNT(*) FROM ENCAISSEMENT E LEFT JOIN ENC_CAISSE EC ON EC.CLE_ENCAISSEMENT = E.CLE_ENCAISSEMENT WHERE EC.CLE_MVTCAISSE IS NULL"));
+            }
         }
 
         [Fact]
