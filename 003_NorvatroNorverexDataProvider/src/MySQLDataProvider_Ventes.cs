@@ -597,7 +597,8 @@ namespace Norvatro.Norverex.DataProvider
 
         /// <summary>
         /// Undoes an integration that failed: the booking lines ("line-transmittedBooking") go back
-        /// to their transmitted booking, and every row the integration created is deleted.
+        /// to their transmitted booking with the category they were transmitted with, and every
+        /// row the integration created, payments included, is deleted.
         /// </summary>
         public void RollBack(List<string> listLigneResa, List<string> alListeResa, List<string> alBilletEdite,
             List<string> alNombreAccesBillet, List<string> alMvtCaisse, List<string> alCpteClient,
