@@ -65,19 +65,19 @@ namespace Norvatro.Example
             }
 
             string folder = args[2], creditor = args[3], bic = args[4], iban = args[5], ics = args[6];
-            int count = args.Length - 7;
-            decimal sum = 0;
-            for (int i = 7; i < args.Length; i++)
-                sum += decimal.Parse(args[i].Split(',')[5], CultureInfo.InvariantCulture);
+            var transactions = args.Skip(7).Select(tx => tx.Split(','))
+                .Select((t, n) => new { T = t, Id = n + 1, Amount = decimal.Parse(t[5], CultureInfo.InvariantCulture) }).ToList();
+            int count = transactions.Count;
+            decimal sum = transactions.Sum(tx => tx.Amount);
 
             string messageId = "NORVATRO" + DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
             document.AddGroupHeaderWithICS((double)sum, count, creditor, ics, messageId);
             // one instruction per sequence type, with its own count and sum (revision 2 holds the type on the instruction)
-            foreach (var instruction in args.Skip(7).Select((tx, n) => new { T = tx.Split(','), Id = n + 1 }).GroupBy(tx => tx.T[6]))
+            foreach (var instruction in transactions.GroupBy(tx => tx.T[6]))
             {
                 string instructionId = "PMT" + messageId + "-" + instruction.Key;
                 document.AddInstruction(instructionId, instruction.Count(),
-                    (double)instruction.Sum(tx => decimal.Parse(tx.T[5], CultureInfo.InvariantCulture)), DateTime.Today, creditor, bic, iban, ics, false);
+                    (double)instruction.Sum(tx => tx.Amount), DateTime.Today, creditor, bic, iban, ics, false);
                 foreach (var tx in instruction)
                 {
                     string[] t = tx.T;

@@ -89,15 +89,8 @@ namespace Norvatro.VB6.Plan
 			this.renderView.Display(cleContingentFiltrage, niveauZoom, displayNumSiege, clignotement);
 
 			if (this.renderViewMire != null)
-			{
 				this.renderViewMire.Display(cleContingentFiltrage, niveauZoom, displayNumSiege, clignotement);
-				this.renderViewMire.CleanupMire();
-				this.renderViewMire.Refresh();
-			}
-			if (this.renderViewEcranPublic != null)
-			{
-				this.renderViewEcranPublic.Refresh();
-			}
+			this.RefreshMireEtEcranPublic();
 		}
 
 		public void InitializeMire(IntPtr hwnd)
@@ -358,6 +351,11 @@ namespace Norvatro.VB6.Plan
 		{
 			if (this.renderView != null)
 				this.renderView.Refresh();
+			this.RefreshMireEtEcranPublic();
+		}
+
+		private void RefreshMireEtEcranPublic()
+		{
 			if (this.renderViewMire != null)
 			{
 				this.renderViewMire.CleanupMire();

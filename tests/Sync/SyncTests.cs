@@ -148,6 +148,16 @@ namespace Norvatro.Tests.Sync
             return m;
         }
 
+        /// <summary>The show, then its pack (formula 1, category 2), sent to the partner.</summary>
+        static void SendPack(SyncWorld w)
+        {
+            Assert.True(w.Send());
+            NorverexManager3A m = w.Manager();
+            m.InitTransmission(w.ConnectionString, 0, SyncWorld.UserKey, false);
+            m.AddParametreAbo("1", "2");
+            Assert.True(m.SendAbonnement());
+        }
+
         [Fact]
         public void ReceiveOfUnknownWithdrawalModeRollsBack()
         {
@@ -259,11 +269,7 @@ INSERT INTO PLACE_REPRESENTATION (CLE_PLACE, CLE_REPRESENTATION, CLE_ETAGE, NUM_
         {
             using (SyncWorld w = new SyncWorld())
             {
-                Assert.True(w.Send());
-                NorverexManager3A m = w.Manager();
-                m.InitTransmission(w.ConnectionString, 0, SyncWorld.UserKey, false);
-                m.AddParametreAbo("1", "2");
-                Assert.True(m.SendAbonnement());
+                SendPack(w);
                 w.Exec("UPDATE SITE SET UTILISE_COMPTECLIENT = 1");
                 w.Sales("sale;600;1;{at};7;3;1;2;PK1;1;;;2-1-1-2;1500;1;1", "sale;600;1;{at};7;3;1;2;BC1;1;A;1;2-1-1-2;1500;1;1");
                 Assert.True(Receive(w).bRapatriementSucces, string.Join("\n", w.Logs));
@@ -279,11 +285,7 @@ INSERT INTO PLACE_REPRESENTATION (CLE_PLACE, CLE_REPRESENTATION, CLE_ETAGE, NUM_
         {
             using (SyncWorld w = new SyncWorld())
             {
-                Assert.True(w.Send());
-                NorverexManager3A m = w.Manager();
-                m.InitTransmission(w.ConnectionString, 0, SyncWorld.UserKey, false);
-                m.AddParametreAbo("1", "2");
-                Assert.True(m.SendAbonnement());
+                SendPack(w);
                 w.Sales(SyncWorld.Sale(500, "BC1", 1));
                 Assert.True(Receive(w).bRapatriementSucces, string.Join("\n", w.Logs));
                 Assert.Equal(1, w.Count("SELECT COUNT(*) FROM BILLET_EDITE WHERE NUM_BILLET_EXTERIEUR = 'BC1'"));
