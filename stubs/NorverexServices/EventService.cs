@@ -231,7 +231,8 @@ namespace NorverexServices
             return allotment.Nodes("priceIds").Select(p => Ref(prices, p, "tarif").I("norverexId")).ToList();
         }
 
-        /// <summary>Holds the numbered seats of an allotment; a seat already held for the date is in conflict.</summary>
+        /// <summary>Holds the numbered seats of an allotment; a seat already held for the date, or whose
+        /// block names another venue than the date's, is in conflict.</summary>
         IEnumerable<Node> AddAllotment(Node allotment)
         {
             Node date = Find(dates, Ref(dates, allotment.N("dateId"), "représentation"));
@@ -241,9 +242,10 @@ namespace NorverexServices
             int taken = 0;
             foreach (Node s in allotment.Nodes("seats"))
             {
-                string block = Block(venue, s.N("blockId") ?? VenueBlock(date)).N("id").S("partnerId");
+                Node blockId = s.N("blockId") ?? VenueBlock(date), b = Block(venue, blockId);
+                string block = b.N("id").S("partnerId");
                 Held h = new Held { Date = date, Block = block, Row = s.S("rowId"), Number = s.S("seatNum"), Prices = keys };
-                if (held.Any(x => x.Date == date && x.Block == block && x.Row == h.Row && x.Number == h.Number)) conflicts.Add(Seat(h, 1));
+                if (!SameBlock(b.N("id"), blockId) || held.Any(x => x.Date == date && x.Block == block && x.Row == h.Row && x.Number == h.Number)) conflicts.Add(Seat(h, 1));
                 else { held.Add(h); taken++; }
             }
             yield return new Node("SOAPDEAllotmentResult").Set("dateId", Id(date)).Set("nbSeats", taken)

@@ -239,13 +239,14 @@ namespace Norvatro.Tests.Sync
         }
 
         [Fact]
-        public void SendOfTwoShowsKeepsTheirDatesAndPriceGroups()
+        public void SendOfTwoShowsKeepsTheirDatesPriceGroupsAndVenues()
         {
             using (SyncWorld w = new SyncWorld())
             {
                 w.Exec(@"INSERT INTO SPECTACLE (CLE_SPECTACLE, NOM_SPECTACLE, TVA_DEPART) VALUES (2, 'Theatre', 5.5);
+INSERT INTO SALLE (CLE_SALLE, NOM_SALLE, ADRESSE_SALLE, CODE_POSTAL_SALLE, VILLE_SALLE, TYPE_SALLE) VALUES (2, 'Petite salle', '2 place du Theatre', '75001', 'Paris', 0);
 INSERT INTO REPRESENTATION (CLE_REPRESENTATION, CLE_SPECTACLE, CLESALLE, LIBELLE_REPRESENTATION, DATE_REPRESENTATION, HEURE_REPRESENTATION, HEURE_FIN, STATUT_REPRESENTATION, VEL_DATE_DEBUT_VENTE, VEL_DATE_FIN_VENTE)
-  VALUES (2, 2, 1, 'Piece', '2031-05-02', '20:30', '22:30', 0, '2026-01-01 09:00', '2031-05-02 20:00');
+  VALUES (2, 2, 2, 'Piece', '2031-05-02', '20:30', '22:30', 0, '2026-01-01 09:00', '2031-05-02 20:00');
 INSERT INTO TARIF_REPRESENTATION (CLE_TARIF_REPRESENTATION, CLE_REPRESENTATION, CLE_CAT_TARIF, CLE_SERIE, PRIX_EURO, DROIT_GARDE_EURO, INTERFACE, WEB) VALUES (3, 2, 1, 1, 25, 1, 1, 0);
 INSERT INTO PLAN_PLACE (CLE_PLACE) VALUES (5);
 INSERT INTO PLACE_REPRESENTATION (CLE_PLACE, CLE_REPRESENTATION, CLE_ETAGE, NUM_PLACE, ZONE, CLE_SERIE, LIBELLE_SERIE, CLE_CONTINGENT, LIBELLE_CONTINGENT, STATUT_PLACE)
@@ -258,9 +259,13 @@ INSERT INTO PLACE_REPRESENTATION (CLE_PLACE, CLE_REPRESENTATION, CLE_ETAGE, NUM_
 
                 string session;
                 SOAPDENorverexEventService ws = w.Event(out session);
-                SOAPDEDate date = ws.getDate(session, ws.getDateIdentifiersFromPartnerIds(session, new[] { "2" }).Single());
+                SOAPDEDateIdentifier dateId = ws.getDateIdentifiersFromPartnerIds(session, new[] { "2" }).Single();
+                SOAPDEDate date = ws.getDate(session, dateId);
                 Assert.Equal("2031-05-02 20:30:00|2031-05-02 20:00:00", date.startDate + "|" + date.salesEndDate);
                 Assert.Equal(2, m.Driver.dicCatTarifCache.Values.Select(g => g.norverexId).Distinct().Count());
+                SOAPDESeatIdentifier seat = new SOAPDESeatIdentifier { blockId = new SOAPDEBlockIdentifier { partnerId = "1", partSalleId = "2" }, rowId = "A", seatNum = "1" };
+                SOAPDESeat held = ws.addAllotment(session, new SOAPDEAllotment { dateId = dateId, seats = new[] { seat } }).Single().seatsInConflicts.Single();
+                Assert.Equal("2", held.id.blockId.partSalleId);
             }
         }
 

@@ -500,18 +500,18 @@ namespace Norvatro.Norverex.BilletterieExterne
             {
                 ContingentSerieKey k = new ContingentSerieKey(Str(dr, "CleContingent"), Str(dr, "CleSerie"), oidSeance);
                 if (!deListPrices.ContainsKey(k)) continue;
-                string etage = Str(dr, "CleEtage");
-                if (!dicBlockIdCache.ContainsKey(etage))
+                string etage = Str(dr, "CleEtage"), bloc = oidSalle + "-" + etage;
+                if (!dicBlockIdCache.ContainsKey(bloc))
                 {
                     SOAPDEBlockIdentifier b = new SOAPDEBlockIdentifier();
                     b.partnerId = etage;
                     b.partSalleId = oidSalle;
-                    dicBlockIdCache[etage] = b;
+                    dicBlockIdCache[bloc] = b;
                 }
                 string rang, numero;
                 if (!ToolBox.ExtractRangEtNumero(Str(dr, "numPlace"), out rang, out numero)) numero = Str(dr, "numPlace");
                 SOAPDESeatIdentifier seat = new SOAPDESeatIdentifier();
-                seat.blockId = dicBlockIdCache[etage];
+                seat.blockId = dicBlockIdCache[bloc];
                 seat.rowId = rang;
                 seat.seatNum = numero;
                 dicSeatCache[Str(dr, "ClePlaceRepresentation")] = seat;
