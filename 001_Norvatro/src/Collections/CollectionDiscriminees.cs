@@ -319,7 +319,7 @@ namespace Norvatro.Collections
         /// Constructor
         /// </summary>
         /// <param name="capacity">Initial capacity</param>
-        public Queue(int capacity) : base()
+        public Queue(int capacity) : base(capacity)
         {}// .ctor
 
         /// <summary>
