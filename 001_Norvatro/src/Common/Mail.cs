@@ -237,7 +237,7 @@ namespace Norvatro.Common
             oMailSend.Body = emailBody;
             oMailSend.EMail = emailAddressTo;
 
-            if(string.IsNullOrEmpty(emailAddressTo) || !CheckEmailValide(emailAddressTo)) 
+            if(string.IsNullOrEmpty(emailAddressTo) || !CheckEmailsValide(emailAddressTo)) 
             {
                 LogsManager.Current.Log("Erreur lors d'une demande d'envoi de mail, l'adresse mail de destination est incorrecte : " + GetDescrip(oMailSend), "Mail-Error");
                 return false;    
@@ -247,6 +247,8 @@ namespace Norvatro.Common
             {
                 LogsManager.Current.Log("Demande d'envoi de mail (" + (i + 1).ToString() + "/" + EMailFactor.ToString() + ") " + GetDescrip(oMailSend), "Mail");
                 AddMailToStack(oMailSend);
+                if (!File.Exists(Path.Combine(UtilConfig.RepertoireTmpMails, oMailSend.Id + ".mail")))
+                    return false;
                 oMailSend.Id = Guid.NewGuid().ToString();
             }
             _oManualMail.Set();
@@ -535,11 +537,15 @@ namespace Norvatro.Common
         /// </summary>
         private static void StartAsynchroneMail()
         {
-            if (_bAsynchroneMailStarted)
-                return;
-            _bAsynchroneMailStarted = true;
-            Thread oThread = new Thread(CheckMailInStack);
-            oThread.Start();
+            lock (_oManualMail)
+            {
+                if (_bAsynchroneMailStarted)
+                    return;
+                _bAsynchroneMailStarted = true;
+                Thread oThread = new Thread(CheckMailInStack);
+                oThread.IsBackground = true;
+                oThread.Start();
+            }
         }
 
         /// <summary>
@@ -584,6 +590,16 @@ namespace Norvatro.Common
             catch (Exception) { }
 
             return m != null;
+        }
+
+        private static bool CheckEmailsValide(string sEmails)
+        {
+            foreach (string sEmail in sEmails.Split(','))
+            {
+                if (!CheckEmailValide(sEmail.Trim()))
+                    return false;
+            }
+            return true;
         }
 
         /// <summary>
