@@ -122,17 +122,25 @@ namespace Norvatro.Common.Win32
                                 repaintArea.Height = updaterect.bottom - updaterect.top;
                             }
 
-                            PaintEventArgs paintEvent = new PaintEventArgs(Graphics.FromHdc(graphicHandle), repaintArea);
-                            this.OnPaint(paintEvent);
-                            paintEvent.Dispose();
-
-                            if (isBeginPaint)
+                            Graphics paintGraphics = Graphics.FromHdc(graphicHandle);
+                            PaintEventArgs paintEvent = new PaintEventArgs(paintGraphics, repaintArea);
+                            try
                             {
-                                Win32.EndPaint(Handle, ref ps);
+                                this.OnPaint(paintEvent);
                             }
-                            else
+                            finally
                             {
-                                Win32.ReleaseDC(Handle, graphicHandle);
+                                paintEvent.Dispose();
+                                paintGraphics.Dispose();
+
+                                if (isBeginPaint)
+                                {
+                                    Win32.EndPaint(Handle, ref ps);
+                                }
+                                else
+                                {
+                                    Win32.ReleaseDC(Handle, graphicHandle);
+                                }
                             }
 
                             m.Result = (IntPtr)1;
@@ -253,7 +261,7 @@ namespace Norvatro.Common.Win32
 
             nbClicks = (int)button != 0 ? nbClicks : 0;
 
-            return new MouseEventArgs(button, nbClicks, (int)this.LoWordParam(msg.LParam), (int)this.HiWordParam(msg.LParam), 0);
+            return new MouseEventArgs(button, nbClicks, (int)unchecked((short)this.LoWordParam(msg.LParam)), (int)unchecked((short)this.HiWordParam(msg.LParam)), 0);
 
         }
 
@@ -425,7 +433,7 @@ namespace Norvatro.Common.Win32
 			if ( !mouseIsInside_ )
 			{
 				TRACKMOUSEEVENT track = new TRACKMOUSEEVENT();
-				track.cbSize = 16;
+				track.cbSize = Marshal.SizeOf(typeof(TRACKMOUSEEVENT));
 				track.hWnd = this.Handle;
 				track.dwFlags = 0x00000002;
 				track.dwHoverTime = 0;
