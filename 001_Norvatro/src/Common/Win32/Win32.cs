@@ -27,10 +27,10 @@ namespace Norvatro.Common.Win32
 
 	[StructLayout(LayoutKind.Sequential)]
 	public struct BITMAP {
-		public long bmType;
-		public long bmWidth;
-		public long bmHeight;
-		public long bmWidthBytes;
+		public int bmType;
+		public int bmWidth;
+		public int bmHeight;
+		public int bmWidthBytes;
 		public short bmPlanes;
 		public short bmBitsPixel;
 		public IntPtr bmBits;
@@ -48,11 +48,11 @@ namespace Norvatro.Common.Win32
 	[StructLayout(LayoutKind.Sequential)]
 	public struct KBDLLHOOKSTRUCT 
 	{
-		public UInt16 vkCode;
-		public UInt16 scanCode;
-		public UInt16 flags;
-		public UInt16 time;
-		public UInt16 dwExtraInfo;
+		public UInt32 vkCode;
+		public UInt32 scanCode;
+		public UInt32 flags;
+		public UInt32 time;
+		public IntPtr dwExtraInfo;
 	}	
 	
 	//http://msdn2.microsoft.com/en-us/library/ms644985.aspx
