@@ -59,6 +59,7 @@ namespace Norvatro.IO
                         catch (IOException exIo)
                         {
                             LoggerIO.Current.Log(exIo);
+                            fsIn.Close();
                             return false;
                         }
                     }
@@ -82,6 +83,9 @@ namespace Norvatro.IO
                     catch (IOException exIo2)
                     {
                         LoggerIO.Current.Log(exIo2);
+                        fsIn.Close();
+                        fsOut.Close();
+                        return false;
                     }
                     fsIn.Close();
                     fsOut.Close();
