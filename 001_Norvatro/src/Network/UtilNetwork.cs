@@ -91,8 +91,9 @@ namespace Norvatro.Network
         {
             List<SiteItem> oRetour = new List<SiteItem>();
 
-            DirectoryEntry root = new DirectoryEntry("IIS://localhost/W3SVC");
+            using (DirectoryEntry root = new DirectoryEntry("IIS://localhost/W3SVC"))
             foreach (DirectoryEntry site in root.Children)
+            using (site)
             {
                 root.RefreshCache();
 
@@ -107,9 +108,10 @@ namespace Norvatro.Network
                     try
                     {
                         string sitename = site.Properties["ServerComment"].Value.ToString();
-                        DirectoryEntry oChild = new DirectoryEntry("IIS://localhost/W3SVC/" + nNumber.ToString() + "/root");
+                        using (DirectoryEntry oChild = new DirectoryEntry("IIS://localhost/W3SVC/" + nNumber.ToString() + "/root"))
 
                         foreach (DirectoryEntry v in oChild.Children)
+                        using (v)
                         {
                             try
                             {
