@@ -18,9 +18,11 @@ namespace Norvatro.Registre
             try
             {
                 RegistryKey rk = Registry.LocalMachine;
-                RegistryKey rkRun = rk.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
-                rkRun.SetValue(sLibelle, sPath);
-                rkRun.Close();
+                using (RegistryKey rkRun = rk.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true))
+                {
+                    rkRun.SetValue(sLibelle, sPath);
+                    rkRun.Close();
+                }
             }
             catch
             {
@@ -39,9 +41,11 @@ namespace Norvatro.Registre
             try
             {
                 RegistryKey rk = Registry.LocalMachine;
-                RegistryKey rkRun = rk.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
-                rkRun.DeleteValue(sLibelle, true);
-                rkRun.Close();
+                using (RegistryKey rkRun = rk.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true))
+                {
+                    rkRun.DeleteValue(sLibelle, true);
+                    rkRun.Close();
+                }
             }
             catch
             {
@@ -71,13 +75,15 @@ namespace Norvatro.Registre
             try
             {
                 RegistryKey rk = Registry.LocalMachine;
-                RegistryKey rkRun = rk.CreateSubKey(@"SYSTEM\CurrentControlSet\Services\" + oSrv.ServiceName);
-                if (rkRun == null) return false;
+                using (RegistryKey rkRun = rk.CreateSubKey(@"SYSTEM\CurrentControlSet\Services\" + oSrv.ServiceName))
+                {
+                    if (rkRun == null) return false;
 
-                rkRun.SetValue("Type", 0x100);
-                rkRun.Close();
+                    rkRun.SetValue("Type", Convert.ToInt32(rkRun.GetValue("Type", 0)) | 0x100);
+                    rkRun.Close();
 
-                return true;
+                    return true;
+                }
             }
             catch
             {
