@@ -16,15 +16,20 @@ namespace Norvatro.Serialisation
         {
             try
             {
-                if (File.Exists(sPath))
-                    File.Delete(sPath);
-
                 XmlSerializer oSer = new XmlSerializer(oObj.GetType());
 
-                using (FileStream oFs = File.OpenWrite(sPath))
+                using (MemoryStream oMs = new MemoryStream())
                 {
-                    oSer.Serialize(oFs, oObj);
-                    oFs.Close();
+                    oSer.Serialize(oMs, oObj);
+
+                    if (File.Exists(sPath))
+                        File.Delete(sPath);
+
+                    using (FileStream oFs = File.OpenWrite(sPath))
+                    {
+                        oMs.WriteTo(oFs);
+                        oFs.Close();
+                    }
                 }
             }
             catch
