@@ -13,10 +13,13 @@ namespace Norvatro.Threading
         public ActionCaller()
         {
             // Enregistrer le caller dans la liste
-            _lstCallers.Add(this);
+            lock (_lstCallers)
+            {
+                _lstCallers.Add(this);
+            }
         }
 
-        public static List<ActionCaller> Callers { get { return new List<ActionCaller>(_lstCallers); } }
+        public static List<ActionCaller> Callers { get { lock (_lstCallers) { return new List<ActionCaller>(_lstCallers); } } }
 
 
         public bool AsyncCalling
@@ -119,9 +122,12 @@ namespace Norvatro.Threading
             StopTimer();
             UnFillInstance();
 
-            if (_lstCallers.Contains(this))
+            lock (_lstCallers)
             {
-                _lstCallers.Remove(this);
+                if (_lstCallers.Contains(this))
+                {
+                    _lstCallers.Remove(this);
+                }
             }
         }
 
@@ -315,7 +321,7 @@ namespace Norvatro.Threading
 
                 if (this.AsyncCalling)
                 {
-                    this.Delegue.BeginInvoke(Instance, null, null);
+                    this.Delegue.BeginInvoke(Instance, new AsyncCallback(EndCall), this.Delegue);
                 }
                 else
                 {
@@ -331,6 +337,18 @@ namespace Norvatro.Threading
                 return false;
             }
 
+        }
+
+        private static void EndCall(IAsyncResult oResult)
+        {
+            DActionToCall dAction = (DActionToCall)oResult.AsyncState;
+            try
+            {
+                dAction.EndInvoke(oResult);
+            }
+            catch (System.Exception)
+            {
+            }
         }
 
     }
