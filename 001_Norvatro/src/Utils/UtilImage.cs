@@ -18,7 +18,7 @@ namespace Norvatro.Utils
                 for (int x = 0; x < bmp.Width; x++)
                 {
                     Color oldPixelColor = bmp.GetPixel(x, y);
-                    Color newPixelColor = Color.FromArgb(255 - oldPixelColor.R, 255 - oldPixelColor.G, 255 - oldPixelColor.B);
+                    Color newPixelColor = Color.FromArgb(oldPixelColor.A, 255 - oldPixelColor.R, 255 - oldPixelColor.G, 255 - oldPixelColor.B);
 
                     bmp.SetPixel(x, y, newPixelColor);
                 }
