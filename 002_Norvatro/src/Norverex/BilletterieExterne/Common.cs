@@ -74,6 +74,7 @@ namespace Norvatro.Norverex.BilletterieExterne
 		private static Norverex.NorverexEvent.SOAPDENorverexEventService Wservice;
 		private string login;
 		private string password;
+		private string url;
 		/// <summary>
 		/// Session token from connect; a non-null, non-empty value is what the transfer methods
 		/// treat as an open session.
@@ -187,6 +188,7 @@ namespace Norvatro.Norverex.BilletterieExterne
 				else login = log;
 				if (pass == null) password = string.Empty;
 				else password = pass;
+				url = ctnString;
 				jeton = null;
 			}
 			catch (Exception ex)
@@ -242,6 +244,7 @@ namespace Norvatro.Norverex.BilletterieExterne
 				if (!string.IsNullOrEmpty(jeton)) { this.CloseWSSession(); }
 				System.Net.ServicePointManager.CertificatePolicy = new TrustAllCertificatesPolicy();
 				Wservice = new Norverex.NorverexEvent.SOAPDENorverexEventService();
+				Wservice.Url = url;
 				OnLog("DE start : connect", LogEventMessageType.DetailInfo);
 				jeton = Wservice.connect(login, password, null);
 				OnLog("DE end : connect", LogEventMessageType.DetailInfo);
