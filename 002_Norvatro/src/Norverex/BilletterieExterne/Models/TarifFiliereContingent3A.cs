@@ -61,5 +61,19 @@ namespace Norvatro.Norverex.BilletterieExterne.Models
                 (tarifOid == tfc.tarifOid) &&
                 (serieOid == tfc.serieOid) && (categorieTarifaireOid == tfc.categorieTarifaireOid));
         }
+
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (contingentOid == null ? 0 : contingentOid.GetHashCode());
+                hash = hash * 31 + (filiereOid == null ? 0 : filiereOid.GetHashCode());
+                hash = hash * 31 + (tarifOid == null ? 0 : tarifOid.GetHashCode());
+                hash = hash * 31 + (serieOid == null ? 0 : serieOid.GetHashCode());
+                hash = hash * 31 + (categorieTarifaireOid == null ? 0 : categorieTarifaireOid.GetHashCode());
+                return hash;
+            }
+        }
     }
 }
