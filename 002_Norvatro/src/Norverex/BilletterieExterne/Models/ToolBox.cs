@@ -32,7 +32,7 @@ namespace Norvatro.Norverex.BilletterieExterne.Models
 
                 if (RegexDateIso.IsMatch(sDate))
                 {
-                    tabDate = RegexDateSplitter.Split(sDate);
+                    tabDate = RegexDateSplitter.Split(sDate.Replace('T', ' '));
                     return new DateTime(int.Parse(tabDate[0]), int.Parse(tabDate[2]), int.Parse(tabDate[4]), int.Parse(tabDate[6]), int.Parse(tabDate[8]), int.Parse(tabDate[10]));
                 }
 
@@ -131,7 +131,7 @@ namespace Norvatro.Norverex.BilletterieExterne.Models
             key3 = key1;
             key4 = key1;
 
-            if (string.IsNullOrEmpty(key)) return false;
+            if (string.IsNullOrEmpty(key) || key.Length < 73) return false;
 
             key1 = key.Substring(0, 36);
             key2 = key.Substring(37, 36);
