@@ -46,6 +46,7 @@ namespace Norvatro.Tests.Sync
             using (SyncWorld w = new SyncWorld())
             {
                 Assert.True(w.Send());
+                w.Exec("UPDATE SITE SET LIMITE_RAPATRIEMENT = NULL");
                 w.Sales(SyncWorld.Sale(500, "BC1", 1), SyncWorld.Sale(500, "BC2", 2));
                 NorverexManager3A m = w.Manager();
                 m.InitRapatriement(w.ConnectionString, 0, SyncWorld.UserKey, true, false);

@@ -339,6 +339,7 @@ namespace Norvatro.Norverex.BilletterieExterne
                 }
                 catch (Exception)
                 {
+                    LimiteRapatriement = 200;
                 }
 
             }
@@ -3007,6 +3008,7 @@ namespace Norvatro.Norverex.BilletterieExterne
             bool isNonNumerote = false;
             bool isNumerote = false;
             bool isSuccess = true;
+            bool isGlobalSuccess = true;
 
             List<string> listOidsEspaceSeance = new List<string>();
             string cleSeance;
@@ -3075,7 +3077,9 @@ namespace Norvatro.Norverex.BilletterieExterne
 
                     foreach (KeyValuePair<ContingentSerieKey, List<SOAPDEPriceIdentifier>> tarifsForContingent in Tarifs)
                     {
+                        isGlobalSuccess = isGlobalSuccess && isSuccess;
                         isSuccess = true;
+                        nbConflitsDejaTraites = 0;
                         string Contingentoid = tarifsForContingent.Key.ContingentOid;
                         string Serieoid = tarifsForContingent.Key.SerieOid;
                         string oidfiliere = string.Empty;
@@ -3175,7 +3179,7 @@ namespace Norvatro.Norverex.BilletterieExterne
                 else this.DataProvider.UpdateStatutFormuleAbo(drFormuleAbo["CLE_FORMULEABO"].ToString(), 0);//Formule abonnement en cours de transmission
             }
 
-            return isSuccess;
+            return isGlobalSuccess && isSuccess;
         }
 
         //Récupère l'état des ventes du contingent chez le partenaire et le trace dans le log
@@ -3457,7 +3461,7 @@ namespace Norvatro.Norverex.BilletterieExterne
             {
                 if (!string.IsNullOrEmpty(args.Message))
                     Log(string.Format("Intégration des ventes terminée avec erreur :\n {0}.", args.Message), EventLogEntryType.Error);
-                else Log("Intégration des ventes terminée avec erreur.", EventLogEntryType.SuccessAudit);
+                else Log("Intégration des ventes terminée avec erreur.", EventLogEntryType.Error);
             }
         }  
         #endregion
