@@ -32,8 +32,18 @@ namespace Norvatro.Service.Norverex.InterfaceMultiRevendeurs.Caching
         private void startTimer()
         {
             timer = new Timer(20000); //20 sec
-            timer.Elapsed += new ElapsedEventHandler(timer_Elapsed);
+            WeakReference weakSelf = new WeakReference(this);
+            timer.Elapsed += (sender, e) => onTimerElapsed(weakSelf, sender, e);
             timer.Start();
+        }
+
+        private static void onTimerElapsed(WeakReference weakSelf, object sender, ElapsedEventArgs e)
+        {
+            CacheManager<T> self = weakSelf.Target as CacheManager<T>;
+            if (self != null)
+                self.timer_Elapsed(sender, e);
+            else
+                ((Timer)sender).Stop();
         }
 
         ~CacheManager()
