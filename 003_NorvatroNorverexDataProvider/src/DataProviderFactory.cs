@@ -14,6 +14,7 @@ namespace Norvatro.Norverex.DataProvider
         private static DataBaseType _DataBaseType;
         private static string _ConnectionString;
         private static bool _IsInitialise = false;
+        private static readonly object _ProviderLock = new object();
 
         static Dictionary<string, IDataProvider> _IDataProviders = new Dictionary<string, IDataProvider>();
 
@@ -46,18 +47,21 @@ namespace Norvatro.Norverex.DataProvider
             if (!_IsInitialise)
                 throw new Exception("Call Initialise(String pConnectionString,DataBaseType pDataBaseType) Methode first");
 
-            switch (_DataBaseType)
+            lock (_ProviderLock)
             {
-                case DataBaseType.MySQL:
-                    if (_MySQLDataProvider == null)
-                        _MySQLDataProvider = new MySQLDataProvider(_ConnectionString);
-                    return _MySQLDataProvider;
-                case DataBaseType.SQLServer:
-                    if (_SQLServerDataProvider == null)
-                        _SQLServerDataProvider = new SQLServerDataProvider(_ConnectionString);
-                    return _SQLServerDataProvider;
-                default:
-                    throw new Exception("Enabled to get the dataprovider");
+                switch (_DataBaseType)
+                {
+                    case DataBaseType.MySQL:
+                        if (_MySQLDataProvider == null)
+                            _MySQLDataProvider = new MySQLDataProvider(_ConnectionString);
+                        return _MySQLDataProvider;
+                    case DataBaseType.SQLServer:
+                        if (_SQLServerDataProvider == null)
+                            _SQLServerDataProvider = new SQLServerDataProvider(_ConnectionString);
+                        return _SQLServerDataProvider;
+                    default:
+                        throw new Exception("Enabled to get the dataprovider");
+                }
             }
         }
 
