@@ -401,6 +401,7 @@ namespace Norvatro.Norverex.DataProvider
             int statutRepresentation, int statutPlace,List<string> ListChoixSerie)
         {
             string listSerie = string.Join(",", ListChoixSerie.ConvertAll(serie => ClsmySql.SqlTexte(serie)).ToArray());
+            if (ListChoixSerie.Count == 0) listSerie = "NULL";
             string reqstring = " SELECT "
                 + " REPRESENTATION.LIBELLE_REPRESENTATION As LibelleRepresentation, "
                 + " REPRESENTATION.CLE_REPRESENTATION AS CleRepresentation, "
@@ -462,6 +463,7 @@ namespace Norvatro.Norverex.DataProvider
         public DataTable GetFiliereContingentAndNombrePlacesOfSeanceForFilieresExternesAbo(string oidSeance, string contingent, int statutPlace, List<string> ListChoixSerie)
         {
             string listSerie = string.Join(",", ListChoixSerie.ConvertAll(serie => ClsmySql.SqlTexte(serie)).ToArray());
+            if (ListChoixSerie.Count == 0) listSerie = "NULL";
             string reqstring = " SELECT "
                             + " REPRESENTATION.LIBELLE_REPRESENTATION As LibelleRepresentation, "
                             + " REPRESENTATION.CLE_REPRESENTATION AS CleRepresentation, "
