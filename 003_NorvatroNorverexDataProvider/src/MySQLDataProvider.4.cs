@@ -295,7 +295,7 @@ namespace Norvatro.Norverex.DataProvider
             nResult = ExecuteNonQuery(cmdReservation);
             cmdReservation.Parameters.Clear();
 
-            string sself = " SELECT MAX(Cle_Reservation) As LastID FROM RESERVATION";
+            string sself = " SELECT last_insert_id() As LastID";
 
             MySqlCommand cmdReservationCle = new MySqlCommand(sself);
             string idCommande = string.Empty;
@@ -413,7 +413,8 @@ namespace Norvatro.Norverex.DataProvider
             }
             catch (Exception)
             {
-                isRembourse = false;
+                dtFrais = dt;
+                return false;
             }
 
             if (dtResa == null || dtResa.Rows.Count == 0)
