@@ -167,7 +167,7 @@ namespace Norvatro.Norverex.DataProvider
         public string GetLigneResaFromLigneAbo(string LigneAbonne)
         {
             string _resa = "0";
-            if (string.IsNullOrEmpty(_resa)) return "0";
+            if (string.IsNullOrEmpty(LigneAbonne)) return "0";
             string sql = " SELECT " +
                              " CLE_LIGNERESERVATION " +
                              " FROM " +
@@ -187,7 +187,7 @@ namespace Norvatro.Norverex.DataProvider
         public string GetMvtCaisseForLigneAbo(string LigneAbonne)
         {
             string _resa = "0";
-            if (string.IsNullOrEmpty(_resa)) return "0";
+            if (string.IsNullOrEmpty(LigneAbonne)) return "0";
             string sql = " SELECT " +
                              "  mc.Cle_MvtCaisse" +
                              " FROM " +
