@@ -282,6 +282,9 @@ namespace Norvatro.Norverex.DataProvider
                 query.Append(" AND PLACE_REPRESENTATION.CLE_CONTINGENT IN ( ");
                 query.Append(listContingent);
                 query.Append(")");
+                query.Append(" AND SPECTACLE.CLE_SPECTACLE IN ( ");
+                query.Append(cle_Spec);
+                query.Append(")");
                 query.Append(" GROUP BY REPRESENTATION.Cle_Representation ");
                 query.Append(" ORDER BY REPRESENTATION.DATE_REPRESENTATION ,REPRESENTATION.HEURE_REPRESENTATION ");
                 MySql.Data.MySqlClient.MySqlCommand myCommande = new MySql.Data.MySqlClient.MySqlCommand(query.ToString());
