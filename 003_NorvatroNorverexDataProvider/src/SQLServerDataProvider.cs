@@ -114,7 +114,7 @@ namespace Norvatro.Norverex.DataProvider
             }
             finally
             {
-                closeConnection();
+                lock (_syncObject) { closeConnection(); }
             }
         }
 
@@ -187,7 +187,7 @@ namespace Norvatro.Norverex.DataProvider
             }
             finally
             {
-                closeConnection();
+                lock (_syncObject) { closeConnection(); }
             }
         }
 
@@ -217,7 +217,7 @@ namespace Norvatro.Norverex.DataProvider
             }
             finally
             {
-                closeConnection();
+                lock (_syncObject) { closeConnection(); }
             }
 
             return functionReturnValue;
@@ -983,7 +983,7 @@ namespace Norvatro.Norverex.DataProvider
                     strRequete.Append("'");
                 }
 
-                strRequete.Append("       INNER JOIN Blocage b ON ((b.ProduitStock = ps.OID AND b.Statut<>1) OR b.OID IS NULL)");
+                strRequete.Append("       WHERE (NOT EXISTS (SELECT 1 FROM Blocage b WHERE b.ProduitStock = ps.OID) OR EXISTS (SELECT 1 FROM Blocage b WHERE b.ProduitStock = ps.OID AND b.Statut<>1))");
 
                 //
                 // La requête utilisant la clause IN prenant en entrée des oids en chaîne de caractère avec une
@@ -2408,11 +2408,11 @@ namespace Norvatro.Norverex.DataProvider
             if (findPeriodDays > 0)
                 strRequete.AppendLine("declare @finHaute datetime");
 
-            strRequete.Append("set @date = '" + System.DateTime.Today + "'");
+            strRequete.Append("set @date = '" + System.DateTime.Today.ToString("yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "'");
             strRequete.Append("set @debut = '" + debut.ToString("yyyy-MM-ddTHH:mm:ss") + "'");
             strRequete.Append("set @fin = '" + fin.ToString("yyyy-MM-ddTHH:mm:ss") + "'");
             if (findPeriodDays > 0)
-                strRequete.Append("set @finHaute = '" + System.DateTime.Today.AddDays(findPeriodDays) + "'");
+                strRequete.Append("set @finHaute = '" + System.DateTime.Today.AddDays(findPeriodDays).ToString("yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "'");
             strRequete.AppendLine();
 
             strRequete.Append(" declare @seance table");
@@ -2432,7 +2432,7 @@ namespace Norvatro.Norverex.DataProvider
             strRequete.Append("\twhere supprime = 0");
             strRequete.Append("\tand archive = 0");
             strRequete.Append("\tand statut not in (1,2)");
-            strRequete.Append("\tand articlebilletterie in (" + strListeManif + ")");
+            strRequete.Append("\tand articlebilletterie in (" + (p_tableManif.Rows.Count > 0 ? strListeManif : "NULL") + ")");
 
             if (!bDatesPassees && !bIntervalleEnabled)
             {
