@@ -80,7 +80,7 @@ namespace Norvatro.Norverex.DataProvider
         /// <returns>string au bon formet pour MySQL</returns>
         public static string SqlHeure(DateTime heure)
         {
-            string heureString = heure.ToString("T");
+            string heureString = heure.ToString("HH:mm:ss", CultureInfo.InvariantCulture);
             heureString ="'"+ heureString+"'";
             return heureString;
         }
