@@ -68,7 +68,7 @@ namespace Norvatro.GaldaVo.Tools
         /// </summary>
         static Encoding GetXmlEncoding(string path)
         {
-            using (var streamReader = new StreamReader(path, false))
+            using (var streamReader = new StreamReader(path, true))
             {
                 var doc = new XmlDocument();
                 doc.XmlResolver = null;
@@ -82,17 +82,14 @@ namespace Norvatro.GaldaVo.Tools
         }
 
         /// <summary>
-        /// Null is returned as null; other strings pass through the source encoding's bytes into
-        /// the destination encoding.
+        /// Null is returned as null; other strings pass through the destination encoding's bytes.
         /// </summary>
         static string ConvertEncoding(Encoding srcEncoding, Encoding dstEncoding, string value)
         {
             if (value == null) return null;
 
-            var buffer = srcEncoding.GetBytes(value);
+            var buffer = dstEncoding.GetBytes(value);
                     
-            buffer = Encoding.Convert(srcEncoding, dstEncoding, buffer);
-
             return dstEncoding.GetString(buffer);
         }
 
@@ -239,13 +236,13 @@ namespace Norvatro.GaldaVo.Tools
             }
 
             // Values below this level are cleared so they don't carry into the next sibling; this
-            // level's own values are cleared only when the element has child nodes, and otherwise
-            // they stay until a later element overwrites them.
+            // level's own values are cleared only when the element has child nodes or is at the
+            // deepest level, and otherwise they stay until a later element overwrites them.
             for (int i = 0; i < columns.Length; i++)
             {
                 if (columns[i].Level > l)
                     values[i] = null;
-                else if (columns[i].Level == l && element.HasChildNodes)
+                else if (columns[i].Level == l && (element.HasChildNodes || l == level))
                     values[i] = null;
             }
         }

@@ -33,6 +33,7 @@ namespace Norvatro.Tests.Core
         public void WriteXmlToCsv_WritesOneRowPerDeepestElementWithItsAncestorsValues()
         {
             Assert.Equal(new[] { "a;b", "1;2", "1;3" }, Convert("<r a=\"1\"><i b=\"2\"/><i b=\"3\"/></r>", Encoding.UTF8));
+            Assert.Equal(new[] { "a;b", "1;2", "1;" }, Convert("<r a=\"1\"><i b=\"2\"/><i/></r>", Encoding.UTF8));
         }
 
         [Fact]
@@ -58,6 +59,7 @@ namespace Norvatro.Tests.Core
         {
             var latin1 = Encoding.GetEncoding("ISO-8859-1");
             Assert.Equal(new[] { "ville", "Orléans" }, Convert("<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?><r><l ville=\"Orléans\"/></r>", latin1));
+            Assert.Equal(new[] { "ville", "Orléans" }, Convert("<?xml version=\"1.0\" encoding=\"UTF-16\"?><r><l ville=\"Orléans\"/></r>", Encoding.Unicode));
         }
 
         [Fact]
