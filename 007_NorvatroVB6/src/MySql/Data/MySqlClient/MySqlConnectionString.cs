@@ -112,19 +112,30 @@ namespace MySql.Data.MySqlClient
  			return Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ODBC\ODBC.INI\" + dsn);
 		}
 
+		private string dsnValue( string dsn, string name )
+		{
+			using( RegistryKey key = dsnKey(dsn) )
+			{
+				if( key == null )
+					return "";
+				object val = key.GetValue( name );
+				return val == null ? "" : val.ToString();
+			}
+		}
+
 		private string GetDSNHostName( string dsn ) 
 		{
-			return dsnKey(dsn).GetValue( "Server" ).ToString();
+			return dsnValue( dsn, "Server" );
 		}
 
 		private string GetDSNDatabase( string dsn ) 
 		{
-			return dsnKey(dsn).GetValue( "Database" ).ToString();
+			return dsnValue( dsn, "Database" );
 		}
 
 		private uint GetDSNPort( string dsn )
 		{
-			string port = dsnKey(dsn).GetValue( "Port" ).ToString();
+			string port = dsnValue( dsn, "Port" );
 			if( port != "" && port != "0" )
 				return UInt32.Parse( port );
 			return 3306;
@@ -132,12 +143,12 @@ namespace MySql.Data.MySqlClient
 
 		private string GetDSNPassword( string dsn ) 
 		{
-			return dsnKey(dsn).GetValue( "Password" ).ToString();
+			return dsnValue( dsn, "Password" );
 		}
 
 		private string GetDSNUser( string dsn ) 
 		{
-			return dsnKey(dsn).GetValue( "User" ).ToString();
+			return dsnValue( dsn, "User" );
 		}
 
 		public string Host
