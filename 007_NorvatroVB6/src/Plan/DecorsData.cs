@@ -55,7 +55,7 @@ namespace Norvatro.VB6.Plan
 		{
 			if( matrixContains==null)
 			{
-				matrixContains = GetMatrix();
+				matrixContains = GetMatrix().Clone();
 				matrixContains.Invert();
 			}
 			PointF[] pointTransfo = {pointToCheck};
@@ -103,6 +103,7 @@ namespace Norvatro.VB6.Plan
 			Matrix matrix = GetMatrix( factorx, factory,xOffset,  yOffset    );
 
 			matrix.TransformPoints( pts );
+			matrix.Dispose();
 
 			int xmin = Math.Min( Math.Min( Math.Min(pts[0].X, pts[1].X  ), pts[2].X ), pts[3].X); 
 			int xmax = Math.Max( Math.Max( Math.Max(pts[0].X, pts[1].X  ), pts[2].X ), pts[3].X);
