@@ -138,7 +138,7 @@ namespace Norvatro.VB6.Plan
                 if (this.lastNiveauZoomPourTaille != this.NiveauZoom || this.taillePolice == 0)
                 {
                     ImageData imageData = this.RenderModel.GetImageDataPourNiveauZoomEtType(TypesImage.Fond, this.NiveauZoom);
-                    this.taillePolice = imageData.TaillePolice;
+                    this.taillePolice = imageData != null ? imageData.TaillePolice : 0;
                     this.lastNiveauZoomPourTaille = this.NiveauZoom;
                 }
                 return this.taillePolice; 
@@ -431,7 +431,7 @@ namespace Norvatro.VB6.Plan
 
             // This is a fast path: the seat found last time is tested before scanning the whole
             // model.
-            if (this.lastGetSiege != null)
+            if (this.lastGetSiege != null && dataSiege != null)
             {
                 if (this.lastGetSiege.Contains(pointToCheck, dataSiege.Size.Width, dataSiege.Size.Height))
                 {
@@ -498,7 +498,7 @@ namespace Norvatro.VB6.Plan
         {
             if (this.siegeMouseOver != null)
             {
-                this.OnSiegeMouseLeaved(this.siegeMouseOver);
+                this.siegeMouseOver = null;
             }
             moving = false;
         }
