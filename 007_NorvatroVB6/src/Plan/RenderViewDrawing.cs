@@ -38,7 +38,7 @@ namespace Norvatro.VB6.Plan {
 		bool bPremierChargement = false;
 		/// <summary>
 		/// Seat image last built by getRenderImage, tinted for the colour and seat type held in
-		/// oldCouleur and oldTypeSiege; RenderDecors also writes to it.
+		/// oldCouleur and oldTypeSiege.
 		/// </summary>
 		System.Drawing.Image tmpImage;
 		protected System.Drawing.Image ImageMasqueContingent { get { return this.GetImagePourNiveauZoomEtType(TypesImage.MasqueContingent); } }
@@ -138,9 +138,10 @@ namespace Norvatro.VB6.Plan {
 			try{
 				// d.Type is cast straight to TypesImage, so decor types use the same numbering as
 				// the image types.
-				tmpImage = new Bitmap(GetImagePourNiveauZoomEtType((TypesImage)d.Type));
-				Matrix m = d.GetMatrix(Factor, Factor, XOffset, YOffset);
-				m = RenderImage(backBuffer, m, tmpImage, clipRectangle);
+				using (Image decorImage = new Bitmap(GetImagePourNiveauZoomEtType((TypesImage)d.Type))) {
+					Matrix m = d.GetMatrix(Factor, Factor, XOffset, YOffset);
+					m = RenderImage(backBuffer, m, decorImage, clipRectangle);
+				}
 			} catch(Exception e){ throw new Exception("RenderViewDrawing.renderArray:" , e); }
 		}
 
@@ -205,8 +206,11 @@ namespace Norvatro.VB6.Plan {
 
 				// Measuring trailing spaces makes the centring match the width that is actually
 				// drawn.
-				SizeF textSize = backBuffer.MeasureString(text, new Font("Times New Roman", (float)taillePolice), new PointF(0,0), new StringFormat(StringFormatFlags.MeasureTrailingSpaces)); 
-				backBuffer.DrawString(text, new Font("Times New Roman", (float)taillePolice), Brushes.Black,  ((int)-(textSize.Width/2)) -1,  -(textSize.Height/2));
+				using (Font font = new Font("Times New Roman", (float)taillePolice))
+				using (StringFormat format = new StringFormat(StringFormatFlags.MeasureTrailingSpaces)) {
+					SizeF textSize = backBuffer.MeasureString(text, font, new PointF(0,0), format); 
+					backBuffer.DrawString(text, font, Brushes.Black,  ((int)-(textSize.Width/2)) -1,  -(textSize.Height/2));
+				}
 			} catch(Exception e){ throw new Exception("RenderViewDrawing.renderArray:" , e); }
 		}
 		/// <summary>
@@ -336,6 +340,7 @@ namespace Norvatro.VB6.Plan {
 			set{
 				try{
 					bgLoading = false;
+					tmpImage = null;
 					for (int i = 0; i < LoadedImages.Length; i++) {
 						var item = LoadedImages[i];
 						if (item != null) {
@@ -400,6 +405,7 @@ namespace Norvatro.VB6.Plan {
 				Image img = LoadedImages[0];
 				if (img !=null) return;
 				ImageData data = this.RenderModel.GetImageDataPourNiveauZoomEtType(TypesImage.Fond, this.NiveauZoom);
+				if (data == null) return;
 				img = Image.FromFile(data.FilePath );
 				DisposableQueue.Enqueue(img);
 				LoadedImages[0] = img;
