@@ -202,6 +202,7 @@ namespace Norvatro.VB6.Plan
                 {
                     if (RenderHost != null)
                     {
+                        if (this.backBufferMire != null) this.backBufferMire.Dispose();
                         this.backBufferMire = new System.Drawing.Bitmap(
                         RenderHost.Width, RenderHost.Height);
                         Image backgroundImage = null;
@@ -253,6 +254,9 @@ namespace Norvatro.VB6.Plan
                                 gBack.DrawImage(bmp, new Rectangle(
                                         left, top, width, height), 0, 0,
                                         bmp.Width, bmp.Height, GraphicsUnit.Pixel);
+                                gBack.Dispose();
+                                backBuffer.Dispose();
+                                bmp.Dispose();
 
                                 e.Graphics.DrawImage(this.backBufferMire, 0, 0,
                                     this.backBufferMire.Width,
