@@ -120,7 +120,10 @@ namespace Norvatro.VB6.Plan
                     rectSiege.Width = tailleSiege.Width;
                     rectSiege.Height = tailleSiege.Height;
                 }
-                backBuffer.FillRectangle(new SolidBrush(s.couleurSerie), rectSiege);
+                using (SolidBrush brush = new SolidBrush(s.couleurSerie))
+                    backBuffer.FillRectangle(brush, rectSiege);
+                m.Dispose();
+                m2.Dispose();
             }
             catch (Exception e)
             {
@@ -170,6 +173,9 @@ namespace Norvatro.VB6.Plan
                     gBack.DrawImage(bmp, new Rectangle(
                             0, 0, RenderHost.Width, RenderHost.Height), 0, 0,
                             bmp.Width, bmp.Height, GraphicsUnit.Pixel);
+                    gBack.Dispose();
+                    backBuffer.Dispose();
+                    bmp.Dispose();
                     backgroundImage.Dispose();
                     e.Graphics.DrawImage(this.backBufferMire, 0, 0,
                         this.backBufferMire.Width,
@@ -196,8 +202,10 @@ namespace Norvatro.VB6.Plan
         {
             base.OnMouseUp(sender, e);
             // Sends the click in host coordinates with the bitmap size so the receiver can turn it
-            // into a plan proportion; a click before the first paint finds no bitmap.
-            OnMireClicked(new PointF(e.X, e.Y), backBufferMire.Size);
+            // into a plan proportion; a click before the first paint finds no bitmap and sends
+            // nothing.
+            if (backBufferMire != null)
+                OnMireClicked(new PointF(e.X, e.Y), backBufferMire.Size);
             if (this.RenderHost != null) this.RenderHost.Refresh();
         }
 
