@@ -78,10 +78,11 @@ namespace Norvatro.VB6.Plan {
 			using(Bitmap printBmp = this.PrintBmp(printBackground,imprimeContingent,imprimeStatut,imprimeNumPlace,taillePolice,cleReservationFiltrage, new Size(1024,768) /* fixe : Taille d'affichage dans console.net sinon verB6 */)) {
 				using(Bitmap resizedBmp = new Bitmap(sizeCalcule.Width,sizeCalcule.Height)) {
 					using(Graphics gr = Graphics.FromImage(resizedBmp)) {
-						// The unscaled draw keeps the top-left part of the 1024×768 render.
+						// The unscaled draw is shifted so the seats' bounding box of the 1024×768
+						// render lands at the top-left.
 						// Anything beyond the computed size is cut off, and a larger size leaves
 						// the rest of the bitmap unpainted.
-						gr.DrawImageUnscaled(printBmp,0,0,printBmp.Width,printBmp.Height);
+						gr.DrawImageUnscaled(printBmp,(int)-x,(int)-y,printBmp.Width,printBmp.Height);
 						gr.Dispose();
 						// GetTempFileName creates an empty file, which the save overwrites; the
 						// file is not deleted here.
@@ -143,6 +144,7 @@ namespace Norvatro.VB6.Plan {
 				}else{
 					this.RenderSieges(g,imprimeContingent,imprimeStatut,false,cleReservationFiltrage,taillePolice,Rectangle.Empty,true,false);
 				}
+				g.Dispose();
 				return backBuffer;
 			}catch(Exception e){	
 				MessageBox.Show(e.Message + "\n" + e.StackTrace);
