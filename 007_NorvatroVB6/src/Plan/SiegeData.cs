@@ -399,9 +399,9 @@ public class SiegeData: ISiegeData
     {
         if (matrixContains == null)
         {
-            // This is the same cached instance GetMatrix() returns; Invert below changes it in
-            // place.
-            matrixContains = GetMatrix();
+            // A copy of the cached instance GetMatrix() returns; Invert below changes only the
+            // copy.
+            matrixContains = GetMatrix().Clone();
             matrixContains.Invert();
         }
         PointF[] point = new PointF[] { pointToCheck };
