@@ -71,6 +71,10 @@ namespace Norvatro.VB6.Plan
 		{
 			RenderModel.DataLoaded -= new EventHandler(RenderModel_DataLoaded);
 			RenderModel.SerieChanged -= new SiegeEventHandler(RenderModel_SerieChanged);
+			if (RenderHost != null)
+			{
+				RenderHost.SizeChanged -= new EventHandler(RenderHost_SizeChanged);
+			}
 
 			CleanupDirectX();
 			
@@ -97,9 +101,10 @@ namespace Norvatro.VB6.Plan
 			foreach(Contingent c in alContingentsToClean)
 			{
 				DisposeTexture(c.Tag as Texture);	
+				c.Tag = null;
 			}
-			// A new list replaces the old one, since the contingent Tags still point at disposed
-			// textures.
+			// A new list replaces the old one, since the contingent Tags have been cleared and
+			// their textures are reloaded on the next render.
 			alContingentsToClean = new System.Collections.ArrayList();
 
 			if (loadedTexture != null)
@@ -350,10 +355,15 @@ namespace Norvatro.VB6.Plan
 
 			// The surface uses the back buffer format in system memory, as UpdateSurface requires
 			// its source to be in system memory with a format matching the destination.
-			surfaceBackground = d3dDevice.CreateOffscreenPlainSurface(image.Size.Width, image.Size.Height, this.backbufferFormat, Pool.SystemMemory);
-            SurfaceLoader.FromFile(surfaceBackground, image.FilePath, Filter.None, 0);
-
-			bgLoading = false;
+			try
+			{
+				surfaceBackground = d3dDevice.CreateOffscreenPlainSurface(image.Size.Width, image.Size.Height, this.backbufferFormat, Pool.SystemMemory);
+	            SurfaceLoader.FromFile(surfaceBackground, image.FilePath, Filter.None, 0);
+			}
+			finally
+			{
+				bgLoading = false;
+			}
 
 			// Triggers a repaint so the freshly loaded background appears without waiting for the
 			// next user action.
