@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Norvatro.Tests.Core
 {
-    // Job 2: ConfigLogs reads and applies the Logs* keys of a program's .exe.config (or of an app.config);
+    // ConfigLogs reads and applies the Logs* keys of a program's .exe.config (or of an app.config);
     // the program's folder and name keep their capitals.
     public class ConfigLogsTests : IDisposable
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Norvatro.Tests.Core
 {
-    // Job 9: COM Drawing.DecoupeImage(w, h, file) through IDrawing cuts an image into JPEG tiles.
+    // COM Drawing.DecoupeImage(w, h, file) through IDrawing cuts an image into JPEG tiles.
     public class DrawingTests : IDisposable
     {
         readonly string image = Path.Combine(Path.GetTempPath(), "norvatro-" + Guid.NewGuid().ToString("N") + ".png");

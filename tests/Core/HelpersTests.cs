@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Norvatro.Tests.Core
 {
-    // Job 4: UtilConfig values and folders.
+    // UtilConfig values and folders.
     public class UtilConfigTests
     {
         [Fact]
@@ -44,7 +44,7 @@ namespace Norvatro.Tests.Core
 
     }
 
-    // Job 11: small helpers.
+    // Small helpers.
     public class HelpersTests : IDisposable
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "norvatro-" + Guid.NewGuid().ToString("N"));
@@ -204,7 +204,7 @@ namespace Norvatro.Tests.Core
     }
 }
 
-// Job 4: a program's section group and its sections. Reading every section puts System.Web's configuration
+// A program's section group and its sections. Reading every section puts System.Web's configuration
 // in place, after which Mono reads appSettings empty: outside Core, this runs after 001's other tests.
 namespace Norvatro.Tests.Config
 {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Norvatro.Tests.Core
 {
-    // Job 1: LogsManager / LoggerIO / LoggerConfig, with the Logs* keys and RepertoireLog of tests/App.config.
+    // LogsManager / LoggerIO / LoggerConfig, with the Logs* keys and RepertoireLog of tests/App.config.
     public class LogsTests
     {
         class OtherLogger : LogsManager

@@ -67,7 +67,7 @@ asyncore.loop()
         }
     }
 
-    // Job 3: Mail spools a mail file in RepertoireTmpMails and sends it by SMTP (host from the SmtpServer key).
+    // Mail spools a mail file in RepertoireTmpMails and sends it by SMTP (host from the SmtpServer key).
     public class MailTests : IClassFixture<SmtpListener>
     {
         readonly SmtpListener smtp;

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Norvatro.Tests.Core
 {
-    // Job 23: COM ParserXmlToCsv.WriteXmlToCsv(xml, csv) through IParserXmlToCsv.
+    // COM ParserXmlToCsv.WriteXmlToCsv(xml, csv) through IParserXmlToCsv.
     public class ParserXmlToCsvTests : IDisposable
     {
         readonly string xml = Path.Combine(Path.GetTempPath(), "norvatro-" + Guid.NewGuid().ToString("N") + ".xml");

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Norvatro.Tests.Core
 {
-    // Job 8: ToolTexteFormater.Format, CasterBasic.GetX, SToolDate, RtfDocument.
+    // ToolTexteFormater.Format, CasterBasic.GetX, SToolDate, RtfDocument.
     public class TextTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Norvatro.Tests.Core
 {
-    // Job 5: ThreadLoader runs delegates; ActionCaller<T> calls an object every N ms or daily.
+    // ThreadLoader runs delegates; ActionCaller<T> calls an object every N ms or daily.
     public class ThreadsTests
     {
         class Counter : IActionCallingObject

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Norvatro.Tests.Core
 {
-    // Job 6: Zipper.ZipFile / ZipDirectory / UnZip.
+    // Zipper.ZipFile / ZipDirectory / UnZip.
     public class ZipTests : IDisposable
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "norvatro-" + Guid.NewGuid().ToString("N"));
@@ -77,7 +77,7 @@ namespace Norvatro.Tests.Core
         public List<int> Places = new List<int>();
     }
 
-    // Job 7: SerialisationSoap Serialize / UnSerialize / Clone (XmlSerializer).
+    // SerialisationSoap Serialize / UnSerialize / Clone (XmlSerializer).
     public class SerialisationTests : IDisposable
     {
         readonly string file = Path.Combine(Path.GetTempPath(), "norvatro-" + Guid.NewGuid().ToString("N") + ".xml");

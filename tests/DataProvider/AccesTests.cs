@@ -7,7 +7,7 @@ using Xunit;
 namespace Norvatro.Tests.DataProvider
 {
     /// <summary>
-    /// Access control on MySQL (job 18): checkpoint by IP, today's shows, tickets and scans,
+    /// Access control on MySQL: checkpoint by IP, today's shows, tickets and scans,
     /// maintenance of the ticket table.
     /// </summary>
     [Collection("DataProvider")]

@@ -6,7 +6,7 @@ using Xunit;
 namespace Norvatro.Tests.DataProvider
 {
     /// <summary>
-    /// The factory (job 17), the partner settings row, site preferences, the sync cursor and the
+    /// The factory, the partner settings row, site preferences, the sync cursor and the
     /// contingent list the settings row gives to the performance queries.
     /// </summary>
     [Collection("DataProvider")]

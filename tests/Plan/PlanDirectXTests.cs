@@ -20,7 +20,7 @@ namespace Norvatro.Tests.Plan
 
 		/// <summary>
 		/// Gives the view a 300x200 host with a handle, as RenderViewDirectX.AssignHandle does after
-		/// the NativeWindow (whose user32 calls are the window issue's): no real window here.
+		/// the NativeWindow: no real window here.
 		/// </summary>
 		static void Host(RenderViewDirectX view)
 		{

@@ -90,7 +90,7 @@ namespace Norvatro.Tests.Window
             }
         }
 
-        // Job 29: the mire (the whole plan in small) and the public screen (free seats only) beside a main view half the plan's size.
+        // The mire (the whole plan in small) and the public screen (free seats only) beside a main view half the plan's size.
         [Fact]
         public void A_click_in_the_mire_recentres_the_main_view_and_the_public_screen_and_the_mire_follow_a_change()
         {
