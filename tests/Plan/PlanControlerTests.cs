@@ -47,10 +47,14 @@ namespace Norvatro.Tests.Plan
 		}
 
 		[Theory]
-		[InlineData(PlanFixture.Representation, "PLACE_REPRESENTATION", "CLE_PLACEREPRESENTATION = 102")]
-		[InlineData(0, "PLAN_PLACE", "CLE_PLACE = 2")]
-		public void Change_writes_the_seat_to_the_show_or_the_venue_only_when_asked(int cleRepresentation, string table, string where)
+		[InlineData(PlanFixture.Representation, "PLACE_REPRESENTATION", "CLE_PLACEREPRESENTATION = 102", 1)]
+		[InlineData(0, "PLAN_PLACE", "CLE_PLACE = 2", 1)]
+		[InlineData(0, "PLAN_PLACE", "CLE_PLACE = 2", 0)]
+		public void Change_writes_the_seat_to_the_show_or_the_venue_only_when_asked(int cleRepresentation, string table, string where, int directX)
 		{
+			// a venue without DirectX has no coordinates
+			db.Exec("UPDATE SALLE SET DIRECTX = " + directX);
+			db.Exec("DELETE FROM COORDONNEES_PLACE WHERE " + directX + " = 0");
 			using (RendererControler c = db.Controler(cleRepresentation))
 			{
 				SiegeData s = Seat(c, 2);
@@ -59,6 +63,8 @@ namespace Norvatro.Tests.Plan
 				Assert.Equal(1, Convert.ToInt32(db.Scalar("SELECT NUM_RANG FROM " + table + " WHERE " + where)));
 				c.ChangeNumPlace(s, "B7", true);
 				Assert.Equal("7|B7", db.Scalar("SELECT CONCAT(NUM_RANG, '|', NUM_PLACE) FROM " + table + " WHERE " + where));
+				// the seat read back is that seat, not another row
+				Assert.Equal(2, s.NumeroDansRang);
 				// that row alone, of the 8 seats of both tables
 				Assert.Equal(7, Convert.ToInt32(db.Scalar("SELECT (SELECT COUNT(*) FROM PLAN_PLACE WHERE NUM_RANG = 1) + (SELECT COUNT(*) FROM PLACE_REPRESENTATION WHERE NUM_RANG = 1)")));
 			}

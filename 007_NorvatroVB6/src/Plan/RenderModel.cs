@@ -1148,8 +1148,8 @@ namespace Norvatro.VB6.Plan {
 
 		/// <summary>
 		/// This query must keep the same column positions as getSeatsDataQuery, because
-		/// readSeatDataSalle reads by index. The extra `where` text goes inside the
-		/// COORDONNEES_PLACE join condition, not into the outer where clause.
+		/// readSeatDataSalle reads by index. The extra `where` text is added to the outer where
+		/// clause.
 		/// </summary>
 		private string getSeatsDataSalleQuery(string where) {
 			StringBuilder commandText = new StringBuilder();
@@ -1194,8 +1194,6 @@ namespace Norvatro.VB6.Plan {
 			commandText.Append(" from Salle inner join PLAN_PLACE as PP on PP.cle_salle = Salle.cle_salle and PP.Cle_Salle = ");
 			commandText.Append(this.CleSalle);
 			commandText.AppendLine(" left outer join COORDONNEES_PLACE as CP on (PP.Cle_Place = CP.Cle_Place and PP.fauteuil <> 0 ");
-			commandText.Append("  ");
-			commandText.AppendLine(where);
 			commandText.AppendLine(" ) ");
 			commandText.AppendLine(" left outer join ETAGE as ET on (PP.Cle_Etage = ET.Cle_Etage) ");
 			commandText.AppendLine(" left outer join SERIE as S on (S.Cle_Serie = PP.Cle_Serie) ");
@@ -1204,6 +1202,8 @@ namespace Norvatro.VB6.Plan {
 			// DirectX venues keep only seats that have coordinates. Other venues keep seat types 1
 			// to 16, which are the types convertSeatsToDirectX knows how to orient.
 			commandText.AppendLine(" where ( (Salle.DirectX <> 0 and CP.Cle_Place is not null) or (Salle.DirectX = 0 and PP.type > 0 and PP.type < 17)) ");
+			commandText.Append("  ");
+			commandText.AppendLine(where);
 			commandText.AppendLine(" order by C.cle_Contingent, PP.Type, PP.Cle_bloc, CP.m01");
 			return commandText.ToString();
 		}
@@ -1257,15 +1257,16 @@ namespace Norvatro.VB6.Plan {
 
 		/// <summary>
 		/// A missing right is coalesced to -1, so only an explicit 0 denies contingenting or
-		/// decontingenting. Both -1 and 1 grant it. Casts are exact: the column types must match
+		/// decontingenting. Both -1 and 1 grant it. The rights are compared as numbers, whatever
+		/// integer type the coalesce gives; the other casts are exact: the column types must match
 		/// int, sbyte and string.
 		/// </summary>
 		private void readContingentData(IDataReader dr) {
 			Contingent ctg = new Contingent();
 			ctg.couleur = ColorTranslator.FromOle((int) dr[0]);
 			ctg.cle = (int) dr[1];
-			ctg.droitContingentement = !0.Equals(dr[2]);
-			ctg.droitDecontingentement = !0.Equals(dr[3]);
+			ctg.droitContingentement = Convert.ToInt32(dr[2]) != 0;
+			ctg.droitDecontingentement = Convert.ToInt32(dr[3]) != 0;
 			ctg.type = (sbyte) dr[4];
 			ctg.nom = (string) dr[5];
 			this.htContingents[ctg.cle] = ctg;
@@ -1877,9 +1878,10 @@ namespace Norvatro.VB6.Plan {
 			
 				StringBuilder commandText = new StringBuilder();
 				commandText.Append("create temporary table maxDate ");
-				// Shared images are mapped to c = 0, so the join on im.cle_salle only matches rows
-				// whose stored cle_salle is 0, not NULL.
-				commandText.Append(" select Type as T1, max(date) as D1 , case when cle_salle > 0 then cle_salle else 0 end as c, NiveauZoom  ");
+				// c is the venue when its own newest image is the newest of the pair, else 0 for a
+				// shared image, so the join on im.cle_salle only matches shared rows whose stored
+				// cle_salle is 0, not NULL.
+				commandText.Append(" select Type as T1, max(date) as D1 , case when max(case when cle_salle > 0 then date end) = max(date) then max(cle_salle) else 0 end as c, NiveauZoom  ");
 				commandText.Append(" from image where (cle_salle is null or cle_salle = 0 or cle_salle = ?cleSalle) ");
 				commandText.Append(" and Type >= 0 and Type <= 74 and data<>'' ");
 				commandText.Append(" group by Type, NiveauZoom ");
@@ -2230,14 +2232,13 @@ namespace Norvatro.VB6.Plan {
 			Single recentreRatio = largeurSiegeMax;
 			if ( ((xMaxInit-xMinInit)*this.Salle.Hauteur) > ((yMaxInit-yMinInit)*this.Salle.Largeur) )
 			{
-                // The integer division truncates. For example, 1027/(500-0) gives 2, not 2.054.
-                // The scale is therefore always a whole number.
-                recentreRatio = this.Salle.Largeur/(Int32)(xMaxInit-xMinInit);
+                // The scale fits the seats' range to the width, for example 1024/(500-0) gives 2.048.
+                recentreRatio = (Single)this.Salle.Largeur/(Int32)(xMaxInit-xMinInit);
 				this.Salle.Hauteur = (Int32)(recentreRatio*(Int32)(yMaxInit-yMinInit));
 			}
 			else
 			{
-				recentreRatio = this.Salle.Hauteur/(Int32)(yMaxInit-yMinInit);
+				recentreRatio = (Single)this.Salle.Hauteur/(Int32)(yMaxInit-yMinInit);
 				this.Salle.Largeur = (Int32)(recentreRatio*(Int32)(xMaxInit-xMinInit));
 			}
 
