@@ -129,6 +129,59 @@ namespace Norvatro.Tests.Core
         }
 
         [Fact]
+        public void GetArgbCodeFromColor_GivesTheColorsArgbCode()
+        {
+            Assert.Equal(Color.White.ToArgb(), LogsManager.GetArgbCodeFromColor(Color.White));
+        }
+
+        [Fact]
+        public void LogsActives_SetterWritesTheValueToTheConfigFile()
+        {
+            // Mono does not read appSettings again once System.Web is loaded, so the file is checked
+            string config = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+            try
+            {
+                LogsManager.Current.LogsActives = false;
+                Assert.Contains("key=\"LogsActives\" value=\"False\"", File.ReadAllText(config));
+            }
+            finally { LogsManager.Current.LogsActives = true; }
+            Assert.Contains("key=\"LogsActives\" value=\"True\"", File.ReadAllText(config));
+        }
+
+        [Fact]
+        public void Log_AFailedWriteIsLoggedWithoutRecursing()
+        {
+            // the exception family's file cannot be written: it is a folder
+            string file = Path.Combine(UtilConfig.RepertoireLogs, LogsManager.FAMILY_EXCEPTION + LogsManager.EXTENTION_LOG), aside = file + ".aside";
+            if (File.Exists(file)) File.Move(file, aside);
+            Directory.CreateDirectory(file);
+            try { LogsManager.Current.Log(NewMessage(), new InvalidOperationException("boom")); }
+            finally
+            {
+                Directory.Delete(file);
+                if (File.Exists(aside)) File.Move(aside, file);
+            }
+        }
+
+        [Fact]
+        public void Config_ReadWhileTheCacheReloadsIsNeverMissingOrHalfBuilt()
+        {
+            var errors = new List<Exception>();
+            var reload = new System.Threading.Thread(() => { for (int i = 0; i < 2000; i++) LogsManager.RazCache(); });
+            reload.Start();
+            while (reload.IsAlive)
+            {
+                try
+                {
+                    LogsManager.IsFamilleActive("Information.Detail");
+                    LogsManager.GetPathsForLog(new LogsManager.TagLog { Logger = "IO", FamilleLog = "Global" });
+                }
+                catch (Exception e) { errors.Add(e); }
+            }
+            Assert.Empty(errors);
+        }
+
+        [Fact]
         public void Centralisation_ParsesPathSendersAndFamilies()
         {
             var element = LogsManager.Centralisation.Find(e => e.Path == "central.log");

@@ -105,6 +105,21 @@ namespace Norvatro.Tests.Core
         }
 
         [Fact]
+        public void ActionCaller_AFailedCallIsLoggedAndTheNextOnesStayScheduled()
+        {
+            string message = "boom " + Guid.NewGuid();
+            var counter = new Counter();
+            var caller = new ActionCaller<Counter>(counter, c => { if (Interlocked.Increment(ref c.Count) == 1) throw new InvalidOperationException(message); }) { AsyncCalling = false };
+            try
+            {
+                caller.Frequence = 20d;
+                Assert.True(WaitUntil(() => counter.Count >= 3));
+            }
+            finally { caller.Dispose(); }
+            Assert.True(Norvatro.Common.LogsManager.Current.GetLogs(Norvatro.Common.LogsManager.FAMILY_EXCEPTION).Exists(t => t.Log.Contains(message)));
+        }
+
+        [Fact]
         public void ActionCaller_DailyHourGivesTodayOrTomorrow()
         {
             var caller = new ActionCaller<Counter>(new Counter(), c => c.Count++);

@@ -169,11 +169,7 @@ namespace Norvatro.Common
         // Collorisation des logs
         public static int GetArgbCodeFromColor(Color oColor)
         {
-            string sColor = oColor.A.ToString() +
-                            oColor.R.ToString() +
-                            oColor.G.ToString() +
-                            oColor.B.ToString();
-            return int.Parse(sColor);
+            return oColor.ToArgb();
         }
         /// <summary>
         /// Méthode statique indiquant la couleur associée à une famille de log
@@ -182,10 +178,13 @@ namespace Norvatro.Common
         /// <returns></returns>
         public static Color GetColorForFamily(string sFamille)
         {
-            CheckCacheNeedReload();
-            if(string.IsNullOrEmpty(sFamille)  || _mappColors == null || !_mappColors.ContainsKey(sFamille))
-                return Color.Transparent;
-            return _mappColors[sFamille];
+            lock (_oLockReload)
+            {
+                CheckCacheNeedReload();
+                if(string.IsNullOrEmpty(sFamille)  || _mappColors == null || !_mappColors.ContainsKey(sFamille))
+                    return Color.Transparent;
+                return _mappColors[sFamille];
+            }
         }
 
 
@@ -221,13 +220,13 @@ namespace Norvatro.Common
             {
                 try
                 {
-                    System.Configuration.ConfigurationManager.AppSettings.Set(KEY_CONFIG_ACTIF, value.ToString());
-                    string sExePath = System.Windows.Forms.Application.StartupPath;
-                    System.Configuration.Configuration oConfiguration = System.Configuration.ConfigurationManager.OpenExeConfiguration(sExePath);
+                    System.Configuration.Configuration oConfiguration = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None);
 
                     // On affecte la valeur au fichier de configuration pour l'initialisation suivante
                     oConfiguration.AppSettings.Settings[KEY_CONFIG_ACTIF].Value = value.ToString();
                     oConfiguration.Save();
+                    // puis on relit la section pour que la valeur s'applique tout de suite
+                    System.Configuration.ConfigurationManager.RefreshSection("appSettings");
                 }
                 catch
                 { }
@@ -259,10 +258,13 @@ namespace Norvatro.Common
         {
             get 
             {
-                CheckCacheNeedReload();
-                if (_lstSenderGranted == null)
-                    return new List<string>();
-                return _lstSenderGranted;
+                lock (_oLockReload)
+                {
+                    CheckCacheNeedReload();
+                    if (_lstSenderGranted == null)
+                        return new List<string>();
+                    return _lstSenderGranted;
+                }
             }
         }
 
@@ -274,8 +276,11 @@ namespace Norvatro.Common
         {
             get 
             {
-                CheckCacheNeedReload();
-                return _mappGestionnaireEvent; 
+                lock (_oLockReload)
+                {
+                    CheckCacheNeedReload();
+                    return _mappGestionnaireEvent; 
+                }
             }
         }
         /// <summary>
@@ -285,8 +290,11 @@ namespace Norvatro.Common
         {
             get 
             {
-                CheckCacheNeedReload();
-                return _lstLogsFamily;
+                lock (_oLockReload)
+                {
+                    CheckCacheNeedReload();
+                    return _lstLogsFamily;
+                }
             }
         }
         public virtual string Folder
@@ -352,6 +360,8 @@ namespace Norvatro.Common
         }
 
         readonly object _oLock = new object();
+        [ThreadStatic]
+        static bool _bEcritureErreur;
         private void Write(string sLog,string sPath)
         {
             lock (_oLock)
@@ -372,7 +382,18 @@ namespace Norvatro.Common
                 }
                 catch (Exception ex)
                 {
-                    Current.Log("Erreur lors de l'écriture du log : " + sLog, ex);
+                    // Une erreur rencontrée en loggant une erreur d'écriture n'est pas loggée à nouveau
+                    if (_bEcritureErreur)
+                        return;
+                    _bEcritureErreur = true;
+                    try
+                    {
+                        Current.Log("Erreur lors de l'écriture du log : " + sLog, ex);
+                    }
+                    finally
+                    {
+                        _bEcritureErreur = false;
+                    }
                 }
             }
         }
@@ -611,17 +632,21 @@ namespace Norvatro.Common
         {
             if (_bLockRaz)
                 return;
-            lock (_oLockRaz)
+            // Les listes sont lues sous le même verrou : aucune n'est vue nulle ou à moitié rechargée
+            lock (_oLockReload)
             {
-                _bLockRaz = true;
-                _lstCentralisation = null;
-                _mappColors = null;
-                _mappGestionnaireEvent = null;
-                _lstLogsFamily = null;
-                _lstCentralisation=null;
-                _bLockRaz = false;
+                lock (_oLockRaz)
+                {
+                    _bLockRaz = true;
+                    _lstCentralisation = null;
+                    _mappColors = null;
+                    _mappGestionnaireEvent = null;
+                    _lstLogsFamily = null;
+                    _lstCentralisation=null;
+                    _bLockRaz = false;
+                }
+                ReloadConfig();
             }
-            ReloadConfig();
         }
         private static void CheckCacheNeedReload()
         {
@@ -909,8 +934,11 @@ namespace Norvatro.Common
         {
             get 
             {
-                CheckCacheNeedReload();
-                return _lstCentralisation; 
+                lock (_oLockReload)
+                {
+                    CheckCacheNeedReload();
+                    return _lstCentralisation; 
+                }
             }
         }
         public class MappageCentralisationElement

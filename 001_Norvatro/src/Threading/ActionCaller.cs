@@ -119,6 +119,8 @@ namespace Norvatro.Threading
 
         public override void Dispose()
         {
+            // Un appel en cours ne reprogramme plus le timer
+            _bEnabled = false;
             StopTimer();
             UnFillInstance();
 
@@ -171,10 +173,8 @@ namespace Norvatro.Threading
 
         private void _oTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
-            if (!Call())
-            {
-                StopTimer();
-            }
+            // Call programme lui-même l'appel suivant, y compris après une erreur
+            Call();
         }
 
         private DateTime CalcNextDate()
@@ -332,8 +332,11 @@ namespace Norvatro.Threading
 
                 return true;
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
+                // L'erreur est loggée et l'appel suivant reste programmé, comme pour un appel asynchrone
+                Norvatro.Common.LogsManager.Current.Log(e);
+                PrepareNextCall();
                 return false;
             }
 
