@@ -118,5 +118,30 @@ namespace Norvatro.Tests.Plan
 				if (Directory.Exists(root)) Directory.Delete(root, true);
 			}
 		}
+
+		[Fact]
+		public void ConfigFile_Save_writes_back_a_section_it_could_not_read()
+		{
+			string path = Path.GetTempFileName();
+			try
+			{
+				// a section whose type is gone
+				string ancien = "<SOAP-ENV:Envelope xmlns:SOAP-ENV=\"http://schemas.xmlsoap.org/soap/envelope/\"><SOAP-ENV:Body>"
+					+ "<a1:Absent id=\"ref-1\" xmlns:a1=\"http://schemas.microsoft.com/clr/nsassem/Ancien/Ancien\"><x>1</x></a1:Absent></SOAP-ENV:Body></SOAP-ENV:Envelope>";
+				File.WriteAllText(path, "<ConfigFile><ConfigData key=\"ancien\">" + ancien + "</ConfigData></ConfigFile>");
+				using (FileStream file = new FileStream(path, FileMode.Open, FileAccess.ReadWrite))
+				{
+					ConfigFile config = (ConfigFile) typeof(ConfigFile).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(FileStream) }, null).Invoke(new object[] { file });
+					Assert.Empty(config.ConfigSections);
+					config.ConfigSections["plan-zoom"] = 1536;
+					config.Save();
+				}
+				System.Xml.XmlDocument saved = new System.Xml.XmlDocument();
+				saved.Load(path);
+				Assert.Equal(ancien, saved.SelectSingleNode("ConfigFile/ConfigData[@key='ancien']").InnerXml);
+				Assert.NotNull(saved.SelectSingleNode("ConfigFile/ConfigData[@key='plan-zoom']"));
+			}
+			finally { File.Delete(path); }
+		}
 	}
 }

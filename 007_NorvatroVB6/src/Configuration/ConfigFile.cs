@@ -9,6 +9,8 @@ namespace Norvatro.VB6.Configuration
 	public class ConfigFile
 	{
 		private Hashtable configSections;
+		// sections that could not be read, kept as stored so that Save writes them back
+		private Hashtable unreadSections = new Hashtable();
 		private FileStream configFileStream;
 
 		internal ConfigFile( System.IO.FileStream configFileStream )
@@ -49,6 +51,7 @@ namespace Norvatro.VB6.Configuration
 				}
 				catch
 				{
+					unreadSections[el.GetAttribute( "key" )] = el.InnerXml;
 				}
 			}
 		}
@@ -82,6 +85,16 @@ namespace Norvatro.VB6.Configuration
 				reader.Close();
 				stream.Close();
 
+			}
+
+			foreach( string key in unreadSections.Keys )
+			{
+				if( configSections.ContainsKey( key ) )
+					continue;
+				XmlElement data = configFile.CreateElement( "ConfigData" );
+				data.SetAttribute( "key", key );
+				root.AppendChild( data );
+				data.InnerXml = (string) unreadSections[key];
 			}
 
 			configFileStream.Seek( 0, SeekOrigin.Begin );
