@@ -20,6 +20,15 @@ namespace Norvatro.Tests.Core
         }
 
         [Fact]
+        public void Format_RoundsThePercentAndGivesNothingForANullValue()
+        {
+            string pourCent = "{0:" + ToolTexteFormater.GetCodeFormat(ToolTexteFormaterFormats.DoubleVersPourCent) + "}";
+            Assert.Equal("7% 12.35%".Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator),
+                ToolTexteFormater.GetFormatter().Format(pourCent + " {1:" + ToolTexteFormater.GetCodeFormat(ToolTexteFormaterFormats.DoubleVersPourCent) + "}", 0.07, 0.123456));
+            Assert.Equal("<> <[FORMAT 'DoubleVersPourCent'>", ToolTexteFormater.GetFormatter().Format("<{0}> <" + pourCent + ">", null, null));
+        }
+
+        [Fact]
         public void Format_EscapedTextComesBackUnchanged()
         {
             var formatter = ToolTexteFormater.GetFormatter();

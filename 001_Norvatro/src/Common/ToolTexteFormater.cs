@@ -328,7 +328,10 @@ namespace Norvatro.Common
 		public string Format(object oVal)
 		{
 			// Dispatches on the exact runtime type, so a boxed enum value falls to ToString and
-			// shows its name; int and double use the current culture's ToString.
+			// shows its name; int and double use the current culture's ToString. A null value gives
+			// an empty text, as String.Format does.
+			if (oVal == null)
+				return string.Empty;
 			Type tType = oVal.GetType();
 			if (tType == typeof(string))
 				return (string)oVal;
@@ -373,7 +376,7 @@ namespace Norvatro.Common
 		/// <returns></returns>
 		string Format(object oVal, ToolTexteFormaterFormats eFormat)
 		{
-			Type tType = oVal.GetType();
+			Type tType = oVal == null ? null : oVal.GetType();
 			double? odbVal = null;
 			DateTime? odtVal = null;
 
@@ -384,9 +387,9 @@ namespace Norvatro.Common
 			{
 				case ToolTexteFormaterFormats.DoubleVersPourCent:
 					odbVal = CasterBasic.GetDouble(oVal);
-					// For example 0.25 gives (0.25 * 100).ToString() + "%", that is "25%".
+					// Rounded to Arrondit decimals, for example 0.25 gives "25%" and 0.07 gives "7%".
 					if (odbVal.HasValue)
-						return (odbVal.Value * 100).ToString() + "%";
+						return Math.Round(odbVal.Value * 100, Arrondit).ToString() + "%";
 					// Sinon surcharge qui affiche le format error car 
 					// On aurait du pouvoir caster sans problème.
 					break;

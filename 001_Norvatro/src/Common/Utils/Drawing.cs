@@ -45,6 +45,7 @@ namespace Norvatro.Common.Utils
 						Graphics g = Graphics.FromImage(part);
 						g.Clear(Color.White);
 						g.DrawImageUnscaled(img, xPos, yPos);
+						g.Dispose();
 
 						string tmpFile = Path.GetTempFileName();
 						part.Save(tmpFile, info, myEncoderParameters);
@@ -54,6 +55,8 @@ namespace Norvatro.Common.Utils
 			}
 
 			{
+				// the source image is released, so its file is no longer locked
+				img.Dispose();
 				string[] retArray = new string[fileList.Count];
 				fileList.CopyTo(retArray);
 				return retArray;
