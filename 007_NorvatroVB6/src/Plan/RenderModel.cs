@@ -76,38 +76,45 @@ namespace Norvatro.VB6.Plan {
 		/// Every minute, runs a query that returns no rows so that an open connection does not time
 		/// out for idleness. On any failure the connection is dropped, so the next access to
 		/// Connection opens a new one. This handler runs on a thread-pool thread, not the UI
-		/// thread.
+		/// thread: it and the public methods that use the connection lock timerDb, so that the two
+		/// threads never use the connection at once.
 		/// </summary>
 		void timerDb_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
 		{
-			try 
+			lock (this.timerDb)
 			{
-				if (this.Connection.State == ConnectionState.Open) 
+				try 
 				{
-					using (IDbCommand command = this.Connection.CreateCommand()) 
+					// The field, not Connection: a tick queued before Dispose opens no connection.
+					if (this.connection != null && this.connection.State == ConnectionState.Open) 
 					{
-						command.CommandText = "Select Cle_Spectacle from Spectacle limit 0" ;
-						command.CommandType = CommandType.Text;
-						command.ExecuteNonQuery();
+						using (IDbCommand command = this.Connection.CreateCommand()) 
+						{
+							command.CommandText = "Select Cle_Spectacle from Spectacle limit 0" ;
+							command.CommandType = CommandType.Text;
+							command.ExecuteNonQuery();
+						}
 					}
 				}
-			}
-			catch {
-				// The failed connection is neither closed nor disposed here. It is just dropped.
-				this.connection = null;
+				catch {
+					// The failed connection is neither closed nor disposed here. It is just dropped.
+					this.connection = null;
+				}
 			}
 		}
 
 		public void Dispose() {
-			// Stops the keep-alive, which would otherwise open the connection again.
-			this.timerDb.Enabled = false;
-			try {
-				if (this.connection != null) {
-					this.connection.Close();
+			lock (this.timerDb) {
+				// Stops the keep-alive, which would otherwise open the connection again.
+				this.timerDb.Enabled = false;
+				try {
+					if (this.connection != null) {
+						this.connection.Close();
+					}
+					this.connection = null;
 				}
-				this.connection = null;
+				catch { }
 			}
-			catch { }
 		}
 
 		/// <summary>
@@ -455,171 +462,173 @@ namespace Norvatro.VB6.Plan {
 		/// from the database so that the joined labels and colors match what was stored.
 		/// </summary>
 		public void UpdateSiegeToDb(SiegeData siege, bool updateStatut) {
-			IDbCommand updateCommand = this.Connection.CreateCommand();
-			StringBuilder commandText = new StringBuilder();
-			commandText.Append(" update ");
-			if (this.Mode == Modes.Representation) {
-				commandText.Append(" place_representation as p ");
-			}
-			else {
-				commandText.Append(" plan_place as p ");
-			}
-
-			// The joins to serie and contingent use the new keys, not the stored ones. This lets
-			// the denormalized label and color columns of place_representation be copied from the
-			// new serie and contingent in the same statement. With key 0 or no match, the outer
-			// join yields NULL for those columns.
-			commandText.Append(" left outer join serie as s on s.cle_serie = ?cleSerieBis left outer join contingent as c on c.cle_contingent = ?cleCtgBis ");
-			
-			IDbDataParameter p = updateCommand.CreateParameter();
-			p.ParameterName = "cleSerieBis";
-			p.Value = siege.Cle_serie;
-
-			updateCommand.Parameters.Add(p);
-
-			p = updateCommand.CreateParameter();
-			p.ParameterName = "cleCtgBis";
-			p.Value = siege.Cle_contingent;
-
-			updateCommand.Parameters.Add(p);
-
-			commandText.Append(" set  ");
-			// Zone
-			commandText.Append("  zone = ?zone");
-			p = updateCommand.CreateParameter();
-			p.ParameterName = "zone";
-			p.DbType = DbType.String;
-			p.Value = siege.LibelleZone;
-			updateCommand.Parameters.Add(p);
-
-			//cle serie
-			commandText.Append(" , p.cle_serie = ?cleSerie");
-			p = updateCommand.CreateParameter();
-			p.ParameterName = "cleSerie";
-			p.Value = siege.Cle_serie;
-			updateCommand.Parameters.Add(p);
-
-			// In representation mode, labels and colors are copied because that table keeps its
-			// own copies of them. In venue mode, the image key and the access point key are
-			// written instead.
-			if (this.Mode == Modes.Representation) {
-				// cle_contingent
-				commandText.Append(" , p.libelle_contingent = c.libelle_contingent ");
-				commandText.Append(" , p.couleur_contingent = c.couleur_contingent ");
-				commandText.Append(" , p.libelle_serie = s.libelle_serie ");
-				commandText.Append(" , p.couleur_serie = s.couleur_serie ");
-			}
-			else {
-				// cleImage
-				commandText.Append(" , p.cleImage = ?cleimage");
-				p = updateCommand.CreateParameter();
-				p.ParameterName = "cleimage";
-				p.Value = siege.cle_Image;
-				updateCommand.Parameters.Add(p);
-			}
-
-			// cle_etage
-			commandText.Append(" , p.cle_etage = ?cleEtage");
-			p = updateCommand.CreateParameter();
-			p.ParameterName = "cleEtage";
-			p.Value = siege.Cle_etage;
-			updateCommand.Parameters.Add(p);
-
-			// cle_denomination
-			commandText.Append(" , cle_denomination = ?cleDenom");
-			p = updateCommand.CreateParameter();
-			p.ParameterName = "cleDenom";
-			p.Value = siege.Cle_denomination;
-			updateCommand.Parameters.Add(p);
-
-			if (this.Mode != Modes.Representation) {
-				// cle_PointAcces
-				commandText.Append(" , cle_pointacces = ?clepointacces");
-				p = updateCommand.CreateParameter();
-				p.ParameterName = "clepointacces";
-				p.Value = siege.Cle_PointAcces;
-				updateCommand.Parameters.Add(p);
-			}
-
-			// Num_Place
-			commandText.Append(" , num_place = ?numPlace");
-			p = updateCommand.CreateParameter();
-			p.ParameterName = "numPlace";
-			p.DbType = DbType.String;
-			p.Value = siege.NumeroPlace;
-			updateCommand.Parameters.Add(p);
-
-			// Num_Place_Bis
-			commandText.Append(" , num_place_bis = ?numBis");
-			p = updateCommand.CreateParameter();
-			p.ParameterName = "numBis";
-			p.DbType = DbType.String;
-			p.Value = siege.NumeroBis;
-			updateCommand.Parameters.Add(p);
-
-			
-			// NumRang
-			commandText.Append(" , num_rang = ?numRang");
-			p = updateCommand.CreateParameter();
-			p.ParameterName = "numRang";
-			p.Value = siege.NumeroDeRang;
-			updateCommand.Parameters.Add(p);
-
-			// NumDansRang
-			commandText.Append(" , num_dansrang = ?numDansRang");
-			p = updateCommand.CreateParameter();
-			p.ParameterName = "numDansRang";
-			p.Value = siege.NumeroDansRang;
-			updateCommand.Parameters.Add(p);
-
-			// The status column name differs by table: statut_place for a show seat, statut_defaut
-			// for the venue layout.
-			if (updateStatut) {
+			lock (this.timerDb) {
+				IDbCommand updateCommand = this.Connection.CreateCommand();
+				StringBuilder commandText = new StringBuilder();
+				commandText.Append(" update ");
 				if (this.Mode == Modes.Representation) {
-					// Statut
-					commandText.Append(" , statut_place = ?statut");
+					commandText.Append(" place_representation as p ");
+				}
+				else {
+					commandText.Append(" plan_place as p ");
+				}
+
+				// The joins to serie and contingent use the new keys, not the stored ones. This lets
+				// the denormalized label and color columns of place_representation be copied from the
+				// new serie and contingent in the same statement. With key 0 or no match, the outer
+				// join yields NULL for those columns.
+				commandText.Append(" left outer join serie as s on s.cle_serie = ?cleSerieBis left outer join contingent as c on c.cle_contingent = ?cleCtgBis ");
+			
+				IDbDataParameter p = updateCommand.CreateParameter();
+				p.ParameterName = "cleSerieBis";
+				p.Value = siege.Cle_serie;
+
+				updateCommand.Parameters.Add(p);
+
+				p = updateCommand.CreateParameter();
+				p.ParameterName = "cleCtgBis";
+				p.Value = siege.Cle_contingent;
+
+				updateCommand.Parameters.Add(p);
+
+				commandText.Append(" set  ");
+				// Zone
+				commandText.Append("  zone = ?zone");
+				p = updateCommand.CreateParameter();
+				p.ParameterName = "zone";
+				p.DbType = DbType.String;
+				p.Value = siege.LibelleZone;
+				updateCommand.Parameters.Add(p);
+
+				//cle serie
+				commandText.Append(" , p.cle_serie = ?cleSerie");
+				p = updateCommand.CreateParameter();
+				p.ParameterName = "cleSerie";
+				p.Value = siege.Cle_serie;
+				updateCommand.Parameters.Add(p);
+
+				// In representation mode, labels and colors are copied because that table keeps its
+				// own copies of them. In venue mode, the image key and the access point key are
+				// written instead.
+				if (this.Mode == Modes.Representation) {
+					// cle_contingent
+					commandText.Append(" , p.libelle_contingent = c.libelle_contingent ");
+					commandText.Append(" , p.couleur_contingent = c.couleur_contingent ");
+					commandText.Append(" , p.libelle_serie = s.libelle_serie ");
+					commandText.Append(" , p.couleur_serie = s.couleur_serie ");
+				}
+				else {
+					// cleImage
+					commandText.Append(" , p.cleImage = ?cleimage");
 					p = updateCommand.CreateParameter();
-					p.ParameterName = "statut";
-					p.Value = siege.Statut;
+					p.ParameterName = "cleimage";
+					p.Value = siege.cle_Image;
+					updateCommand.Parameters.Add(p);
+				}
+
+				// cle_etage
+				commandText.Append(" , p.cle_etage = ?cleEtage");
+				p = updateCommand.CreateParameter();
+				p.ParameterName = "cleEtage";
+				p.Value = siege.Cle_etage;
+				updateCommand.Parameters.Add(p);
+
+				// cle_denomination
+				commandText.Append(" , cle_denomination = ?cleDenom");
+				p = updateCommand.CreateParameter();
+				p.ParameterName = "cleDenom";
+				p.Value = siege.Cle_denomination;
+				updateCommand.Parameters.Add(p);
+
+				if (this.Mode != Modes.Representation) {
+					// cle_PointAcces
+					commandText.Append(" , cle_pointacces = ?clepointacces");
+					p = updateCommand.CreateParameter();
+					p.ParameterName = "clepointacces";
+					p.Value = siege.Cle_PointAcces;
+					updateCommand.Parameters.Add(p);
+				}
+
+				// Num_Place
+				commandText.Append(" , num_place = ?numPlace");
+				p = updateCommand.CreateParameter();
+				p.ParameterName = "numPlace";
+				p.DbType = DbType.String;
+				p.Value = siege.NumeroPlace;
+				updateCommand.Parameters.Add(p);
+
+				// Num_Place_Bis
+				commandText.Append(" , num_place_bis = ?numBis");
+				p = updateCommand.CreateParameter();
+				p.ParameterName = "numBis";
+				p.DbType = DbType.String;
+				p.Value = siege.NumeroBis;
+				updateCommand.Parameters.Add(p);
+
+			
+				// NumRang
+				commandText.Append(" , num_rang = ?numRang");
+				p = updateCommand.CreateParameter();
+				p.ParameterName = "numRang";
+				p.Value = siege.NumeroDeRang;
+				updateCommand.Parameters.Add(p);
+
+				// NumDansRang
+				commandText.Append(" , num_dansrang = ?numDansRang");
+				p = updateCommand.CreateParameter();
+				p.ParameterName = "numDansRang";
+				p.Value = siege.NumeroDansRang;
+				updateCommand.Parameters.Add(p);
+
+				// The status column name differs by table: statut_place for a show seat, statut_defaut
+				// for the venue layout.
+				if (updateStatut) {
+					if (this.Mode == Modes.Representation) {
+						// Statut
+						commandText.Append(" , statut_place = ?statut");
+						p = updateCommand.CreateParameter();
+						p.ParameterName = "statut";
+						p.Value = siege.Statut;
+						updateCommand.Parameters.Add(p);
+					}
+					else {
+						// Statut
+						commandText.Append(" , statut_defaut = ?statut");
+						p = updateCommand.CreateParameter();
+						p.ParameterName = "statut";
+						p.Value = siege.Statut;
+						updateCommand.Parameters.Add(p);
+					}
+				}
+
+				commandText.Append(" , p.cle_contingent = ?cleCtg");
+				p = updateCommand.CreateParameter();
+				p.ParameterName = "cleCtg";
+				p.Value = siege.Cle_contingent;
+				updateCommand.Parameters.Add(p);
+
+				commandText.Append(" where ");
+				if (this.Mode == Modes.Representation) {
+					commandText.Append(" cle_placerepresentation = ?clePR ");
+
+					p = updateCommand.CreateParameter();
+					p.ParameterName = "clePR";
+					p.Value = siege.Cle_PlaceRep;
 					updateCommand.Parameters.Add(p);
 				}
 				else {
-					// Statut
-					commandText.Append(" , statut_defaut = ?statut");
+					commandText.Append(" cle_place = ?clePlace");
 					p = updateCommand.CreateParameter();
-					p.ParameterName = "statut";
-					p.Value = siege.Statut;
+					p.ParameterName = "clePlace";
+					p.Value = siege.Cle_place;
 					updateCommand.Parameters.Add(p);
 				}
+				updateCommand.CommandText = commandText.ToString();
+				updateCommand.ExecuteNonQuery();
+
+				this.UpdateSiegeFromDB(siege);
+
 			}
-
-			commandText.Append(" , p.cle_contingent = ?cleCtg");
-			p = updateCommand.CreateParameter();
-			p.ParameterName = "cleCtg";
-			p.Value = siege.Cle_contingent;
-			updateCommand.Parameters.Add(p);
-
-			commandText.Append(" where ");
-			if (this.Mode == Modes.Representation) {
-				commandText.Append(" cle_placerepresentation = ?clePR ");
-
-				p = updateCommand.CreateParameter();
-				p.ParameterName = "clePR";
-				p.Value = siege.Cle_PlaceRep;
-				updateCommand.Parameters.Add(p);
-			}
-			else {
-				commandText.Append(" cle_place = ?clePlace");
-				p = updateCommand.CreateParameter();
-				p.ParameterName = "clePlace";
-				p.Value = siege.Cle_place;
-				updateCommand.Parameters.Add(p);
-			}
-			updateCommand.CommandText = commandText.ToString();
-			updateCommand.ExecuteNonQuery();
-
-			this.UpdateSiegeFromDB(siege);
-
 		}
 
 		public void RefreshSiege(params SiegeData[] sieges) {
@@ -634,35 +643,37 @@ namespace Norvatro.VB6.Plan {
 		/// so the column positions match readSeatData and readSeatDataSalle.
 		/// </summary>
 		public void UpdateSiegeFromDB(SiegeData siege) {
-			// Maj de seatsDataQuery
-			string queryGetSiegesData = null ;
-			if (this.Mode == Modes.Representation) {
-				queryGetSiegesData = this.getSeatsDataQuery(" and PR.cle_placerepresentation = " + siege.Cle_PlaceRep);
-			}
-			else {
-				queryGetSiegesData = this.getSeatsDataSalleQuery(" and PP.cle_place = " + siege.Cle_place);
-			}
+			lock (this.timerDb) {
+				// Maj de seatsDataQuery
+				string queryGetSiegesData = null ;
+				if (this.Mode == Modes.Representation) {
+					queryGetSiegesData = this.getSeatsDataQuery(" and PR.cle_placerepresentation = " + siege.Cle_PlaceRep);
+				}
+				else {
+					queryGetSiegesData = this.getSeatsDataSalleQuery(" and PP.cle_place = " + siege.Cle_place);
+				}
 
-			IDbCommand command = this.Connection.CreateCommand() ;
-			command.CommandText = queryGetSiegesData ;
+				IDbCommand command = this.Connection.CreateCommand() ;
+				command.CommandText = queryGetSiegesData ;
 
-			using(IDataReader dr = command.ExecuteReader()) {
-				bool first = true;
-				bool typeFloat = true;
-				while (dr.Read()) {
-					if (first) {
-						// Column 0 comes back either as float or as double depending on the query
-						// or the schema. The first row decides which casts are used for every row
-						// after it.
-						typeFloat = (dr[0] is float);
-						first = false;
-					}
+				using(IDataReader dr = command.ExecuteReader()) {
+					bool first = true;
+					bool typeFloat = true;
+					while (dr.Read()) {
+						if (first) {
+							// Column 0 comes back either as float or as double depending on the query
+							// or the schema. The first row decides which casts are used for every row
+							// after it.
+							typeFloat = (dr[0] is float);
+							first = false;
+						}
 
-					if (this.Mode == Modes.Representation) {
-						this.readSeatData(dr, siege, typeFloat);
-					}
-					else {
-						this.readSeatDataSalle(dr, siege, typeFloat);
+						if (this.Mode == Modes.Representation) {
+							this.readSeatData(dr, siege, typeFloat);
+						}
+						else {
+							this.readSeatDataSalle(dr, siege, typeFloat);
+						}
 					}
 				}
 			}
@@ -2036,41 +2047,43 @@ namespace Norvatro.VB6.Plan {
 		/// succeed.
 		/// </summary>
 		public void LoadData(int cleRepresentation, int cleSalle, int cleBloc, int numPoste, int cleUtilisateur, bool _modeDegrade, bool acces) {
+			lock (this.timerDb) {
 
-			try {
-				this.ready = false;
-				this.alSieges = new ArrayList(1000);
-				this.alDecors = new ArrayList(1000);
-				this.imageDatas = new Hashtable();
-				this.salle = new Salle();
-				this.cleRepresentation = cleRepresentation;
-				this.cleSalle = cleSalle;
-				this.cleBloc = cleBloc;
-				this.ModeDegrade = _modeDegrade;
-				this.cleUtilisateur = cleUtilisateur;
-				this.numeroPoste = numPoste;
-				this.Acces = acces;
+				try {
+					this.ready = false;
+					this.alSieges = new ArrayList(1000);
+					this.alDecors = new ArrayList(1000);
+					this.imageDatas = new Hashtable();
+					this.salle = new Salle();
+					this.cleRepresentation = cleRepresentation;
+					this.cleSalle = cleSalle;
+					this.cleBloc = cleBloc;
+					this.ModeDegrade = _modeDegrade;
+					this.cleUtilisateur = cleUtilisateur;
+					this.numeroPoste = numPoste;
+					this.Acces = acces;
 
-				this.getDatabaseImages();
-				this.initializeSeats();
+					this.getDatabaseImages();
+					this.initializeSeats();
 				
-				if (salle.DirectX == false )
-				{
-					convertSeatsToDirectX();
-				}	
+					if (salle.DirectX == false )
+					{
+						convertSeatsToDirectX();
+					}	
 
-				this.initializeContingents();
+					this.initializeContingents();
 
-				if (_modeDegrade) {
-					this.initializeDecors();
+					if (_modeDegrade) {
+						this.initializeDecors();
+					}
+					this.rempliTableauxRender();
+					this.assignImageContingent();
+					this.ready = true;
+					this.OnDataLoaded();
 				}
-				this.rempliTableauxRender();
-				this.assignImageContingent();
-				this.ready = true;
-				this.OnDataLoaded();
-			}
-			catch (Exception e) {
-				throw new Exception("RenderModel.LoadData:" + e.Message + "\n" + e.StackTrace, e);
+				catch (Exception e) {
+					throw new Exception("RenderModel.LoadData:" + e.Message + "\n" + e.StackTrace, e);
+				}
 			}
 		}
 
