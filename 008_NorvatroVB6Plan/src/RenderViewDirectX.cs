@@ -188,18 +188,18 @@ namespace Norvatro.VB6.Plan
 				d3dDevice = null;
 			}
 
-			// create the device
+			// create the device, multithreaded: the background is loaded on a worker thread
 			try
 			{
 				// test devtype Hardware direct3d 9
-                d3dDevice = new Device(0, DeviceType.Hardware, RenderHost.Handle, CreateFlags.SoftwareVertexProcessing, presentParams);
+                d3dDevice = new Device(0, DeviceType.Hardware, RenderHost.Handle, CreateFlags.SoftwareVertexProcessing | CreateFlags.MultiThreaded, presentParams);
 			} 
 			catch (Exception)
 			{
 				// test devtype reference direct3d 9
 				try
 				{
-                   d3dDevice = new Device(0, DeviceType.Reference, RenderHost.Handle, CreateFlags.HardwareVertexProcessing, presentParams);
+                   d3dDevice = new Device(0, DeviceType.Reference, RenderHost.Handle, CreateFlags.HardwareVertexProcessing | CreateFlags.MultiThreaded, presentParams);
 				} 
 				catch (Exception)
 				{
@@ -212,7 +212,7 @@ namespace Norvatro.VB6.Plan
 			{
 				try
 				{
-                    d3dDevice = new Device(0, DeviceType.Reference, RenderHost.Handle, CreateFlags.SoftwareVertexProcessing, presentParams);
+                    d3dDevice = new Device(0, DeviceType.Reference, RenderHost.Handle, CreateFlags.SoftwareVertexProcessing | CreateFlags.MultiThreaded, presentParams);
 				} 
 				catch(Exception)
 				{
@@ -223,7 +223,7 @@ namespace Norvatro.VB6.Plan
 			{
 				try
 				{
-					d3dDevice = new Device(0, DeviceType.Software, RenderHost.Handle, CreateFlags.SoftwareVertexProcessing, presentParams);
+					d3dDevice = new Device(0, DeviceType.Software, RenderHost.Handle, CreateFlags.SoftwareVertexProcessing | CreateFlags.MultiThreaded, presentParams);
 				} 
 				catch (Exception ex)
 				{
@@ -354,11 +354,13 @@ namespace Norvatro.VB6.Plan
 			bkgSize = image.Size;
 
 			// The surface uses the back buffer format in system memory, as UpdateSurface requires
-			// its source to be in system memory with a format matching the destination.
+			// its source to be in system memory with a format matching the destination. It is shown
+			// only once it is loaded.
 			try
 			{
-				surfaceBackground = d3dDevice.CreateOffscreenPlainSurface(image.Size.Width, image.Size.Height, this.backbufferFormat, Pool.SystemMemory);
-	            SurfaceLoader.FromFile(surfaceBackground, image.FilePath, Filter.None, 0);
+				Surface surface = d3dDevice.CreateOffscreenPlainSurface(image.Size.Width, image.Size.Height, this.backbufferFormat, Pool.SystemMemory);
+	            SurfaceLoader.FromFile(surface, image.FilePath, Filter.None, 0);
+				surfaceBackground = surface;
 			}
 			finally
 			{
@@ -735,6 +737,9 @@ namespace Norvatro.VB6.Plan
             if (NiveauZoom != value || lastSalle != this.RenderModel.CleSalle)
             {
                 this.lastSalle = this.RenderModel.CleSalle;
+                // a background still loading for the previous zoom or room is stopped
+                if (bkgThreadLoader != null)
+                    bkgThreadLoader.Abort();
                 bgLoading = false;
 
                 ResetDevice();

@@ -10,7 +10,7 @@ using System.IO;
 namespace Microsoft.DirectX.Direct3D
 {
 	public enum DeviceType { Hardware = 1, Reference = 2, Software = 3 }
-	[Flags] public enum CreateFlags { SoftwareVertexProcessing = 0x20, HardwareVertexProcessing = 0x40 }
+	[Flags] public enum CreateFlags { MultiThreaded = 0x4, SoftwareVertexProcessing = 0x20, HardwareVertexProcessing = 0x40 }
 	public enum SwapEffect { Discard = 1, Flip = 2, Copy = 3 }
 	public enum Format { Unknown = 0, R8G8B8 = 20, A8R8G8B8 = 21, X8R8G8B8 = 22 }
 	public enum Pool { Default = 0, Managed = 1, SystemMemory = 2 }
