@@ -88,7 +88,7 @@ namespace Norvatro.VB6.Plan {
 					// The field, not Connection: a tick queued before Dispose opens no connection.
 					if (this.connection != null && this.connection.State == ConnectionState.Open) 
 					{
-						using (IDbCommand command = this.Connection.CreateCommand()) 
+						using (IDbCommand command = this.connection.CreateCommand()) 
 						{
 							command.CommandText = "Select Cle_Spectacle from Spectacle limit 0" ;
 							command.CommandType = CommandType.Text;
